@@ -3,9 +3,9 @@ using java.lang;
 using java.util;
 
 using bririlin.unity;
-using bririlin.unity.constant;
 using bririlin.unity.ui;
 using bririlin.unity.surface;
+using surface;
 
 namespace MyFormEditor{
 

@@ -6,7 +6,6 @@ using java.io;
 
 using bririlin.unity.util;
 using java.util;
-using bririlin.common.util;
 using main;
 
 namespace data

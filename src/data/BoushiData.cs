@@ -6,13 +6,10 @@ using java.io;
 
 using bririlin.unity.util;
 using java.util;
-using bririlin.common.util;
 
 using data;
-using Stores;
 using main;
 using cfg;
-using bririlin.unity.debug;
 
 namespace data
 {

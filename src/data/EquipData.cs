@@ -3,10 +3,6 @@ using bririlin.unity.ui;
 using bririlin.unity.util;
 using main;
 using game;
-using Message;
-using Effect;
-using InCom;
-using data2;
 using java.io;
 using java.lang;
 

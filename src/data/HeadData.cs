@@ -6,7 +6,6 @@ namespace data
 	using java.io;
 
 	using bririlin.unity.util;
-	using bririlin.unity.scene;
 
 	using form;
 	using main;

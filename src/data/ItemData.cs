@@ -7,7 +7,6 @@ namespace data
 	using java.io;
 
 	using bririlin.unity.util;
-	using bririlin.unity.scene;
 	using bririlin.unity.ui;
 
 	using form;

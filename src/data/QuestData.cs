@@ -2,10 +2,8 @@ using UnityEngine;
 using java.lang;
 using java.util;
 using main;
-using main.setting;
 using bririlin;
 using bririlin.unity.util;
-using bririlin.util;
 
 namespace data
 {

@@ -3,9 +3,7 @@ using java.lang;
 using java.io;
 using java.util;
 using bririlin;
-using bririlin.unity.egg;
 using bririlin.unity.util;
-using bririlin.unity.sound;
 using game;
 using UnityEngine;
 

@@ -4,8 +4,6 @@ using java.lang;
 using bririlin.unity.util;
 using bririlin.unity;
 using main;
-using context;
-using window;
 
 namespace data
 {

@@ -22,7 +22,6 @@ using system;
 using system.form;
 using system.panel;
 using kfw.panel;
-using util;
 namespace form
 {
 	/// <summary>

@@ -3,13 +3,10 @@ namespace form {
 	using java.lang;
 	using java.util;
 	using bririlin.unity.graph;
-	using bririlin.unity.m3d4.gl;
 	using bririlin.unity.m3d4.util3d;
-	using bririlin.unity.net;
 	using bririlin.unity.surface;
 	using bririlin.unity.ui;
 	using bririlin.unity.util;
-	using bririlin.unity.util3d;
 	using main;
 	using data;
 	using Debug = UnityEngine.Debug;

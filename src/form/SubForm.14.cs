@@ -1,24 +1,11 @@
 using System.Collections.Generic;
 
-using javax.microedition.lcdui;
-using java.awt;
-using java.awt.geom;
 using java.lang;
-using javax.microedition.media;
 
 using java.io;
 using java.util;
-using org.kxml2.io;
-using com.renverix;
 using game;
-using item;
 using form;
-using player;
-using tamario;
-using monster;
-using JsonString;
-using com.kayac;
-using User;
 
 namespace form
 {

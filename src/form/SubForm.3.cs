@@ -10,7 +10,6 @@ using network.socket;
 using system.billing;
 using system.billing.ui;
 using system.coin;
-using system.coin.ui;
 using system.form;
 using system.friend;
 using System;

@@ -12,7 +12,6 @@ using system.friend;
 using system.billing;
 using system.billing.ui;
 using system.coin;
-using system.coin.ui;
 using main;
 
 namespace form

@@ -5,12 +5,10 @@ namespace form {
     using bririlin.unity.graph;
     using bririlin.unity.util;
     using java.util;
-    using bririlin.unity.social;
     using bririlin.unity.surface;
     using java.lang;
     using data;
     using form;
-    using lib;
 
     public partial class SubForm : MyFormBase{
         

@@ -2,7 +2,6 @@ using System;
 using java.lang;
 using java.util;
 using bririlin.unity.form;
-using bririlin.unity.res.element;
 using bririlin.unity.util;
 
 namespace form

@@ -8,21 +8,10 @@ namespace form {
     using main;
     using system.form;
     using system.friend;
-    using system.input;
-    using system.objects;
-    using system.resource;
-    using system.sound;
-    using game.manager;
-    using game.quest;
     using data;
     using system;
-    using data.pack;
-    using bririlin.common.exception;
     using game;
     using bririlin.unity;
-    using system.data;
-    using bririlin.unity.system.data;
-    using system.communicate;
     using System.Collections.Generic;
 
     public partial class SubForm : MyFormBase {

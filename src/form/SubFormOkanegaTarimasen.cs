@@ -6,7 +6,6 @@ namespace form
 	using MyFormEditor;
 	using main;
 	using surface;
-	using debug;
 	
 	/// <summary>
 	/// Modal report dialog: a full-screen dimming image, a dialog window with a title, a close

@@ -7,7 +7,6 @@ namespace form
 	using MyFormEditor;
 	using main;
 	using surface;
-	using debug;
 	
 	/// <summary>
 	/// Full-screen popup: a dark overlay, an animated character with a speech balloon and a second

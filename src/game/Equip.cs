@@ -4,33 +4,16 @@ using java.io;
 using java.lang;
 using java.util;
 
-using KLibrary = bririlin.unity.lang.KLibrary;
 using Graphics = bririlin.unity.ui.Graphics;
 using Image = bririlin.unity.ui.Image;
 using Rectangle = bririlin.unity.util.Rectangle;
 using SecureInt = bririlin.unity.util.SecureInt;
 using StreamUtil = bririlin.unity.util.StreamUtil;
 
-using StatusGroup = data.StatusGroup;
 using SkillData = data.SkillData;
-using SkillLearnData = data.SkillLearnData;
-using SkillAttackData = data.SkillAttackData;
-using SkillSubActionData = data.SkillSubActionData;
 using JobData = data.JobData;
 using EquipData = data.EquipData;
-using PPlans = data.PPlans;
-using StoryData = data.StoryData;
-using MovieSceneData = data.MovieSceneData;
-using enemydata = data.enemydata;
-using AreaData = data.AreaData;
-using AreaData_MapIcon = data.AreaData_MapIcon;
-using AreaData_DangeonMonster = data.AreaData_DangeonMonster;
-using AreaData_Gathering = data.AreaData_Gathering;
-using AreaData_CheckPoint = data.AreaData_CheckPoint;
-using AreaData_Teleport = data.AreaData_Teleport;
-using OPManager = data.OPManager;
 using AppData = main.AppData;
-using ResidentData = menu.ResidentData;
 
 #if OUTPUT_LOG
 #endif

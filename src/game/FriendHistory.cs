@@ -5,18 +5,10 @@ using java.lang;
 using java.net;
 using java.util;
 
-using KLibrary = bririlin.unity.lang.KLibrary;
-using Button = bririlin.unity.ui.Button;
 using Font = bririlin.unity.ui.Font;
-using Text = bririlin.unity.ui.Text;
 using Graphics = bririlin.unity.ui.Graphics;
 using StreamUtil = bririlin.unity.util.StreamUtil;
 using SecureInt = bririlin.unity.util.SecureInt;
-using SPAPI = bririlin.unity.api.SPAPI;
-using SPAPI_delegate = bririlin.unity.api.SPAPI_delegate;
-using SaveLoadCallback = bririlin.unity.api.SaveLoadCallback;
-using APIResult = bririlin.unity.api.APIResult;
-using PopupCallback = bririlin.unity.pattern.PopupCallback;
 using EquipData = data.EquipData;
 using AppData = main.AppData;
 

@@ -1,12 +1,9 @@
-using bririlin.module.avoidmeshnaviline;
 using bririlin.unity;
-using bririlin.unity.avoidmeshnaviline;
 using bririlin.unity.m3d4.util3d;
 using bririlin.unity.ui;
 using bririlin.unity.util;
 using main;
 using game;
-using scene;
 
 namespace game
 {

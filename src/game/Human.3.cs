@@ -3,8 +3,8 @@ using bririlin.unity.util;
 using System;
 using java.lang;
 using java.util;
-using game.data;
-using game.main;
+using data;
+using main;
 
 namespace game
 {

@@ -1,12 +1,10 @@
 using System;
-using bririlin.libs;
 using bririlin.unity.util;
 using bririlin.unity.math;
 using bririlin.unity.graph;
 using java.util;
 
 using main;
-using map;
 using surface;
 using cfg;
 using network;

@@ -1,7 +1,6 @@
 using System;
 using bririlin;
 using bririlin.unity;
-using bririlin.unity.fairy2d;
 using bririlin.unity.m3d4.util3d;
 using bririlin.unity.util;
 using UnityEngine;
@@ -9,7 +8,6 @@ using java.lang;
 using java.util;
 using main;
 using data;
-using map;
 
 namespace game {
 	public partial class Human {

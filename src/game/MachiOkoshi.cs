@@ -1,7 +1,6 @@
 using System;
 using main;
 using game;
-using scene;
 using bririlin.unity.util;
 using bririlin.unity.ui;
 

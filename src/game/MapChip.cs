@@ -5,7 +5,6 @@ using bririlin;
 using bririlin.unity;
 using bririlin.unity.math;
 using bririlin.unity.ui;
-using bririlin.unity.ui.layout;
 using bririlin.unity.util;
 using main;
 using data;

@@ -1,29 +1,20 @@
 namespace main {
 
-using com.nttdocomo.ui;
 using java.io;
 using java.lang;
 using java.util;
 using form;
 using game;
-using game.quest;
 using data;
-using gcp;
 using bririlin;
-using bririlin.io;
-using bririlin.sprite;
 using bririlin.unity;
 using bririlin.unity.form;
 using bririlin.unity.io;
 using bririlin.unity.ui;
 using bririlin.unity.util;
-using npc.tapjoy;
 using system;
 using system.billing.ui;
-using system.chantx;
 using system.coin;
-using system.skyway;
-using system.tapjoy;
 
 public partial class AppData : SaveRecorder {
 	

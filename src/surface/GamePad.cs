@@ -1,7 +1,6 @@
 using java.lang;
 using java.util;
 using bririlin.common.cfg;
-using bririlin.unity.common;
 using bririlin.unity.native;
 using bririlin.unity.surface;
 using bririlin.unity.ui;

@@ -1,7 +1,6 @@
 using System;
 using java.io;
 using bririlin.unity.util;
-using bririlin.io;
 using java.lang;
 using cfg;
 

@@ -1,7 +1,6 @@
 using java.lang;
 using java.io;
 using java.util;
-using bririlin.io;
 using bririlin.unity.util;
 using cfg;
 using System;

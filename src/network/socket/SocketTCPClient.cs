@@ -1,4 +1,3 @@
-using bririlin.unity.utility;
 using System;
 using System.Net.Sockets;
 

@@ -1,5 +1,4 @@
 using java.util;
-using bririlin.unity.utility;
 using System;
 using System.Net;
 using System.Net.Sockets;

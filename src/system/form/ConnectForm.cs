@@ -3,7 +3,6 @@
  */
 using System;
 
-using BririlinLibrary;
 
 using form;
 using java.lang;

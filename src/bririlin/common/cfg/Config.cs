@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.common.cfg
+{
+	public class Config { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.graph
+{
+	public class Graph { }
+}

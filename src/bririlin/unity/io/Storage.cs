@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.io
+{
+	public class Storage { }
+}

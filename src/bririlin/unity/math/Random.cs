@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.math
+{
+	public class Random { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.surface
+{
+	public class TouchEvent { }
+}

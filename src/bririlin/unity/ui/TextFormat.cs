@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.ui
+{
+	public class TextFormat { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.util
+{
+	public class Language { }
+}

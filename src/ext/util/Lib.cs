@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace ext.util
+{
+	public class Lib { }
+}

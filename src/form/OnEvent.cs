@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace form
+{
+	public delegate bool OnEvent(string name, SubFormEx form, SubFormEx.EVENT_ID id);
+}

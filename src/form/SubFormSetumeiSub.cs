@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace form
+{
+	public class SubFormSetumeiSub { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace game
+{
+	public class Building { }
+}

@@ -1,0 +1,8 @@
+// SCAFFOLD
+namespace main
+{
+	public partial class AppData
+	{
+		public enum RSRES { GAME, COM }
+	}
+}

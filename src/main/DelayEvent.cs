@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace main
+{
+	public class DelayEvent { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace surface
+{
+	public class GameView { }
+}

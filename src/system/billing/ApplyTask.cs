@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.billing
+{
+	public class ApplyTask { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.billing.ui
+{
+	public class BillingItem { }
+}

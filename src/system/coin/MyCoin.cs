@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.coin
+{
+	public class MyCoin { }
+}

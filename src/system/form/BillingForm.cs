@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.form
+{
+	public class BillingForm { }
+}

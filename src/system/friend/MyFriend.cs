@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.friend
+{
+	public class MyFriend { }
+}

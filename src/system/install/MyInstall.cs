@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.install
+{
+	public class MyInstall { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.lineup
+{
+	public class MyLineup { }
+}

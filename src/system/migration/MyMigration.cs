@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.migration
+{
+	public class MyMigration { }
+}

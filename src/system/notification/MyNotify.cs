@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.notification
+{
+	public class MyNotify { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace system.panel
+{
+	public class InputPanel { }
+}

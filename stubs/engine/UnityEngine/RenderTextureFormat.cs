@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace UnityEngine
+{
+	public class RenderTextureFormat { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.ad
+{
+	public class InterstitialAd { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.analytics
+{
+	public class AnalyticsTracker { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.graphics
+{
+	public class MeshManager { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace bririlin.unity.native
+{
+	public class BririlinPlugin { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace java.io
+{
+	public class ByteArrayInputStream { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace java.lang
+{
+	public class JMath { }
+}

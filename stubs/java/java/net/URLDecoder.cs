@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace java.net
+{
+	public class URLDecoder { }
+}

@@ -1,0 +1,5 @@
+// SCAFFOLD
+namespace java.util
+{
+	public class JTool { }
+}
