@@ -7,7 +7,6 @@ public static class ObjectExtension {
 			name = name.Replace(removeNameStr, string.Empty);
 		}
 		// Lists only the public fields, which are read with reflection, as "Type (a : 1, b : 2)".
-		// This needs an extension named Join on the sequence of strings.
-		return name + " (" + source.GetType().GetFields().Select(f => string.Format("{0} : {1}", f.Name, f.GetValue(source))).Join(", ") + ")";
+		return name + " (" + string.Join(", ", source.GetType().GetFields().Select(f => string.Format("{0} : {1}", f.Name, f.GetValue(source)))) + ")";
 	}
 }

@@ -1,5 +1,10 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.Color: channels as 0..1 floats.
 namespace UnityEngine
 {
-	public class Color { }
+	public struct Color
+	{
+		public float r;
+		public float g;
+		public float b;
+	}
 }

@@ -1,5 +1,7 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.Debug; the code only names it.
 namespace UnityEngine
 {
-	public class Debug { }
+	public static class Debug
+	{
+	}
 }

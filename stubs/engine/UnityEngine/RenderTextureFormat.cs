@@ -1,5 +1,10 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.RenderTextureFormat (the formats the code names).
 namespace UnityEngine
 {
-	public class RenderTextureFormat { }
+	public enum RenderTextureFormat
+	{
+		ARGB32 = 0,
+		RGB565 = 4,
+		ARGB4444 = 5,
+	}
 }

@@ -1,5 +1,7 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.Resources; the code only names it.
 namespace UnityEngine
 {
-	public class Resources { }
+	public static class Resources
+	{
+	}
 }

@@ -1,5 +1,7 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.Screen; the code only names it.
 namespace UnityEngine
 {
-	public class Screen { }
+	public static class Screen
+	{
+	}
 }

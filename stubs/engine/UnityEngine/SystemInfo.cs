@@ -1,5 +1,12 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.SystemInfo: the renderer stand-in draws nothing,
+// so it takes every render texture format.
 namespace UnityEngine
 {
-	public class SystemInfo { }
+	public static class SystemInfo
+	{
+		public static bool SupportsRenderTextureFormat(RenderTextureFormat format)
+		{
+			return true;
+		}
+	}
 }

@@ -1,5 +1,9 @@
-// SCAFFOLD
 namespace java.lang
 {
-	public class JArray { }
+	/// <summary>
+	/// java.lang.reflect.Array as the converter names it; the code only names the type.
+	/// </summary>
+	public class JArray
+	{
+	}
 }

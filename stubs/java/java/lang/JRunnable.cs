@@ -1,5 +1,10 @@
-// SCAFFOLD
 namespace java.lang
 {
-	public interface JRunnable { }
+	/// <summary>
+	/// java.lang.Runnable
+	/// </summary>
+	public interface JRunnable
+	{
+		void Run();
+	}
 }

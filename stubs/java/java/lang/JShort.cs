@@ -1,5 +1,18 @@
-// SCAFFOLD
+using System.Globalization;
+
 namespace java.lang
 {
-	public class JShort { }
+	/// <summary>
+	/// java.lang.Short
+	/// </summary>
+	public class JShort
+	{
+		/// <summary>
+		/// Decimal digits with an optional sign, in short range; anything else throws.
+		/// </summary>
+		public static short ParseShort(string s)
+		{
+			return short.Parse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+		}
+	}
 }

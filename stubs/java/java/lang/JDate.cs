@@ -1,5 +1,0 @@
-// SCAFFOLD
-namespace java.lang
-{
-	public class JDate { }
-}

@@ -1,5 +1,0 @@
-// SCAFFOLD
-namespace java.net
-{
-	public class URLEncoder { }
-}
