@@ -4,8 +4,7 @@ using System.Collections.Generic;
 
 namespace bririlin.unity.collections.generic {
 	/// <summary>
-	/// A list that grows by powers of two. It only supports adding to the end; Remove, RemoveAt and
-	/// Insert do not remove or insert anything.
+	/// A list that grows by powers of two.
 	/// </summary>
 	public class Darray<T> : IList<T> {
 
@@ -109,7 +108,12 @@ namespace bririlin.unity.collections.generic {
 		}
 
 		public bool Remove(T item) {
-			return false;
+			int index = IndexOf(item);
+			if(index < 0) {
+				return false;
+			}
+			RemoveAt(index);
+			return true;
 		}
 
 		public int IndexOf(T item) {
@@ -123,11 +127,22 @@ namespace bririlin.unity.collections.generic {
 		}
 
 		public void Insert(int index, T item) {
-			throw new NotSupportedException();
+			if(index < 0 || index > size_) {
+				throw new ArgumentOutOfRangeException("index");
+			}
+			// Add grows the array; the tail then moves up one place.
+			Add(item);
+			Array.Copy(array_, index, array_, index + 1, size_ - 1 - index);
+			array_[index] = item;
 		}
 
 		public void RemoveAt(int index) {
-			
+			if(index < 0 || index >= size_) {
+				throw new ArgumentOutOfRangeException("index");
+			}
+			size_--;
+			Array.Copy(array_, index + 1, array_, index, size_ - index);
+			array_[size_] = default(T);
 		}
 
 		public void OnDisposeEnumerator() {
