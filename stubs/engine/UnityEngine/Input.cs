@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's UnityEngine.Input: the number of fingers on the screen. The
-// player sets it while a tap or drag of its own is held; it has one pointer, so never more than 1.
+// stand-in player has a single pointer, so it is 0 or 1 (the player may set it while a touch is
+// held).
 namespace UnityEngine
 {
 	public static class Input
