@@ -25,7 +25,7 @@ namespace java.lang
 		/// </summary>
 		public static int ParseInt(string s)
 		{
-			return int.Parse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+			return (int)JLong.Parse(s, int.MinValue, int.MaxValue);
 		}
 
 		public static JInteger ValueOf(string s)

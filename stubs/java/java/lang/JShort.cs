@@ -1,5 +1,3 @@
-using System.Globalization;
-
 namespace java.lang
 {
 	/// <summary>
@@ -12,7 +10,7 @@ namespace java.lang
 		/// </summary>
 		public static short ParseShort(string s)
 		{
-			return short.Parse(s, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+			return (short)JLong.Parse(s, short.MinValue, short.MaxValue);
 		}
 	}
 }

@@ -47,6 +47,10 @@ namespace java.lang
 
 		public static void Sleep(long millis)
 		{
+			if (millis < 0)
+			{
+				throw new ArgumentOutOfRangeException("millis", "timeout value is negative");
+			}
 			Thread.Sleep(TimeSpan.FromMilliseconds(millis));
 		}
 
