@@ -5,6 +5,10 @@ namespace java.io
 	/// </summary>
 	public class EOFException : System.IO.IOException
 	{
+		public EOFException()
+		{
+		}
+
 		public EOFException(string message) : base(message)
 		{
 		}
