@@ -257,7 +257,18 @@ namespace network.socket
 			// 送信先(接続先)のIPEndPointを取り出す
 			IPEndPoint ip_endpoint = state.endpoint_;
 			// 受信を完了させる
-			byte[] buffer = udp_client.EndReceive(async_result, ref ip_endpoint);
+			byte[] buffer;
+			try
+			{
+				buffer = udp_client.EndReceive(async_result, ref ip_endpoint);
+			}
+			catch (Exception e)
+			{
+				// Close() ends the pending receive with an exception. Thrown on this pool thread
+				// it would end the process, so receiving just stops.
+				bririlin.unity.util.Log.Info("UDP receive ended: " + e.Message);
+				return;
+			}
 
 			AddReceiveDataSize(buffer.Length);
 
