@@ -13,11 +13,6 @@ namespace java.io
 		/// </summary>
 		public abstract int Read();
 
-		public int Read(byte[] b)
-		{
-			return Read(b, 0, b.Length);
-		}
-
 		/// <summary>
 		/// Reads up to len bytes into b from off; the count read, or -1 at the end of the stream
 		/// (0 when len is 0).

@@ -13,21 +13,12 @@ namespace java.io
 		/// </summary>
 		public abstract void Write(int b);
 
-		public void Write(byte[] b)
-		{
-			Write(b, 0, b.Length);
-		}
-
 		public virtual void Write(byte[] b, int off, int len)
 		{
 			for (int i = 0; i < len; i++)
 			{
 				Write(b[off + i]);
 			}
-		}
-
-		public virtual void Flush()
-		{
 		}
 
 		public virtual void Close()

@@ -25,11 +25,6 @@ namespace java.lang
 			return System.Math.Abs(a);
 		}
 
-		public static double Abs(double a)
-		{
-			return System.Math.Abs(a);
-		}
-
 		public static double Sqrt(double a)
 		{
 			return System.Math.Sqrt(a);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace java.util
@@ -8,7 +7,7 @@ namespace java.util
 	/// java.util.Vector: a growable array of objects whose methods are synchronized, as in Java.
 	/// Vector&lt;T&gt; derives from it, so a typed vector is also a raw one (Java's erasure).
 	/// </summary>
-	public class Vector : IEnumerable
+	public class Vector
 	{
 		protected readonly List<object> items_;
 
@@ -46,11 +45,6 @@ namespace java.util
 		public object ElementAt(int index)
 		{
 			lock (items_) { return items_[index]; }
-		}
-
-		public object Get(int index)
-		{
-			return ElementAt(index);
 		}
 
 		/// <summary>
@@ -133,14 +127,6 @@ namespace java.util
 		public void Clear()
 		{
 			RemoveAllElements();
-		}
-
-		/// <summary>
-		/// Walks a copy taken when the walk starts.
-		/// </summary>
-		public IEnumerator GetEnumerator()
-		{
-			lock (items_) { return items_.ToArray().GetEnumerator(); }
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace java.util
 			return (T)base.ElementAt(index);
 		}
 
-		public new T Get(int index)
+		public T Get(int index)
 		{
 			return (T)base.ElementAt(index);
 		}
@@ -32,7 +32,10 @@ namespace java.util
 			return (T)base.LastElement();
 		}
 
-		public new IEnumerator<T> GetEnumerator()
+		/// <summary>
+		/// Walks a copy taken when the walk starts.
+		/// </summary>
+		public IEnumerator<T> GetEnumerator()
 		{
 			T[] copy;
 			lock (items_)
