@@ -1,5 +1,15 @@
-// SCAFFOLD
+using java.io;
+
 namespace bririlin.unity.util
 {
-	public interface ISerializable { }
+	/// <summary>
+	/// An object that writes itself to a stream and reads itself back in the same order
+	/// (MyFormEditor.Rect).
+	/// </summary>
+	public interface ISerializable
+	{
+		void Serialize(OutputStream stream);
+
+		void Deserialize(InputStream stream);
+	}
 }

@@ -1,5 +1,13 @@
-// SCAFFOLD
 namespace bririlin.unity.util
 {
-	public class Rectangle { }
+	/// <summary>
+	/// A rectangle: left, top, width and height.
+	/// </summary>
+	public class Rectangle
+	{
+		public int x;
+		public int y;
+		public int width;
+		public int height;
+	}
 }
