@@ -1,5 +1,10 @@
-// SCAFFOLD
+// Stands in for the Unity engine's UnityEngine.Input: the number of fingers on the screen. The
+// stand-in player has a single pointer, so it is 0 or 1 (the player may set it while a touch is
+// held).
 namespace UnityEngine
 {
-	public class Input { }
+	public static class Input
+	{
+		public static int touchCount { get; set; }
+	}
 }
