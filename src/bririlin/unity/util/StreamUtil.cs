@@ -175,7 +175,7 @@ namespace bririlin.unity.util
 		{
 			int b = in_.Read();
 			if (b < 0) {
-				throw new EOFException();
+				throw new EOFException("end of stream");
 			}
 			return b;
 		}
@@ -192,7 +192,7 @@ namespace bririlin.unity.util
 				while (off < size) {
 					int n = in_.Read(buf, off, size - off);
 					if (n <= 0) {
-						throw new EOFException();
+						throw new EOFException("end of stream");
 					}
 					off += n;
 				}
@@ -204,7 +204,7 @@ namespace bririlin.unity.util
 			while (left > 0) {
 				int n = in_.Read(chunk, 0, System.Math.Min(left, CHUNK));
 				if (n <= 0) {
-					throw new EOFException();
+					throw new EOFException("end of stream");
 				}
 				ms.Write(chunk, 0, n);
 				left -= n;
