@@ -35,6 +35,20 @@ namespace bririlin.unity.graph
 			return Easing(start, end, max, frame, 0);
 		}
 
+		public static long Easing(long start, long end, long max, long frame, int ease)
+		{
+			if (frame >= max) {
+				return end;
+			}
+			if (frame <= 0) {
+				return start;
+			}
+			if (ease == 0) {
+				return start + (end - start) * frame / max;
+			}
+			return start + (long)((end - start) * Rate((double)frame / max, ease));
+		}
+
 		public static float Easing(float start, float end, float max, float frame, float ease)
 		{
 			if (frame >= max) {
