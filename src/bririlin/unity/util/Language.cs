@@ -38,7 +38,8 @@ namespace bririlin.unity.util
 		}
 
 		/// <summary>
-		/// The text in the current language; with no table, the text itself.
+		/// The text in the current language; with no table, the text itself. lineBreaks: the text
+		/// may hold line breaks, which a table would key as &lt;br&gt;.
 		/// </summary>
 		public static string TranslateText(string text, bool lineBreaks)
 		{
