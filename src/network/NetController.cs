@@ -22,6 +22,9 @@ namespace network
 		/// <summary>シングルトンを実現するためのインスタンス</summary>
 		protected static NetController	 instance_ = null;
 		
+		/// <summary>ゲームデータ</summary>
+		AppData apdat_;
+		
 		/// <summary>ロビーID。サーバー側で指定する。</summary>
 		protected short lobbyId_ = -1;
 		
