@@ -1,8 +1,9 @@
 // Stand-in for the engine's 2D renderer. It draws nothing. It keeps the state that callers read
 // back or restore (colour, font and its size, origin, clip, render mode and the other push/pop
 // stacks) and records every string drawn, in drawing order, with its markup removed, unless it
-// lies wholly outside the clip in force. The record is static and shared by every Graphics:
-// ClearDrawnStrings empties it at the start of a frame, GetDrawnStrings reads it.
+// lies wholly outside the clip in force. The record is shared by every Graphics of the thread that
+// draws (the host's frame thread): ClearDrawnStrings empties it at the start of a frame,
+// GetDrawnStrings reads it.
 // String widths follow Font: half-width characters are size/2 wide, others size wide.
 using System.Collections.Generic;
 using bririlin.unity.graphics;
@@ -33,7 +34,8 @@ namespace bririlin.unity.ui
 			MULTIPLY,
 		}
 
-		private static readonly List<string> drawnStrings_ = new List<string>();
+		[System.ThreadStatic]
+		private static List<string> drawnStrings_;
 		private static Graphics current_;
 		private static readonly MeshManager meshManager_ = new MeshManager();
 		private static bool autoTextLayout_;
@@ -104,11 +106,12 @@ namespace bririlin.unity.ui
 
 		public static void ClearDrawnStrings()
 		{
-			drawnStrings_.Clear();
+			GetDrawnStrings().Clear();
 		}
 
 		public static List<string> GetDrawnStrings()
 		{
+			if (drawnStrings_ == null) drawnStrings_ = new List<string>();
 			return drawnStrings_;
 		}
 
@@ -519,7 +522,7 @@ namespace bririlin.unity.ui
 				else if ((anchor & BOTTOM) != 0) top -= h;
 				if (left >= clip_[0] + clip_[2] || left + w <= clip_[0] || top >= clip_[1] + clip_[3] || top + h <= clip_[1]) return;
 			}
-			drawnStrings_.Add(plain);
+			GetDrawnStrings().Add(plain);
 		}
 	}
 }

@@ -1,0 +1,111 @@
+using System;
+using System.Text;
+using bririlin.unity.ui;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ResourceTests
+	{
+		const string PACK =
+			"# a small pack\n" +
+			"img 0 64 32\n" +
+			"img 2 8 8\n" +
+			"seb 1\n" +
+			"frame\n" +
+			"sprite 0 0 0 0 16 16 -8 -16\n" +
+			"sprite 0 2 0 0 8 8 4 -4\n" +
+			"frame\n" +
+			"sprite 0 0 16 0 10 20 0 0\n" +
+			"frame\n" +
+			"snd 3\n";
+
+		private static ResourceManager Load(string pack)
+		{
+			var rm = new ResourceManager(null, null, null, null, null, null, null);
+			rm.Load(Encoding.UTF8.GetBytes(pack), 3);
+			return rm;
+		}
+
+		[Fact]
+		public void PackLoadsImagesAnimationsAndSoundsAndRejectsBadLines()
+		{
+			ResourceManager rm = Load(PACK);
+			Assert.Equal(3, rm.img.Length);
+			Assert.Equal(64, rm.img[0].GetWidth());
+			Assert.Equal(32, rm.img[0].GetHeight());
+			Assert.Null(rm.img[1]);
+			Assert.Equal(2, rm.seb.Length);
+			Assert.Null(rm.seb[0]);
+			Seb seb = rm.seb[1];
+			Assert.Same(rm, seb.GetManager());
+			Assert.Equal(3, seb.GetMaxFrame());
+			Assert.Equal(2, seb.GetLayersNum());
+			Assert.Equal(new[] { 0, 2, 0, 0, 8, 8, 4, -4 }, seb.GetSprite(0, 1));
+			Assert.Empty(seb.GetSprites(2));
+			Assert.Equal(new short[] { -8, -16, 20, 20 }, seb.GetBoundingRect(0));
+			Assert.NotNull(rm.sound[3]);
+
+			// Only the images when bit 2 is off.
+			var images = new ResourceManager(null, null, null, null, null, null, null);
+			images.Load(Encoding.UTF8.GetBytes(PACK), 1);
+			Assert.Null(images.seb);
+
+			Assert.Throws<FormatException>(() => Load("sprite 0 0 0 0 1 1 0 0\n"));
+			Assert.Throws<FormatException>(() => Load("seb 0\nframe\nsprite 0 0 0\n"));
+			Assert.Throws<FormatException>(() => Load("img x 1 1\n"));
+		}
+
+		[Fact]
+		public void SebStepsThroughFramesAndWraps()
+		{
+			Seb seb = Load(PACK).seb[1];
+			Assert.Equal(new[] { -8, -16, 20, 20 }, seb.GetBoundingRect());
+			seb.Frame();
+			Assert.Equal(new[] { 0, 0, 10, 20 }, seb.GetBoundingRect());
+			seb.Frame();
+			Assert.Equal(new[] { 0, 0, 0, 0 }, seb.GetBoundingRect());
+			seb.Frame();
+			Assert.Equal(new[] { -8, -16, 20, 20 }, seb.GetBoundingRect());
+			seb.SetCurFrame(1);
+			Assert.Equal(new[] { 0, 0, 10, 20 }, seb.GetBoundingRect());
+		}
+
+		[Fact]
+		public void TextLayoutTypesAndPagesToTheEnd()
+		{
+			// 12-pixel font: 4 full-width characters fit in 48 pixels, 2 lines of 12+4 in 30.
+			var t = new TextLayout();
+			t.SetSize(48f, 30f);
+			t.SetLineSpace(4);
+			t.SetSpeed(2000);
+			t.SetText("あいうえおかきくけこ<br>さし");
+			Assert.Equal(4 * 16 - 4, t.GetHeight());
+			var g = new Graphics();
+
+			for (int i = 0; i < 4; i++) t.Frame();
+			Assert.False(t.IsEnd());
+			Graphics.ClearDrawnStrings();
+			t.Draw(g, 0f, 0f);
+			Assert.Equal(new[] { "あいうえ", "おかきく" }, Graphics.GetDrawnStrings());
+
+			// The fifth frame shows the ninth and tenth characters: the second page.
+			t.Frame();
+			Graphics.ClearDrawnStrings();
+			t.Draw(g, 0f, 0f);
+			Assert.Equal(new[] { "けこ" }, Graphics.GetDrawnStrings());
+			Assert.False(t.IsEnd());
+
+			t.Frame();
+			Assert.True(t.IsEnd());
+			Graphics.ClearDrawnStrings();
+			t.Draw(g, 0f, 0f);
+			Assert.Equal(new[] { "けこ", "さし" }, Graphics.GetDrawnStrings());
+
+			t.SetText("あ");
+			Assert.False(t.IsEnd());
+			t.Flush();
+			Assert.True(t.IsEnd());
+		}
+	}
+}
