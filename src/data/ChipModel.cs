@@ -245,6 +245,9 @@ namespace data
 		/* フラグ:ランプ */
 		public const int FLAG_LAMP = 0x00002000;
 
+		/* フラグ:ゲート(歩けなくても経路に入れる) */
+		public const int GATE = 0x00004000;
+
 		/* フラグ:訪問可否 */
 		public const int FLAG_VISIT = 0x00008000;
 
@@ -338,6 +341,14 @@ namespace data
 		public const int TYPE_KESU = 19;
 		/* チップタイプ:NPC */
 		public const int TYPE_NPC = 20;
+		/* チップタイプ:バス停(人の出入りに使わないゲート) */
+		public const int TYPE_BUSS = 21;
+		/* チップタイプ:天気(マップに置かず位置だけ記録) 雨 */
+		public const int TYPE_WEATHER_RAIN = 22;
+		/* チップタイプ:天気 雲 */
+		public const int TYPE_WEATHER_CLOUD = 23;
+		/* チップタイプ:天気 曇り */
+		public const int TYPE_WEATHER_CLOUDY = 24;
 
 		/* 向きフラグ:上 */
 		public const int ROTATE_FLAG_UP = 0x00000001;

@@ -69,6 +69,11 @@ namespace data {
 		public const int TERM_IRAI_TASSEI = 66;				//          0俺=Num  特定のイベント発生のための指定(依頼すべてを未達成にさせる)
 		public const int TERM_IRAI_MONSTER_TOUBATU_TOTAL = 67;
 
+		// イベント番号
+		public const int EVENT_ID_JYUMIN_SHIBOU_EVENT = 53;	// 住民が死んだ時
+		public const int FLAG_57_SINSAKU = 57;				// 弱点を突いた時
+		public const int FLAG_58_SINSAKU = 58;				// 属性で有利な攻撃をした時
+
 
 
 

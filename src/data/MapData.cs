@@ -47,6 +47,8 @@ namespace data
 		public const int FLAG_BATTLE = 0x08;
 		/** ネット対戦でつかい いろんな人がくる */
 		public const int FLAG_LOBBY_ONLINE = 0x10;
+		/** ボス戦のマップ */
+		public const int FLAG_BOSS = 0x20;
 		
 		/** 横にある橋 */
 		public const int BRIDGE_H = 80;

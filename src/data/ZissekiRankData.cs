@@ -105,7 +105,7 @@ namespace data
             {
                 // Empty slots in the achievement table are skipped so sparse ids do not throw.
                 if (apdat_.zissekiData_[i] == null) continue;
-                if (apdat_.zissekiData_[i].state_ == ZissekiDataState.TOTALED) s++;
+                if (apdat_.zissekiData_[i].state_ == ZissekiData.STATE_CLEAR) s++;
             }
 
             return s;
@@ -124,7 +124,7 @@ namespace data
             {
                 if (apdat_.zissekiData_[i] == null) continue;
                 if (apdat_.zissekiData_[i].type_ != type) continue;
-                if (apdat_.zissekiData_[i].state_ == ZissekiDataState.TOTALED) s++;
+                if (apdat_.zissekiData_[i].state_ == ZissekiData.STATE_CLEAR) s++;
             }
 
             return s;
@@ -145,7 +145,7 @@ namespace data
                 if (apdat_.zissekiData_[i].type_ != type) continue;
                 // Any state other than NOT_FOUND counts as found, so completed achievements are
                 // included here too.
-                if (apdat_.zissekiData_[i].state_ != ZissekiDataState.NOT_FOUND) s++;
+                if (apdat_.zissekiData_[i].state_ != ZissekiData.STATE_UNFINDED) s++;
             }
 
             return s;

@@ -42,7 +42,9 @@ namespace form
 		/// </summary>
 		public enum TYPE
 		{
+			NONE = -1,	// 種類なし
 			TALK,
+			CALL = TALK,	// 話しかけてくるキャラクター(TALK)
 			DIALOG,
 			MAIN_MENU,
 			EVENT,
@@ -198,6 +200,7 @@ namespace form
 			KOUNYUU_MACHI_LIST2,
 			KIYAKU,
 			WINDOW_FORM_EDITOR,
+			TUTORIAL,	// 初期チュートリアル
 			/// <summary>
 			/// Count sentinel, equal to the number of real types; keep it last and never open it as
 			/// a window.

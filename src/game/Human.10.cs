@@ -10,7 +10,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         // With no job, the base comes from the character data, using pet rank and whether this is
         // a friend.
         if (GetJobData() == null) {
-            base_param += GetCharacter ().GetParam(p, level, (int)this.petRank_, type_ == TYPE_FRIEND);
+            base_param += GetCharacter ().GetParam(p, level, (int)this.petRank_, type_ == TYPE_PET);
         }	// ジョブ無し
         
         if (GetJobData () != null) {
@@ -31,7 +31,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         if (apdat_.battle_ != null) {
             // && binds tighter than ||, so this reads as "my human with secret 2" or "a friend
             // with secret 3". The fortune bonus applies only during battle.
-            if (this == apdat_.GetMyHuman () && (int)apdat_.save_.ints [main.AppData.INT_URANAI_SECRET] == 2 || type_ == TYPE_FRIEND && (int)apdat_.save_.ints [main.AppData.INT_URANAI_SECRET] == 3) {
+            if (this == apdat_.GetMyHuman () && (int)apdat_.save_.ints [main.AppData.INT_URANAI_SECRET] == 2 || type_ == TYPE_PET && (int)apdat_.save_.ints [main.AppData.INT_URANAI_SECRET] == 3) {
                 // Stats 0 and 1 get no fortune bonus.
                 if (p != 0 && p != 1) {
                     {
@@ -44,7 +44,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             }
         } 
 
-        if (type_ == TYPE_FRIEND || type_ == TYPE_ENEMY) {
+        if (type_ == TYPE_PET || type_ == TYPE_ENEMY) {
             int seikaku_sum = 0;
             for (int i = 0; i < seikaku_.Length; i++) {
                 data.TokutyouData seikaku = seikaku_ [i];
@@ -75,7 +75,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             }
         }
 
-        if (type_ == TYPE_FRIEND) {
+        if (type_ == TYPE_PET) {
             for (int i = 0; i < seikaku_.Length; i++) {
                 data.TokutyouData seikaku = seikaku_ [i];
                 // Only the first personality whose bonus targets p adds its flat value, because of
@@ -178,7 +178,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     /// Upper bound for a stat: 9999 for players and friends, int.MaxValue otherwise. p is not used.
     /// </summary>
     public int GetParamLimit(int p) {
-        if (type_ == TYPE_PLAYER || type_ == TYPE_FRIEND) {
+        if (type_ == TYPE_RESIDENT || type_ == TYPE_PET) {
             return 9999;
         }else {
             return int.MaxValue;
@@ -254,7 +254,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         float x2 = x_ > target.x_ ? x_ : target.x_;
         float y2 = y_ > target.y_ ? y_ : target.y_;
 
-        if (dir_ == Human.DIR_TOP || dir_ == Human.DIR_BUTTOM) {
+        if (dir_ == Human.DIR_UP || dir_ == Human.DIR_DOWN) {
             y -= 12;
             y2 += 12;
 
@@ -420,7 +420,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         
 
         if (IsIdouOK() == false) {
-            if (map_.data_.Check (Map.FLAG_SCR)) {
+            if (map_.data_.Check (data.MapData.FLAG_BATTLE)) {
                 apdat_.battle_.escape_ = false;
             }
             touchPressedCount_ = 0;
@@ -429,7 +429,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
 
         if (vx != 0 || vy != 0) {
             // Counts held input in these states, or while escaping, for use elsewhere.
-            if (state_ == 20 || Human.STATE_WALK_ATAREHANTEI == state_ || state_ == 25 || STATE_KNOCK_BACK == state_ || (apdat_.battle_ != null && apdat_.battle_.escape_)) {
+            if (state_ == 20 || Human.STATE_KOUGEKI == state_ || state_ == 25 || STATE_KNOCK_BACK == state_ || (apdat_.battle_ != null && apdat_.battle_.escape_)) {
                 touchPressedCount_++;
             }
         } else {
@@ -437,7 +437,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             if (script_.Size() == 1 && IsMoveScript()) {
                 ClearScript();
             }
-            if (map_.data_.Check (Map.FLAG_SCR)) {
+            if (map_.data_.Check (data.MapData.FLAG_BATTLE)) {
                 apdat_.battle_.escape_ = false;
             }
             touchPressedCount_ = 0;
@@ -475,15 +475,15 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             // facing is kept if it matches the diagonal.
             if (kougeki_target_ == null) {
                 switch(dir_) {
-                case DIR_TOP:
+                case DIR_UP:
                     break;
                 case DIR_RIGHT:
                     break;
                 case DIR_LEFT:
-                    dir_ = Human.DIR_TOP;
+                    dir_ = Human.DIR_UP;
                     break;
-                case DIR_BUTTOM:
-                    dir_ = Human.DIR_TOP;
+                case DIR_DOWN:
+                    dir_ = Human.DIR_UP;
                     break;
                 }
             }
@@ -492,15 +492,15 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             new_vy = (move_speed / 1f);
             if (kougeki_target_ == null) {
                 switch(dir_) {
-                    case Human.DIR_TOP:
-                        dir_ = DIR_BUTTOM;
+                    case Human.DIR_UP:
+                        dir_ = DIR_DOWN;
                         break;
                     case DIR_RIGHT:
                         break;
                     case DIR_LEFT:
-                        dir_ = DIR_BUTTOM;
+                        dir_ = DIR_DOWN;
                         break;
-                    case DIR_BUTTOM:
+                    case DIR_DOWN:
                         break;
                 }
             }
@@ -509,15 +509,15 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             new_vy = -(move_speed / 1f);
             if (kougeki_target_ == null) {
                 switch(dir_) {
-                    case Human.DIR_TOP:
+                    case Human.DIR_UP:
                         break;
                     case DIR_RIGHT:
-                        dir_ = DIR_TOP;
+                        dir_ = DIR_UP;
                         break;
                     case DIR_LEFT:
                         break;
-                    case DIR_BUTTOM:
-                        dir_ = DIR_TOP;
+                    case DIR_DOWN:
+                        dir_ = DIR_UP;
                         break;
                 }
             }
@@ -526,27 +526,27 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             new_vy = (move_speed / 1f);
             if (kougeki_target_ == null) {
                 switch(dir_) {
-                    case Human.DIR_TOP:
-                        dir_ = DIR_BUTTOM;
+                    case Human.DIR_UP:
+                        dir_ = DIR_DOWN;
                         break;
                     case DIR_RIGHT:
-                        dir_ = DIR_BUTTOM;
+                        dir_ = DIR_DOWN;
                         break;
                     case DIR_LEFT:
                         break;
-                    case DIR_BUTTOM:
+                    case DIR_DOWN:
                         break;
                 }
             }
         } else if (up) {
             new_vy = -(move_speed);
             if (kougeki_target_ == null) {
-                dir_ = Human.DIR_TOP;
+                dir_ = Human.DIR_UP;
             }
         } else if (buttom) {
             new_vy = move_speed;
             if (kougeki_target_ == null) {
-                dir_ = Human.DIR_BUTTOM;
+                dir_ = Human.DIR_DOWN;
             }
         } else if (right) {
             new_vx = move_speed;
@@ -816,8 +816,8 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         float x = x_;
         float y = y_;
         if (first != null) {
-            // Script kinds 0 and SCRIPT_WALK_EACH carry a target position.
-            if (first[0] == 0 || first[0] == SCRIPT_WALK_EACH) {
+            // Script kinds 0 and SCR_MOVE_ROUTE carry a target position.
+            if (first[0] == 0 || first[0] == SCR_MOVE_ROUTE) {
                 x = first[SCRIPT_X];
                 y = first[SCRIPT_Y];
             }
@@ -829,7 +829,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     public bool IsMoveScript() {
         int[] first = GetFirstScript();
         if (first != null) {
-            if (first[0] == 0 || first[0] == 1 || first[0] == SCRIPT_WALK_EACH) {
+            if (first[0] == 0 || first[0] == 1 || first[0] == SCR_MOVE_ROUTE) {
                 return true;
             }
         }
@@ -837,7 +837,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     }
     
     public bool IsOnlineMap() {
-        if (map_.data_.Check(Map.FLAG_ONLINE)) {
+        if (map_.data_.Check(data.MapData.FLAG_LOBBY_ONLINE)) {
             return true;
         }
 
@@ -858,7 +858,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     
     public int GetFrameLimitBuki () {
         int per = 100;	// 攻撃速度
-        if (type_ != TYPE_PLAYER) {
+        if (type_ != TYPE_RESIDENT) {
             per = 100;	// 攻撃速度 # ボツ
         }
         int frame = apdat_.resBody_.seb [GetKougekiSeb()].GetMaxFrame() * per / 100;
@@ -887,20 +887,20 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     /// </summary>
     public int GetFrame () {
         int per = 100;	// 攻撃速度
-        if (type_ != TYPE_PLAYER) {
+        if (type_ != TYPE_RESIDENT) {
             per = 60;	// 攻撃速度 # ボツ
         }
         int frame = frame_ * per / 100;
         if (state_ == STATE_WAIT) {
             return frame;
         }
-        if (state_ == STATE_WALK) {
+        if (state_ == STATE_NORMAL) {
             return frame_;
         }
         if (state_ == 5) {
             return frame;
         }
-        if (state_ == STATE_WALK_ATAREHANTEI) {
+        if (state_ == STATE_KOUGEKI) {
             return frame_;
         }
         if (state_ == 20) {
@@ -1037,7 +1037,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
 
             // Only my human's friend, when the owner has the Houkai job, fires owner skills 106
             // (targets within 120) and 107 (all players).
-            if (type_ == TYPE_FRIEND && owner_ == apdat_.GetMyHuman () && data.JobData.IsJob (data.JobData.JOB_HOUKAI, owner_.GetJobData (), owner_.GetJobSubData ())) {
+            if (type_ == TYPE_PET && owner_ == apdat_.GetMyHuman () && data.JobData.IsJob (data.JobData.JOB_HOUKAI, owner_.GetJobData (), owner_.GetJobSubData ())) {
                 for(int i=0; i<owner_.skillInfo_.Size(); i++) {
                     SkillInfo sk = owner_.skillInfo_.ElementAt(i);
                     if (sk.skillData_.id_ == 106) {
@@ -1101,7 +1101,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             if(GetSp() < sk.GetSp (this, true)) {
                 continue;
             }
-            if (type_ == TYPE_PLAYER) {
+            if (type_ == TYPE_RESIDENT) {
                 if (!IsEquipSkillOK (sk)) {
                     continue;
                 }
@@ -1235,8 +1235,8 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             
             x_ = mcp.drawX_ + 12;
             y_ = mcp.drawY_ + 12;
-        } else if (type_ == TYPE_PLAYER && onlineFriendId_ == -1) {	// プレイヤー
-            if (map.data_.Check(Map.FLAG_SCR)) {
+        } else if (type_ == TYPE_RESIDENT && onlineFriendId_ == -1) {	// プレイヤー
+            if (map.data_.Check(data.MapData.FLAG_BATTLE)) {
                 int count = 0;
                 
                 // Counts earlier offline players on this map so each gets a distinct start. The
@@ -1255,7 +1255,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
                     if (h.onlineFriendId_ != -1) {
                         continue;
                     }
-                    if (h.type_ != TYPE_PLAYER) {
+                    if (h.type_ != TYPE_RESIDENT) {
                         continue;
                     }
                     count++;
@@ -1273,8 +1273,8 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
                 x_ = mcp.drawX_ + 12;
                 y_ = mcp.drawY_ + 12;
             }
-        } else if (type_ == TYPE_FRIEND) {	// ペット
-            if (map.data_.Check(Map.FLAG_SCR)) {
+        } else if (type_ == TYPE_PET) {	// ペット
+            if (map.data_.Check(data.MapData.FLAG_BATTLE)) {
                 // Owner position is set first because GetPetPosition presumably reads it; position
                 // then comes from the pet offset.
                 x_ = owner_.x_;
@@ -1295,9 +1295,9 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         }
 
         if (type_ == TYPE_ENEMY) {
-            dir_ = Human.DIR_BUTTOM;
+            dir_ = Human.DIR_DOWN;
         } else {
-            dir_ = Human.DIR_TOP;
+            dir_ = Human.DIR_UP;
         }
 
         ClearVisit();
@@ -1305,18 +1305,18 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
         ClearScript();
         // The order matters: queues and scripts are cleared before battle init and the state
         // change, and the record is taken last.
-        if (battle_start && map.data_.Check (Map.FLAG_SCR)) {
+        if (battle_start && map.data_.Check (data.MapData.FLAG_BATTLE)) {
             InitBattle();
         }
 
-        if (map.data_.Check (Map.FLAG_SCR)) {
+        if (map.data_.Check (data.MapData.FLAG_BATTLE)) {
             // A dead character keeps its state on battle maps.
             if (GetHp() > 0) {
                 ChangeState(STATE_WAIT, true);
             }
-        } else if (map.data_.Check(Map.FLAG_ONLINE)) {
-            if (type_ == TYPE_FRIEND) {
-                ChangeState(STATE_WALK, false);
+        } else if (map.data_.Check(data.MapData.FLAG_LOBBY_ONLINE)) {
+            if (type_ == TYPE_PET) {
+                ChangeState(STATE_NORMAL, false);
             }else {
                 ChangeState(STATE_WAIT, true);
             }

@@ -20,7 +20,7 @@ namespace game {
 		{
 			int ex = (int)x_;
 			int ey = (int)y_ + (int)z_;
-			if (type_ == TYPE_TEKI) {
+			if (type_ == TYPE_ENEMY) {
 				apdat_.AddEffectBattleAnimation(map_.effect_, 54, ex, ey, 100, 0, -1, -1, -1);
 			} else {
 				apdat_.AddEffectBattleAnimation(map_.effect_, 53, ex, ey, 100, 0, -1, -1, -1);
@@ -41,7 +41,7 @@ namespace game {
 					return true;
 				}
 			} else {
-				if (type_ == TYPE_TEKI && state_ == 5) {
+				if (type_ == TYPE_ENEMY && state_ == 5) {
 					int sub = 96;
 					int sub2 = 96;
 					if (!BririlinMath.CheckHitPointRect(x_, y_, my.x_ - ((GameView.GetInstance().GetGameWidth() + sub) / 2), my.y_ - ((GameView.GetInstance().GetGameHeight() + sub2) / 2), GameView.GetInstance().GetGameWidth() + sub, GameView.GetInstance().GetGameHeight() + sub2)) {
@@ -55,7 +55,7 @@ namespace game {
 			if (state_ == STATE_SYOUKAN_MODORU) {
 				if (frame_ >= 12) {
 					forceQuestHumanStateCommandBytes_ = true;
-					ChangeState(STATE_YARARETA, false);
+					ChangeState(STATE_HIDE, false);
 				}
 				return true;
 			}
@@ -64,9 +64,9 @@ namespace game {
 			if (state_ == STATE_TEKI_NIGERU) {
 				frame_ = (frame_ + 1) % 32767;
 				if (frame_ >= 8) {
-					ChangeState(STATE_YARARETA, false);
+					ChangeState(STATE_HIDE, false);
 				}
-			} else if (state_ == STATE_YARARETA) {
+			} else if (state_ == STATE_HIDE) {
 				return true;
 			}
 
@@ -107,7 +107,7 @@ namespace game {
 			}
 
 			/* 仲間の中で、HPが少ない物/多い物を選ぶ、対象は仲間  */
-			if (type_ == TYPE_NAKAMA || type_ == TYPE_PET) {
+			if (type_ == TYPE_RESIDENT || type_ == TYPE_PET) {
 				Vector<Human> fpl = apdat_.battle_.GetPlayerList(true);
 				// Best and worst HP are tracked only when at least two party members are in
 				// battle. Both are cleared when the weakest member is above the threshold.
@@ -135,8 +135,8 @@ namespace game {
 			}
 
 			/* 困っている時の吹き出し表示 */
-			if (type_ != TYPE_TEKI) {
-				if (state_ == STATE_NORMAL || state_ == STATE_LOSE) {
+			if (type_ != TYPE_ENEMY) {
+				if (state_ == STATE_NORMAL || state_ == STATE_WAIT) {
 					// The bubble check runs once every 120 drawn frames, at phase 40, so bubbles
 					// do not flicker every frame.
 					if ((apdat_.drawCounter_ % 120) == 40) {
@@ -149,15 +149,15 @@ namespace game {
 					            pdtype = 99;
 					        } else if (CheckBattleParamBonus(SCR_FLAG_OFF)) {
 					            pdtype = 100;
-					        } else if (CheckBattleParamBonus(BattleParam.ID_POISON)) {
+					        } else if (CheckBattleParamBonus(SkillData.KOUKATYPE_OBIERU)) {
 					            pdtype = 96;
-					        } else if (CheckBattleParamBonus(BattleParam.ID_PARARYSIS)) {
+					        } else if (CheckBattleParamBonus(SkillData.KOUKATYPE_YARUKI_DOWN)) {
 					            pdtype = 97;
-					        } else if (CheckBattleParamBonus(BattleParam.ID_STONE)) {
+					        } else if (CheckBattleParamBonus(SkillData.KOUKATYPE_SYOUTEN)) {
 					            pdtype = 98;
-					        } else if (CheckBattleParamBonus(BattleParam.ID_DESJYOU)) {
+					        } else if (CheckBattleParamBonus(SkillData.KOUKATYPE_DOKU)) {
 					            pdtype = 101;
-					        } else if (CheckBattleParamBonus(BattleParam.ID_MIKIRI)) {
+					        } else if (CheckBattleParamBonus(SkillData.KOUKATYPE_KURAYAMI)) {
 					            pdtype = 102;
 					        } else if (CheckBattleParamBonus(SCR_SCRIPT_BIND)) {
 					            pdtype = 104;
@@ -197,7 +197,7 @@ namespace game {
 			if (GetHp() <= 0) {
 				// A character with no HP enters the pre-death state only once, and a character
 				// already dying or defeated keeps its state.
-				if (state_ != STATE_YARARETA && state_ != STATE_SHIBOU_MAE && state_ != STATE_SHIBOU) {
+				if (state_ != STATE_HIDE && state_ != STATE_SHIBOU_MAE && state_ != STATE_SHIBOU) {
 					ChangeState(STATE_SHIBOU_MAE, false);
 				}
 			}
@@ -211,12 +211,12 @@ namespace game {
 			Human firstMyDisMissal = null;        /* 主人公 (手下待機の効果が無い時) */
 
 			if (useSkill_ == null) {
-				if (type_ == TYPE_NAKAMA || type_ == TYPE_PET) {
+				if (type_ == TYPE_RESIDENT || type_ == TYPE_PET) {
 					// The support scan runs only when this character is free to act. It runs on
 					// frames where frame_ is a multiple of 24 and there is no target or busy
 					// state. A free-fight character with no wait left also qualifies. The player
 					// character always qualifies, unless its HP is gone or the battle is cleared.
-					if (this == my || !CheckBattleParamBonus(BattleParam.ID_STONE)) {
+					if (this == my || !CheckBattleParamBonus(SkillData.KOUKATYPE_SYOUTEN)) {
 						bool iki = true;
 						if (kougeki_target_ != null) iki = false;
 						if (frame_ % 24 != 0) iki = false;
@@ -226,8 +226,8 @@ namespace game {
 						if (script_.Size() != 0 && !IsMoveScript()) {
 							iki = false;
 						}
-						if (state_ == STATE_TATAKAI_KAME || state_ == STATE_WAZA || state_ == STATE_MAHOU) iki = false;
-						if (state_ == STATE_TATAKAI_FREE && frame_ > 1) {
+						if (state_ == STATE_KOUGEKI || state_ == STATE_WAZA || state_ == STATE_MAHOU) iki = false;
+						if (state_ == STATE_KOUGEKI_MACHI && frame_ > 1) {
 							if (kougekiWait_ != 0) {
 								iki = false;
 							} else {
@@ -245,10 +245,10 @@ namespace game {
 						}
 						if (iki) {
 							// The player character records itself as needing a player item when
-							// the ID_TOMAE bonus is absent, and as needing a dismissal item when
+							// the KOUKATYPE_HYOUZIYOU_TIKARAUP bonus is absent, and as needing a dismissal item when
 							// FLAG_DISMISSAL is absent. Both feed the auto-item choice below.
 							if (this == my) {
-								if (GetBattleParamBonus(BattleParam.ID_TOMAE) == null) {
+								if (GetBattleParamBonus(SkillData.KOUKATYPE_HYOUZIYOU_TIKARAUP) == null) {
 									firstFriendPlayer = this;
 								}
 								if (GetBattleParamBonus(FLAG_DISMISSAL) == null) {
@@ -280,10 +280,10 @@ namespace game {
 
 					            /* 他のキャラクターが回復・状態異常回復技を使用中 */
 					            if (!ReferenceEquals(this, my) && p != this && p.useSkill_ != null) {
-					                if (p.useSkill_.CheckKoukaType(p, SkillEffectData.TYPE_KAIHUKU)) {
+					                if (p.useSkill_.CheckKoukaType(p, SkillData.KOUKATYPE_HP_KAIHUKU)) {
 						                tougyoCandidate = p;
 							        }
-					                if (p.useSkill_.CheckKoukaType(p, SkillEffectData.TYPE_SYOUCYU)) {
+					                if (p.useSkill_.CheckKoukaType(p, SkillData.KOUKATYPE_JYOUTAI_CHIRYOU)) {
 					                    makamiCandidate = p;
 					                }
 					            }
@@ -308,13 +308,13 @@ namespace game {
 								(kaminariCandidate != null && syoucyuCandidate != null && AppData.Random(2) == 0)) {
 								if (null == tougyoCandidate) {
 									if (this != my) {
-										useSkl = GetRandomUseSkill(SkillEffectData.TYPE_KAIHUKU);
+										useSkl = GetRandomUseSkill(SkillData.KOUKATYPE_HP_KAIHUKU);
 										useSklTarget = kaminariCandidate;
 									}
 								}
 							} else if (syoucyuCandidate != null && makamiCandidate == null) {
 								if (this != my) {
-									useSkl = GetRandomUseSkill(SkillEffectData.TYPE_SYOUCYU);
+									useSkl = GetRandomUseSkill(SkillData.KOUKATYPE_JYOUTAI_CHIRYOU);
 									useSklTarget = syoucyuCandidate;
 								}
 							}
@@ -403,7 +403,7 @@ namespace game {
 					// After an item is used, the next use is held off for 20 frames. Stock is
 					// reduced before UseItem runs.
 					if (iddata != null) {
-						if (state_ == STATE_NORMAL || state_ == STATE_LOSE) {
+						if (state_ == STATE_NORMAL || state_ == STATE_WAIT) {
 							apdat_.battle_.autoItemWait_ = 20;
 						} else {
 							apdat_.battle_.autoItemWait_ = 20;
@@ -415,7 +415,7 @@ namespace game {
 				}
 			}
 
-			if (state_ == STATE_TATAKAI_FREE) {
+			if (state_ == STATE_KOUGEKI_MACHI) {
 				// Frame 1 of free fight sets a new attack wait, the attack speed plus a random
 				// amount, only when the old wait has run out.
 				if (frame_ == 1) {
@@ -442,7 +442,7 @@ namespace game {
 									procumTime = TokutyouData.TIME_SP_TARGET_MAX;
 								} else {
 									/* 主人公以外の仲間は、SP消費タイミング固定 */
-									if (this != my && type_ == TYPE_NAKAMA) {
+									if (this != my && type_ == TYPE_RESIDENT) {
 										procumTime = TokutyouData.TIME_SP_TARGET_MAX;
 									}
 								}
@@ -493,12 +493,12 @@ namespace game {
 									}
 								}
 								// A counter-attack always uses a normal attack, and a character
-								// with the ID_STONE bonus never uses a skill.
+								// with the KOUKATYPE_SYOUTEN bonus never uses a skill.
 								if (hangeki_) {
 									SetFukidashi(93, 30);
 									spHaiki = false;
 								}
-								if (CheckBattleParamBonus(BattleParam.ID_STONE)) {
+								if (CheckBattleParamBonus(SkillData.KOUKATYPE_SYOUTEN)) {
 									spHaiki = false;
 								}
 								SkillData usSkl = null;
@@ -506,12 +506,12 @@ namespace game {
 								if (spHaiki && GetSkillNum() > 0) {
 									usSkl = GetRandomUseSkill(-1);
 									if (usSkl != null){
-										if (usSkl.CheckKoukaType(this, SkillEffectData.TYPE_KAIHUKU)) {
+										if (usSkl.CheckKoukaType(this, SkillData.KOUKATYPE_HP_KAIHUKU)) {
 											/* 回復系はめったに使わない */
 											if (AppData.Random(100) >= 3) {
 												usSkl = null;
 											}
-										} else if (usSkl.CheckKoukaType(this, SkillEffectData.TYPE_SYOUCYU)) {
+										} else if (usSkl.CheckKoukaType(this, SkillData.KOUKATYPE_JYOUTAI_CHIRYOU)) {
 											/* 状態異常回復は使わない */
 											usSkl = null;
 										} else if (usSkl.IsJyoutaiIjyou(this, true)) {
@@ -534,7 +534,7 @@ namespace game {
 								if (usSkl != null) {
 									UseSkill(usSkl);
 								} else {
-									ChangeState(STATE_TATAKAI_KAME, false);
+									ChangeState(STATE_KOUGEKI, false);
 									ClearMoveScript();
 								}
 							} else {
@@ -606,7 +606,7 @@ namespace game {
 												// following.
 												if (!CheckKyoriHanareteru(kougeki_target_, yari_igv)) {
 													/* 攻撃距離内に入ったら位置を固定する */
-													if (kougeki_target_.IsMoveScript() || type_ == TYPE_TEKI || this == my) {
+													if (kougeki_target_.IsMoveScript() || type_ == TYPE_ENEMY || this == my) {
 														kougeki_target_seize_ = true;
 														flag_ = BitUtil.Off(flag_, FLAG_DASH);
 														kotei = true;
@@ -645,7 +645,7 @@ namespace game {
 						}
 					}
 				}
-			} else if (state_ == STATE_TATAKAI_KAME) {
+			} else if (state_ == STATE_KOUGEKI) {
 				useSkill_ = null;
 				motkougekiLenR = GetFrameLimitBuki();
 				int kougekiFrame = GetKougekiHitFrame();
@@ -662,9 +662,9 @@ namespace game {
 					int cl2 = cl;
 					cl2 += SCR_SCRIPT_BIND;
 					int ra_taisyou = 0;
-					if (type_ == TYPE_PET || type_ == TYPE_TEKI) {
+					if (type_ == TYPE_PET || type_ == TYPE_ENEMY) {
 						ra_taisyou = GetCharacter().kougekiTaisyou_;
-						if (ra_taisyou == 0 && GetTokutyouKoukaValue(TokuseiEffectData.TYPE_KOUGEKI_TAISYOU_FREE) > 0) {
+						if (ra_taisyou == 0 && GetTokutyouKoukaValue(TokutyouData.KOUKA_SYUUI_KOUGEKI) > 0) {
 							ra_taisyou = 1; //前方の相手を殴る
 						}
 					} 
@@ -692,8 +692,8 @@ namespace game {
 						}
 						// The must-critical trait gives a second chance at a critical, in percent,
 						// on top of the normal critical roll.
-						if (GetTokutyouKoukaValue(TokuseiEffectData.TYPE_MUST_CRITICAL) > 0 ){
-							if (AppData.Random(100) < GetTokutyouKoukaValue(TokuseiEffectData.TYPE_MUST_CRITICAL)) {
+						if (GetTokutyouKoukaValue(TokutyouData.KOUKA_CRITICAL_UP) > 0 ){
+							if (AppData.Random(100) < GetTokutyouKoukaValue(TokutyouData.KOUKA_CRITICAL_UP)) {
 								krt = true;
 								picrt = true;
 							}
@@ -741,14 +741,14 @@ namespace game {
 							if (kougeki_shitekitta_ != null) {
 								if (kougeki_target_ != kougeki_shitekitta_) {
 									bool hantei = false;
-									if (type_ == TYPE_TEKI) {
+									if (type_ == TYPE_ENEMY) {
 										/* プレイヤーサイドではない */
-										if (kougeki_shitekitta_.type_ != TYPE_TEKI) {
+										if (kougeki_shitekitta_.type_ != TYPE_ENEMY) {
 											hantei = true;
 										}
-									} else if (type_ == TYPE_NAKAMA || type_ == TYPE_PET) {
+									} else if (type_ == TYPE_RESIDENT || type_ == TYPE_PET) {
 										/* プレイヤーサイドであったが前提 */
-										if (kougeki_shitekitta_.type_ == TYPE_TEKI) {
+										if (kougeki_shitekitta_.type_ == TYPE_ENEMY) {
 											hantei = true;
 										}
 									}
@@ -757,7 +757,7 @@ namespace game {
 										kougekiWait_ = 0;
 										trace_ = 101;
 										SetTarget(kougeki_shitekitta_, true, null);
-										if (state_ == STATE_TATAKAI_FREE) {
+										if (state_ == STATE_KOUGEKI_MACHI) {
 											/* フレーム２で実行される目標策定をやり直させる */
 											if (frame_ == 0) {
 												hangeki_ = true;
@@ -782,9 +782,9 @@ namespace game {
 				if (f >= motkougekiLenR) {
 					ChangeState(STATE_SHIBOU, false);
 					apdat_.AddEffectBattleAnimation(map_.effect_, 9, (int)x_, (int)y_, 0);
-					if (!apdat_.CheckAlreadyEvent(Event.EVENT_ID_JYUMIN_SHIBOU_EVENT)) {
+					if (!apdat_.CheckAlreadyEvent(EventData.EVENT_ID_JYUMIN_SHIBOU_EVENT)) {
 						/* 住民が死んだ際のイベント */
-						apdat_.ExecEvent(Event.EVENT_ID_JYUMIN_SHIBOU_EVENT, null, null);
+						apdat_.ExecEvent(EventData.EVENT_ID_JYUMIN_SHIBOU_EVENT, null, null);
 					}
 				}
 			} else if (state_ == STATE_WAZA || state_ == STATE_MAHOU) {
@@ -813,7 +813,7 @@ namespace game {
 						if (state_ == STATE_MAHOU) {
 							int mgL = GetMahouDistance(useSkill_);
 							/* ペットか敵 */
-							if ((type_ == TYPE_PET || type_ == TYPE_TEKI)) {
+							if ((type_ == TYPE_PET || type_ == TYPE_ENEMY)) {
 								/* 魔法が遠ければ魔法のレンジを使う */
 								if (mgL > lenR) {
 									lenR = mgL;
@@ -840,7 +840,7 @@ namespace game {
 							targets = GetZeninTargetList(120);
 						/* 味方全員 */
 						} else if (ra_taisyou == 5) {
-							if (type_ == TYPE_TEKI) {
+							if (type_ == TYPE_ENEMY) {
 								targets = GetNearNakamaList(48);
 							} else {
 								targets = apdat_.battle_.GetPlayerList(true);
@@ -858,7 +858,7 @@ namespace game {
 						/* 自分と自分のペット */
 						} else if (ra_taisyou == 7) {
 							/* 仲間指定とはいえ、とりあえず全部ひとまず見る */
-							if (type_ == TYPE_TEKI) {
+							if (type_ == TYPE_ENEMY) {
 								targets = GetNearNakamaList(48);
 							} else {
 								targets = apdat_.battle_.GetPlayerList(false);
@@ -874,7 +874,7 @@ namespace game {
 						/* 自分と自分のペットと仲間 */
 						} else if (ra_taisyou == 87) {
 							/* 仲間指定とはいえ、とりあえず全部ひとまず見る */
-							if (type_ == TYPE_TEKI) {
+							if (type_ == TYPE_ENEMY) {
 								targets = GetNearNakamaList(48);
 							} else {
 								targets = apdat_.battle_.GetPlayerList(false);
@@ -885,7 +885,7 @@ namespace game {
 								if (hm == this || hm.owner_ == this) {
 									continue;
 								}
-								if (hm.type_ == TYPE_NAKAMA) {
+								if (hm.type_ == TYPE_RESIDENT) {
 									continue;
 								}
 								targets.RemoveElementAt(i);
@@ -907,7 +907,7 @@ namespace game {
 				// to free fight.
 				if (f >= motkougekiLenR) {
 					kougekiWait_ = GetKougekiSpeedFrame() + AppData.Random2(16);
-					ChangeState(STATE_TATAKAI_FREE, false);
+					ChangeState(STATE_KOUGEKI_MACHI, false);
 					useSkill_ = null;
 				}
 			}
@@ -924,8 +924,8 @@ namespace game {
 					// Pets and offline companions return to their slot near the player character
 					// when idle, escaping, or more than 120 away from the player character. They
 					// join the player character's target once close.
-					if (type_ == TYPE_PET || (type_ == TYPE_NAKAMA && GetOnlineFriendId() == -1)) {
-						if (state_ == STATE_NORMAL || state_ == STATE_LOSE || apdat_.battle_.escape_) {
+					if (type_ == TYPE_PET || (type_ == TYPE_RESIDENT && GetOnlineFriendId() == -1)) {
+						if (state_ == STATE_NORMAL || state_ == STATE_WAIT || apdat_.battle_.escape_) {
 							if (kougeki_target_ == null || CheckKyoriHanareteru(my, 120)) {
 								if (apdat_.battle_.escape_ && kougeki_target_ != null) {
 									trace_ = 103;
@@ -942,7 +942,7 @@ namespace game {
 										offsetIndex_ = pt[2];
 										ite = 24;
 									}
-									if (type_ == TYPE_NAKAMA) {
+									if (type_ == TYPE_RESIDENT) {
 										pt = GetFriendPosition();
 										offsetIndex_ = pt[2];
 										ite = 24;
@@ -957,7 +957,7 @@ namespace game {
 										TooikaraChikaduku(pt[0], pt[1], ite);
 									} else {
 										/* 近いので、主人公が戦闘中だったら主人公が戦っている対象を攻撃する */
-										if (my.state_ != STATE_NORMAL && my.state_ != STATE_LOSE) {
+										if (my.state_ != STATE_NORMAL && my.state_ != STATE_WAIT) {
 											if (my.kougeki_target_ != null) {
 												trace_ = 104;
 												SetTarget(my.kougeki_target_, true, null);
@@ -972,7 +972,7 @@ namespace game {
 			}
 
 			/* まだ攻撃対象がなければ対象を探す */
-			if (state_ == STATE_NORMAL || state_ == STATE_LOSE) {
+			if (state_ == STATE_NORMAL || state_ == STATE_WAIT) {
 				if (kougeki_target_ == null) {
 					// The idle search radius is 36, or 52 for the player character, and 480 when
 					// auto run is on.
@@ -1013,7 +1013,7 @@ namespace game {
 				} else {
 					/* ターゲットはまだ存在する */
 					if (script_.Size() == 0) {
-						ChangeState(STATE_TATAKAI_FREE, false);
+						ChangeState(STATE_KOUGEKI_MACHI, false);
 					}
 				}
 			}
@@ -1027,7 +1027,7 @@ namespace game {
 			_near_nakama_list_ret.RemoveAllElements();
 
 			Vector<Human> hl = null;
-			if (type_ == TYPE_TEKI) {
+			if (type_ == TYPE_ENEMY) {
 				hl = apdat_.battle_.GetEnemyList(true);
 			} else {
 				hl = apdat_.battle_.GetPlayerList(true);
@@ -1066,7 +1066,7 @@ namespace game {
 			_near_target_list_ret.RemoveAllElements();
 
 			Vector<Human> hl = null;
-			if (type_ == TYPE_TEKI) {
+			if (type_ == TYPE_ENEMY) {
 				hl = apdat_.battle_.GetPlayerList(true);
 			} else {
 				hl = apdat_.battle_.GetEnemyList(true);

@@ -508,7 +508,7 @@ namespace game {
 			if (human != null && skillData == null) {
 				int[] heal_assi = human.GetBattleParamBonus(20);
 				if (heal_assi != null) {
-					SkillData heal_assist_skill = apdat_.skillData_[heal_assi[(int)Human.ParamBonusIdx.SKILL_ID]];
+					SkillData heal_assist_skill = apdat_.skillData_[heal_assi[Human.BATTLE_PARAM_BONUS_SKILLID]];
 					int baitai = heal_assist_skill.GetIryoku(human, true);
 					// Heal is damage times the skill power over 100, for example 40 damage at
 					// power 25 heals 10; a result under 1 is raised to 3 rather than 1.

@@ -334,6 +334,7 @@ namespace game
 		public const int TYPE_CUSTOMER = 1;
 		public const int TYPE_PET = 2;
 		public const int TYPE_ENEMY = 3;
+		public const int TYPE_NPC = 4; // 広場の店番など
 
 		public int eye_;
 		public float x_;
@@ -407,6 +408,14 @@ namespace game
 		public const int STATE_SYOUKAN = 28;
 		public const int STATE_SYOUKAN_MODORU = 29;
 		public const int STATE_TEKI_NIGERU = 30; // 逃げる
+
+		// 攻撃待ちの残りフレームがこれ以下になると攻撃に入れる
+		public const int ATTACK_READY_POINT = 30;
+		// マップのエフェクト種類(ダメージ数字)
+		public const int EFFECT_DAMAGE_DAMAGE = 24;
+		public const int EFFECT_DAMAGE_ADD = 25;
+		// フレンドの状態:登録済み
+		public const int FRIEND_JOIN = 1;
 		public int state_;
 		
 		public int fukidashiTime_;
@@ -466,6 +475,9 @@ namespace game
 		public const int SCR_ACTION = 19; 
 		public const int SCR_OVERWRITE_SEB = 20; // スクリプトの代わりに本来使用されるseb
 		public const int SCR_MOVE2 = 21;
+		// 移動スクリプトの目的地の位置
+		public const int SCRIPT_X = 1;
+		public const int SCRIPT_Y = 2;
 
 		int overwriteSeb_;
 		

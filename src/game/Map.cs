@@ -219,7 +219,7 @@ namespace game
 						{
 							continue;
 						}
-						if (model.Check(ChipModel.MERGE))
+						if (model.Check(ChipModel.FLAG_CONTINUE))
 						{
 							mapchip.MergeAround();
 						}
@@ -343,11 +343,11 @@ namespace game
 								else
 								{
 									MapChip mapchip = this.mapchips_[iy][ix];
-									if (data.type_ == ChipModel.TYPE_BATTLE_START && this.data_.Check(MapData.BATTLE))
+									if (data.type_ == ChipModel.TYPE_START_POS && this.data_.Check(MapData.FLAG_BATTLE))
 									{
 										this.battleStartChip_.AddElement(mapchip);
 									}
-									else if (data.Check(ChipModel.STRUCTURE))
+									else if (data.Check(ChipModel.FLAG_GROUND))
 									{
 										for (int i2 = data.structure_.Length - 1; i2 >= 0; i2--)
 										{
@@ -408,7 +408,7 @@ namespace game
 			right = this.mapchips_[t][r].drawX_ + STEP_X;
 			top = this.mapchips_[t][l].drawY_;
 			bottom = this.mapchips_[b][r].drawY_ + STEP_Y;
-			if (!this.data_.Check(MapData.BATTLE) && !this.data_.Check(MapData.BOSS))
+			if (!this.data_.Check(MapData.FLAG_BATTLE) && !this.data_.Check(MapData.FLAG_BOSS))
 			{
 				left = this.mapchips_[b][l].drawX_ - 120;
 				right = this.mapchips_[t][r].drawX_ + STEP_X + 120;
@@ -665,7 +665,7 @@ namespace game
 						{
 							build_frame = model.structureFrame_[i][j];
 						}
-						if (build_model.Check(ChipModel.CONSTRUCTION))
+						if (build_model.Check(ChipModel.FLAG_BUILDING))
 						{
 							Building building = new Building(this, lx, ly);
 							building.SetModelId(build_model.id_, build_frame);
@@ -713,7 +713,7 @@ namespace game
 			}
 			// On maps that pass Check(4), each placement outside loading takes one item from the
 			// player's stock, never below 0. Destruct gives it back.
-			if (!this.loading_ && this.data_.Check(4) && model.Check(ChipModel.BUILD_ITEM))
+			if (!this.loading_ && this.data_.Check(4) && model.Check(ChipModel.FLAG_UNIQUE))
 			{
 				if (model.refId_ != -1)
 				{
@@ -782,11 +782,11 @@ namespace game
 							this.DestructGround(m);
 						}
 					}
-					bool merge = under_model != null && under_model.Check(ChipModel.MERGE);
+					bool merge = under_model != null && under_model.Check(ChipModel.FLAG_CONTINUE);
 					if (model.structure_[i][j] != -1)
 					{
 						m.InsertUnderStack(buildId, frame, -1, -1, 0);
-						if (model.Check(ChipModel.MERGE))
+						if (model.Check(ChipModel.FLAG_CONTINUE))
 						{
 							ModelObject top = this.mapchips_[yi][xi].GetUnderStackTop();
 							int merge_frame = this.GetMergeFrame(xi, yi, buildId);
@@ -825,7 +825,7 @@ namespace game
 			}
 			ChipModel model = this.apdat_.chipModels_[modelId];
 			int res = 0;
-			if (!model.Check(ChipModel.MERGE))
+			if (!model.Check(ChipModel.FLAG_CONTINUE))
 			{
 				return -1;
 			}
@@ -857,7 +857,7 @@ namespace game
 					flag |= (1 << i);
 				}
 			}
-			if (model.type_ != ChipModel.TYPE_ROAD)
+			if (model.type_ != ChipModel.TYPE_DOURO)
 			{
 				int addFrame = 0;
 				// Surrounded on all sides: the frame is 15 plus the corner bits. A corner bit
@@ -979,7 +979,7 @@ namespace game
 						}
 					}
 				}
-				if (data.Check(ChipModel.BUILD_ITEM))
+				if (data.Check(ChipModel.FLAG_UNIQUE))
 				{
 					if (data.refId_ != -1)
 					{
@@ -1177,7 +1177,7 @@ namespace game
 								able = false;
 							}
 						}
-						if (model == null || model.Check(ChipModel.PASSABLE_STRUCTURE) == false)
+						if (model == null || model.Check(ChipModel.FLAG_WALK) == false)
 						{
 							able = false;
 						}
@@ -1214,7 +1214,7 @@ namespace game
 				}
 			}
 			// This writes to _routeMapDFS even when a different nodeMap was passed in.
-			if (!mapchips_[yi][xi].Check(ChipModel.PASSABLE_STRUCTURE))
+			if (!mapchips_[yi][xi].Check(ChipModel.FLAG_WALK))
 			{
 				this._routeMapDFS[yi][xi][0] = int.MaxValue;
 			}
@@ -1424,16 +1424,16 @@ namespace game
 								// passable ground, and a building cell only when it is a visit
 								// position.
 								case C3TYPE_DEFAULT:
-									if (!model.Check(ChipModel.PASSABLE_STRUCTURE) && model.Check(2))
+									if (!model.Check(ChipModel.FLAG_WALK) && model.Check(2))
 									{
 										nextCost = int.MaxValue;
 										isFixed = false;
 									}
 									else
 									{
-										if (!model.Check(ChipModel.PASSABLE_STRUCTURE))
+										if (!model.Check(ChipModel.FLAG_WALK))
 										{
-											if (nextChip.IsConstructing() || structureBuildingTmp == null || (structureBuildingTmp != ownerBuilding && structureBuildingTmp != destinationBuilding) || !model.Check(ChipModel.PASSABLE_GROUND))
+											if (nextChip.IsConstructing() || structureBuildingTmp == null || (structureBuildingTmp != ownerBuilding && structureBuildingTmp != destinationBuilding) || !model.Check(ChipModel.FLAG_GROUND))
 											{
 												nextCost = int.MaxValue;
 												isFixed = false;
@@ -1599,7 +1599,7 @@ namespace game
 			}
 			// A start cell that is not itself passable is marked unreachable in default mode so
 			// callers can tell the route began inside a structure.
-			if (this.c3Type_ == C3TYPE_DEFAULT && !mapchips_[yi1][xi1].Check(ChipModel.PASSABLE_STRUCTURE))
+			if (this.c3Type_ == C3TYPE_DEFAULT && !mapchips_[yi1][xi1].Check(ChipModel.FLAG_WALK))
 			{
 				this.routeMap_[yi1][xi1][0] = int.MaxValue;
 			}
@@ -2266,13 +2266,13 @@ namespace game
 			{
 				var h = this.apdat_.humans_.ElementAt(i);
 				h.kougeki_target_ = null;
-				if (h.type_ == Human.TYPE_OTERA_ENEMY)
+				if (h.type_ == Human.TYPE_ENEMY)
 				{
 					this.apdat_.RemoveHuman(h);
 				}
 				if (bossmap)
 				{
-					if (h.type_ == Human.TYPE_OTHER && !h.IsMyChara())
+					if (h.type_ == Human.TYPE_RESIDENT && !h.IsMyChara())
 					{
 						if (h.friend_ != null && h.mapHome_ != null)
 						{
@@ -2299,7 +2299,7 @@ namespace game
 
 		public Vector<MapChip> GetStartPos()
 		{
-			if (this.data_.Check(MapData.BATTLE))
+			if (this.data_.Check(MapData.FLAG_BATTLE))
 			{
 				return this.battleStartChip_;
 			}
@@ -2313,7 +2313,7 @@ namespace game
                     {
 						continue;
                     }
-					if (chip.GetModel().type_ == ChipModel.TYPE_BATTLE_START)
+					if (chip.GetModel().type_ == ChipModel.TYPE_START_POS)
 					{
 						vec.AddElement(chip);
 					}
@@ -2380,7 +2380,7 @@ namespace game
 				{
 					continue;
 				}
-				if (data.Check(ModelObject.DESCRIPTION) == false)
+				if (data.Check(ChipModel.FLAG_SELECT) == false)
 				{
 					continue;
 				}
@@ -2404,7 +2404,7 @@ namespace game
 				{
 					continue;
 				}
-				if (data.Check(ModelObject.DESCRIPTION) == false)
+				if (data.Check(ChipModel.FLAG_SELECT) == false)
 				{
 					continue;
 				}
@@ -2412,7 +2412,7 @@ namespace game
 				{
 					continue;
 				}
-				if (data.type_ == ChipModel.TYPE_CHAR)
+				if (data.type_ == ChipModel.TYPE_NPC)
 				{
 					continue;
 				}
@@ -2458,7 +2458,7 @@ namespace game
 				{
 					continue;
 				}
-				if (building.GetModel().Check(ModelObject.DESCRIPTION) == false)
+				if (building.GetModel().Check(ChipModel.FLAG_SELECT) == false)
 				{
 					continue;
 				}
@@ -2692,7 +2692,7 @@ namespace game
 		/// Orders attacking humans by kougekiWait_, with attackUniqueId_ breaking ties. Returns
 		/// early while any skill is in its first half or an attack has not reached its hit frame.
 		/// Then it takes timeSpan frames off the waits until the first wait reaches 0. With three
-		/// or more attackers of type TYPE_OTERA_ENEMY the ready point is halved. On an online quest
+		/// or more attackers of type TYPE_ENEMY the ready point is halved. On an online quest
 		/// only the leader runs this.
 		/// </summary>
 		public void UpdateHumanAttackInfo()
@@ -2714,11 +2714,11 @@ namespace game
 				if (human.IsStateSkill() && human != apdat_.GetMyHuman())
 				{
 					int skillTime = 0;
-					if (human.state_ == Human.WAZA)
+					if (human.state_ == Human.STATE_WAZA)
 					{
 						skillTime = human.GetFrameLimitWaza();
 					}
-					else if (human.state_ == Human.MAHOU)
+					else if (human.state_ == Human.STATE_MAHOU)
 					{
 						skillTime = human.GetFrameLimitMahou();
 					}
@@ -2737,15 +2737,15 @@ namespace game
 				{
 					return;
 				}
-				if (human.state_ == Human.ATTACK)
+				if (human.state_ == Human.STATE_KOUGEKI_MACHI)
 				{
 					bool flag = false;
 					for (int j = 0; j < _chk_attack_humans.Size(); j++)
 					{
 						var human2 = _chk_attack_humans.ElementAt(j);
-						if (human2.state_ == Human.ATTACK)
+						if (human2.state_ == Human.STATE_KOUGEKI_MACHI)
 						{
-							if (human2.state_ == Human.ATTACK && human.kougekiWait_ == human2.kougekiWait_)
+							if (human2.state_ == Human.STATE_KOUGEKI_MACHI && human.kougekiWait_ == human2.kougekiWait_)
 							{
 								if (human.attackUniqueId_ < human2.attackUniqueId_)
 								{
@@ -2767,7 +2767,7 @@ namespace game
 						_chk_attack_humans.AddElement(human);
 					}
 					
-					if (human.type_ == Human.TYPE_OTERA_ENEMY)
+					if (human.type_ == Human.TYPE_ENEMY)
 					{
 						petnum++;
 					}
@@ -2789,7 +2789,7 @@ namespace game
 				{
 					timeSpan = human.kougekiWait_ - jouge;
 				}
-				if (human.state_ == Human.ATTACK)
+				if (human.state_ == Human.STATE_KOUGEKI_MACHI)
 				{
 					int i;
 					for (i = 0; i < _chk_attack_humans.Size(); i++)
@@ -2799,7 +2799,7 @@ namespace game
 						{
 							continue;
 						}
-						if (human2.state_ == Human.ATTACK)
+						if (human2.state_ == Human.STATE_KOUGEKI_MACHI)
 						{
 							human2.kougekiWait_ = AppData.ClampMin(human2.kougekiWait_ - timeSpan, 0);
 							if (human2.kougekiWait_ <= 0)
