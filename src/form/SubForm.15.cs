@@ -200,7 +200,6 @@ namespace form
 			KOUNYUU_MACHI_LIST2,
 			KIYAKU,
 			WINDOW_FORM_EDITOR,
-			TUTORIAL,	// 初期チュートリアル
 			/// <summary>
 			/// Count sentinel, equal to the number of real types; keep it last and never open it as
 			/// a window.

@@ -511,8 +511,8 @@ namespace form
 					frame2_		= 0;
 				}
 				
-			} else if (type_ == TYPE.TUTORIAL) {
-				// 初期チュートリアル
+			} else if (type_ == TYPE.TALK) {
+				// 会話 (初期チュートリアルなど)
 				textLay_.Frame();
 				apdat_.resCom_.seb[8].Frame();
 				if (canvas_.CheckKeyPulse(bririlin.unity.ui.Canvas.IN_PUSH) ||

@@ -1,5 +1,14 @@
-// SCAFFOLD
 namespace form
 {
-	public class SubFormSetumeiSub { }
-}
+	/// <summary>
+	/// 説明のサブフォーム (編集可能)
+	/// </summary>
+	public class SubFormSetumeiSub : SubFormSetumei
+	{
+		// 説明文を設定する
+		public void SetText(string text)
+		{
+			this.text7_ = text;
+		}
+	}
+} // namespace form

@@ -521,7 +521,7 @@ namespace form {
 
 
 			int pound_cnt = POUND_PRESS_CNT;
-			if (canvas_.CheckKeyState(Key.STATE.POUND)) {
+			if (canvas_.CheckKeyState(Key.canvasKeyId_[Key.ID.POUND])) {
 				POUND_PRESS_CNT++;
 				if (POUND_PRESS_CNT > 80) {
 					return Push(new SpForm());
@@ -579,13 +579,13 @@ namespace form {
 						return true;
 					}
 
-					if (canvas_.CheckKeyRepeat(Key.STATE._UP)) {
+					if (canvas_.CheckKeyRepeat(Canvas.IN_UP)) {
 						// Adding cnt before taking the modulo keeps the index non-negative. With
 						// cnt=2, moving up from 0 gives (0-1+2)%2 = 1, so the cursor wraps.
 						migrationSelect_ = (migrationSelect_ - 1 + cnt) % cnt;
-					} else if (canvas_.CheckKeyRepeat(Key.STATE._DOWN)) {
+					} else if (canvas_.CheckKeyRepeat(Canvas.IN_DOWN)) {
 						migrationSelect_ = (migrationSelect_ + 1 + cnt) % cnt;
-					} else if (canvas_.CheckKeyPulse(Key.STATE.FIRE)) {
+					} else if (canvas_.CheckKeyPulse(Canvas.IN_PUSH)) {
 						if (migrationSelect_ == 0) {
 							dialog_ = SubForm.MakeDialog(LT("ゲームデータの移行を始めます"), LT("はい\tいいえ"));
 							return Push(dialog_);
@@ -638,11 +638,11 @@ namespace form {
 					}
 				}
 
-				if (canvas_.CheckKeyRepeat(Key.STATE._UP)) {
+				if (canvas_.CheckKeyRepeat(Canvas.IN_UP)) {
 					// Same wrap rule as the migration cursor, with MENU_END (3) entries.
 					selMenu_ = (selMenu_ - 1 + MENU_END) % MENU_END;
 				}
-				if (canvas_.CheckKeyRepeat(Key.STATE._DOWN)) {
+				if (canvas_.CheckKeyRepeat(Canvas.IN_DOWN)) {
 					selMenu_ = (selMenu_ + 1 + MENU_END) % MENU_END;
 				}
 
@@ -663,7 +663,7 @@ namespace form {
 					_finishTitleAnim = true;
 				}
 
-				if (canvas_.CheckKeyPulse(Key.STATE.FIRE)) {
+				if (canvas_.CheckKeyPulse(Canvas.IN_PUSH)) {
 					if(!_finishTitleAnim){
 						_finishTitleAnim = true;
 						titleFrame_ = 300;
