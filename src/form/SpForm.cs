@@ -55,7 +55,7 @@ namespace form
 				}
 			}
 			lines_ = lines.ToArray();
-			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.MODORU], null, null);
+			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.MODORU], null, null);
 			return true;
 		}
 

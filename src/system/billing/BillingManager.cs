@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using bririlin.unity.billing;
 using bririlin.unity.util;
 using java.io;
 using java.lang;
@@ -103,7 +102,7 @@ namespace system.billing
 				{
 					continue;
 				}
-				item.price_ = AppStore.GetPrice(item.GetProductId());
+				item.price_ = bririlin.unity.billing.AppStore.GetPrice(item.GetProductId());
 			}
 			itemsLoaded_ = true;
 		}
@@ -114,7 +113,7 @@ namespace system.billing
 		/// </summary>
 		public bool Purchase(BillingItem item)
 		{
-			if (AppStore.Purchase(item.GetProductId()) == null)
+			if (bririlin.unity.billing.AppStore.Purchase(item.GetProductId()) == null)
 			{
 				return false;
 			}
@@ -128,7 +127,7 @@ namespace system.billing
 		/// </summary>
 		public bool CheckNextConsume()
 		{
-			string[][] orders = AppStore.GetOrders();
+			string[][] orders = bririlin.unity.billing.AppStore.GetOrders();
 			for (int i = 0; i < orders.Length; i++)
 			{
 				if (!applied_.Contains(orders[i][0]) && GetItem(orders[i][1]) != null)
@@ -147,7 +146,7 @@ namespace system.billing
 		{
 			lock (this)
 			{
-				string[][] orders = AppStore.GetOrders();
+				string[][] orders = bririlin.unity.billing.AppStore.GetOrders();
 				for (int i = 0; i < orders.Length; i++)
 				{
 					string orderId = orders[i][0];
@@ -239,7 +238,7 @@ namespace system.billing
 				}
 				if (task.orderId_ != null && task.item_.GetProvisionType().Equals(consumeType_))
 				{
-					AppStore.Consume(task.orderId_);
+					bririlin.unity.billing.AppStore.Consume(task.orderId_);
 				}
 			}
 			Save();

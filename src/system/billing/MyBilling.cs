@@ -102,9 +102,9 @@ namespace system.billing
             }
             if (task.type_ == 0)
             {
-                // A ticket purchase that would push the saved count past TICKET_MAX is refused and
+                // A ticket purchase that would push the held count past TICKET_MAX is refused and
                 // left pending; for example 99,000 held plus 1,500 is over 99,999.
-                if (task.IsItem() && task.provisionType_.Equals(TICKET_PRODUCT) && (int)apdat_.save_.ints[18] + task.provisionValueI_.Get() > TICKET_MAX)
+                if (task.IsItem() && SecureString.ToString(task.provisionType_).Equals(TICKET_PRODUCT) && apdat_.GetMedal() + task.provisionValueI_.Get() > TICKET_MAX)
                 {
                     return false;
                 }

@@ -103,7 +103,7 @@ namespace system.form
 		private void SetSoftlabel()
 		{
 			MyFormEditor.SoftLabel.SOFT soft1 = threadState_ == THSTATE_NONE ? MyFormEditor.SoftLabel.SOFT.MODORU : MyFormEditor.SoftLabel.SOFT.NONE;
-			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[(int)soft1], null, null);
+			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[soft1], null, null);
 		}
 
 		public override bool Update()

@@ -32,7 +32,7 @@ namespace system.form
 		{
 			base.Init();
 			CheckInstalled();
-			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.MODORU], null, null);
+			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.MODORU], null, null);
 			return true;
 		}
 

@@ -31,7 +31,7 @@ namespace system.form
 		{
 			base.Init();
 			MyLineup.GetInstance().SetShown();
-			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[(int)MyFormEditor.SoftLabel.SOFT.MODORU], null, null);
+			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.MODORU], null, null);
 			return true;
 		}
 

@@ -383,7 +383,7 @@ namespace system.form
 				soft1 = MyFormEditor.SoftLabel.SOFT.NONE;
 				soft0 = MyFormEditor.SoftLabel.SOFT.NONE;
 			}
-			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[(int)soft0], MyFormEditor.SoftLabel.softLabels_[(int)soft1], null, null);
+			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[soft0], MyFormEditor.SoftLabel.softLabels_[soft1], null, null);
 		}
 		
 		public void ThreadStart(int type)
@@ -474,7 +474,7 @@ namespace system.form
 						info.image_ = Image.Load(data.GetData("d0"));
 						string[] vals = StringUtil.Split(data.GetString("s1"), ",");
 						info.year_ = java.lang.JInteger.ParseInt(vals[0]);
-						info.money_ = java.lang.JInteger.ParseInt(vals[1]);
+						info.month_ = java.lang.JInteger.ParseInt(vals[1]);
 						info.week_ = java.lang.JInteger.ParseInt(vals[2]);
 						info.money_ = java.lang.JLong.ParseLong(vals[3]);
 						userRecords[i] = info;

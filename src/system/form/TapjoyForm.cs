@@ -1,4 +1,3 @@
-using bririlin.unity.ad;
 using bririlin.unity.util;
 using java.lang;
 using main;
@@ -18,7 +17,7 @@ namespace system.form
 
 		public static void ShowOfferwall()
 		{
-			Offerwall.Show();
+			bririlin.unity.ad.Offerwall.Show();
 			shown_ = true;
 		}
 
@@ -40,7 +39,7 @@ namespace system.form
 			{
 				try
 				{
-					int balance = Offerwall.GetBalance();
+					int balance = bririlin.unity.ad.Offerwall.GetBalance();
 					if (balance > balance_)
 					{
 						AppData.GetInstance().AddMedal(balance - balance_, 1);

@@ -105,7 +105,7 @@ namespace system.friend
 
 		public Friend GetFriend(long friendId)
 		{
-			return GetFriend(JLong.ToString(friendId));
+			return GetFriend(friendId.ToString());
 		}
 
 		public void RemoveFriend(Friend friend)
@@ -377,16 +377,12 @@ namespace system.friend
 		/// </summary>
 		public Vector<Friend> CgiGetFriendDataList(Vector<string> ids, bool add)
 		{
-			StringBuffer sb = new StringBuffer();
+			string list = string.Empty;
 			for (int i = 0; i < ids.Size(); i++)
 			{
-				if (i > 0)
-				{
-					sb.Append(",");
-				}
-				sb.Append(ids.ElementAt(i));
+				list += (i > 0 ? "," : string.Empty) + ids.ElementAt(i);
 			}
-			string[] lines = ReadLines(CallCgi("friend/data", "ids=" + URLEncoder.Encode(sb.ToString())));
+			string[] lines = ReadLines(CallCgi("friend/data", "ids=" + URLEncoder.Encode(list)));
 			Vector<Friend> list = new Vector<Friend>();
 			for (int i = 0; i < lines.Length; i++)
 			{
@@ -466,9 +462,14 @@ namespace system.friend
 				v[30], v[31], v[32], v[33], v[34],
 				JLong.ParseLong(s[35]), v[36], JLong.ParseLong(s[37]), JLong.ParseLong(s[38]),
 				v[39], v[40], v[41] | (known ? friend.flag_.Get() : 0));
-			if (!known && add)
+			if (!known)
 			{
-				friends_.AddElement(friend);
+				// A friend new to this game is not news even when the server counts it a friend.
+				friend.friend_touroku_saremashita_ = false;
+				if (add)
+				{
+					friends_.AddElement(friend);
+				}
 			}
 			return friend;
 		}
@@ -517,7 +518,7 @@ namespace system.friend
 					s[21] = JString.ValueOf(human.tate_.zokusei_);
 				}
 			}
-			s[35] = JLong.ToString(JSystem.CurrentTimeMillis());
+			s[35] = JSystem.CurrentTimeMillis().ToString();
 			s[36] = s[37] = s[38] = s[41] = "0";
 			return string.Join("|", s);
 		}

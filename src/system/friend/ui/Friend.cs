@@ -118,6 +118,9 @@ namespace system.friend.ui
 
 		public const int STATE_FRIEND = 3;
 
+		public const int STATE_NEW = FRIENDSTATE_NONE; // 新規(未使用)のフレンド
+		public const int STATE_USE = FRIENDSTATE_FRIEND; // 使用中のフレンド
+
 		public SecureInt pet0_ = new SecureInt(-1);
 		public SecureInt pet0_level_ = new SecureInt(-1);
 		public SecureInt pet0_seikaku0_ = new SecureInt(-1);
