@@ -261,12 +261,13 @@ namespace system
         }
         protected override void OnWrite(OutputStream os)
         {
-            // Always writes all six blocks in this order, which is the order OnLoad expects.
-            StreamUtil.Write(os, migration_.Write(), true);
+            // Writes the blocks in the order OnLoad reads them; migration and install only when
+            // their flags are set, as OnLoad reads them only then.
+            if (Check(FLAG_MIGRATION_SYSTEM_SAVE_DATA)) StreamUtil.Write(os, migration_.Write(), true);
             StreamUtil.Write(os, billing_.Write(), true);
             StreamUtil.Write(os, friend_.Write(), true);
             StreamUtil.Write(os, lineup_.Write(), true);
-            StreamUtil.Write(os, install_.Write(), true);
+            if (Check(FLAG_INSTALL_BONUS_SYSTEM_SAVE_DATA)) StreamUtil.Write(os, install_.Write(), true);
             StreamUtil.Write(os, coin_.Write(), true);
         }
         protected override void OnNewGame(bool take)
@@ -297,7 +298,7 @@ namespace system
         {
             StreamUtil.Write(os, billing_.WriteGame(), true);
             StreamUtil.Write(os, friend_.WriteGame(), true);
-            StreamUtil.Write(os, install_.WriteGame(), true);
+            if (Check(FLAG_INSTALL_BONUS_GAME_SAVE_DATA)) StreamUtil.Write(os, install_.WriteGame(), true);
             StreamUtil.Write(os, coin_.WriteGame(), true);
         }
         public override void Save()

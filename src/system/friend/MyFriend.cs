@@ -3,7 +3,6 @@ using bririlin.unity.util;
 using game;
 using java.io;
 using java.lang;
-using java.net;
 using java.util;
 using main;
 using system.friend.ui;
@@ -334,7 +333,7 @@ namespace system.friend
 		public void CgiRegistFriend()
 		{
 			FriendData fd = FriendData.GetInstance();
-			CallCgi("friend/regist", "data=" + URLEncoder.Encode(MakeMyRecord()));
+			CallCgi("friend/regist", "data=" + System.Uri.EscapeDataString(MakeMyRecord()));
 			fd.regist_ = true;
 			fd.changed_ = false;
 		}
@@ -377,12 +376,12 @@ namespace system.friend
 		/// </summary>
 		public Vector<Friend> CgiGetFriendDataList(Vector<string> ids, bool add)
 		{
-			string list = string.Empty;
+			string query = string.Empty;
 			for (int i = 0; i < ids.Size(); i++)
 			{
-				list += (i > 0 ? "," : string.Empty) + ids.ElementAt(i);
+				query += (i > 0 ? "," : string.Empty) + ids.ElementAt(i);
 			}
-			string[] lines = ReadLines(CallCgi("friend/data", "ids=" + URLEncoder.Encode(list)));
+			string[] lines = ReadLines(CallCgi("friend/data", "ids=" + System.Uri.EscapeDataString(query)));
 			Vector<Friend> list = new Vector<Friend>();
 			for (int i = 0; i < lines.Length; i++)
 			{
@@ -486,7 +485,7 @@ namespace system.friend
 				s[i] = "-1";
 			}
 			s[0] = GetFriendID();
-			s[1] = URLEncoder.Encode(GetFriendName());
+			s[1] = System.Uri.EscapeDataString(GetFriendName());
 			s[9] = s[12] = string.Empty;
 			if (human != null)
 			{
