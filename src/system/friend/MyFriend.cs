@@ -13,10 +13,14 @@ namespace system.friend
 	/// The player's friends and the friend server's CGIs. The friend list (friends_) is this
 	/// game's block of the game save; the player's own entry (FriendData) is the block of the
 	/// system save.
-	/// The CGIs are posted to API_URL + name as "key=value&amp;..." with the player's friend id;
-	/// the answer is UTF-8 text, a record a line, fields split by '|'. A friend record has the
-	/// 42 fields of Friend.Set in its order (name and skills URL-encoded; friend_state is the
-	/// friend's state as seen by the player).
+	/// A CGI is a POST to API_URL + name of "friendid=...&amp;key=value..." (values URL-encoded);
+	/// the reply is UTF-8 text, a record a line, fields split by '|'. A friend record has the 42
+	/// fields of Friend.Set in its order (name and skills URL-encoded, friend_state as the player
+	/// sees the friend: 0 none, 1 friend, 2 applied to the player, 3 applied to by the player).
+	/// friend/host_udp, friend/host_tcp (debug=0|1): "host|port|maintenance".
+	/// friend/regist (data=the player's record): stores it. friend/list: the records of those
+	/// related to the player. friend/data (ids=id,id...): their records.
+	/// friend/apply, friend/remove (target=id), friend/answer (target=id&amp;accept=1|0).
 	/// </summary>
 	public class MyFriend
 	{
