@@ -301,7 +301,7 @@ namespace system.form
 				g.DrawString(price, ret[WNDRET_BOX_RIGHT] - 6, y0 + 4, 4);
 				if (threadState_ == THSTATE_NONE)
 				{
-					GameView.AddTouch(g, MyFormEditor.Key.STATE.LIST, x0, y0, w0, 20, 0x20000 | i, bririlin.unity.surface.TouchOption.Create(16));
+					GameView.AddTouch(g, MyFormEditor.Key.STATE.LIST, x0, y0, w0, 20, 0x20000 | i, bririlin.unity.surface.TouchOption.Create().ExtendValues((int)MyFormEditor.Key.ID.SELECT));
 				}
 				if (i == select_)
 				{

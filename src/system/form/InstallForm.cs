@@ -83,31 +83,13 @@ namespace system.form
 				if (!installed_)
 				{
 					int[] area = apdat_.DrawCommand(g, LT("ｲﾝｽﾄｰﾙ"), 240 / 2, GetBoxFooterY(ret[WNDRET_BOX_BOTTOM]), 2, true, 10, true, this, loopCounter_);
-					GameView.AddTouch(g, MyFormEditor.Key.STATE.DLGCMD, area[0], area[1], area[2], area[3], 0x30000);
+					GameView.AddTouch(g, MyFormEditor.Key.STATE.DLGCMD, area[0], area[1], area[2], area[3]);
 				}
 			}
 			finally
 			{
 				g.SetOrigin(0, 0);
 			}
-		}
-
-		public override int GetTouchValue(int type, int index)
-		{
-			if ((type & (0xFFFF << 16)) == 0x30000)
-			{
-				return 0;
-			}
-			return base.GetTouchValue(type, index);
-		}
-
-		public override void SetTouchValue(int type, int value)
-		{
-			if ((type & (0xFFFF << 16)) == 0x30000)
-			{
-				return;
-			}
-			base.SetTouchValue(type, value);
 		}
 	}
 }

@@ -60,30 +60,12 @@ namespace system.form
 				int[] ret = DrawWindow(g, 200, 140, LT("おすすめアプリ"), 8, 24, 21, 0);
 				TextLayout.Draw(g, LT("ほかのアプリもあそんでみませんか？"), ret[WNDRET_BOX_LEFT] + 4, ret[WNDRET_BOX_TOP] + 4, ret[WNDRET_BOX_RIGHT] - ret[WNDRET_BOX_LEFT] - 8, 60, AppData.COLOR_BLACK, 0, 34);
 				int[] area = apdat_.DrawCommand(g, LT("見る"), 240 / 2, GetBoxFooterY(ret[WNDRET_BOX_BOTTOM]), 2, true, 10, true, this, loopCounter_);
-				GameView.AddTouch(g, MyFormEditor.Key.STATE.DLGCMD, area[0], area[1], area[2], area[3], 0x30000);
+				GameView.AddTouch(g, MyFormEditor.Key.STATE.DLGCMD, area[0], area[1], area[2], area[3]);
 			}
 			finally
 			{
 				g.SetOrigin(0, 0);
 			}
-		}
-
-		public override int GetTouchValue(int type, int index)
-		{
-			if ((type & (0xFFFF << 16)) == 0x30000)
-			{
-				return 0;
-			}
-			return base.GetTouchValue(type, index);
-		}
-
-		public override void SetTouchValue(int type, int value)
-		{
-			if ((type & (0xFFFF << 16)) == 0x30000)
-			{
-				return;
-			}
-			base.SetTouchValue(type, value);
 		}
 	}
 }
