@@ -28,8 +28,9 @@ namespace system.friend.ui
 		}
 
 		/// <summary>
-		/// A name may hold neither control characters nor the characters the friend records and
-		/// the text layout use as marks ('|', '&amp;', '#', '&lt;', '&gt;'), nor emoji (surrogate pairs).
+		/// A name may hold neither control characters (tabs and line breaks split the texts it is
+		/// put into) nor the marks of the text layout ('|' a line break, '&lt;' '&gt;' a tag), nor
+		/// emoji (surrogate pairs, which the game's fonts lack).
 		/// </summary>
 		public static bool IsEffectiveRegistName(string name)
 		{
@@ -40,7 +41,7 @@ namespace system.friend.ui
 			for (int i = 0; i < name.Length; i++)
 			{
 				char c = name[i];
-				if (c < ' ' || c == '\u007f' || char.IsSurrogate(c) || "|&#<>".IndexOf(c) >= 0)
+				if (c < ' ' || c == '\u007f' || char.IsSurrogate(c) || "|<>".IndexOf(c) >= 0)
 				{
 					return false;
 				}
