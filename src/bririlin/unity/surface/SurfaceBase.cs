@@ -15,7 +15,8 @@ namespace bririlin.unity.surface
 	///   down                  TOUCH (and GRID with a value grid)
 	///   every frame held      HOLD
 	///   move                  GRID_DRAG (drag option, per grid step), GRID (value grid, new cell)
-	///                         or TOUCH_DRAG (otherwise)
+	///                         or TOUCH_DRAG (otherwise), by the option of the component first
+	///                         touched
 	///   leaving it            LOST; coming back on it reports again, without a new TOUCH
 	///   lifted on it          CLICK (unless a drag option was dragged past CLICK_SLOP), RELEASE,
 	///                         LOST
@@ -40,6 +41,9 @@ namespace bririlin.unity.surface
 		private bool cancelled_;
 		private bool dragged_;
 		private TouchComponent first_;
+		// The option of the component the finger went down on; it rules the whole touch, even
+		// where the form registers the component again with another (a larger area while dragging).
+		private TouchOption option_;
 		private int downX_;
 		private int downY_;
 		private int moveX_;
@@ -216,10 +220,11 @@ namespace bririlin.unity.surface
 			accY_ = 0;
 			first_ = Find(x, y);
 			if (first_ == null) return;
+			option_ = first_.option;
 			Send(first_, TouchEvent.TOUCH, x, y, 0, 0);
-			if (first_ != null && !cancelled_ && first_.option.IsGrid())
+			if (first_ != null && !cancelled_ && option_.IsGrid())
 			{
-				cell_ = first_.option.GetCell(x, y);
+				cell_ = option_.GetCell(x, y);
 				Send(first_, TouchEvent.GRID, x, y, 0, 0);
 			}
 		}
@@ -248,7 +253,7 @@ namespace bririlin.unity.surface
 			}
 			first_ = c;
 			lost_ = false;
-			TouchOption o = c.option;
+			TouchOption o = option_;
 			if (o.IsDrag())
 			{
 				accX_ += dx;
@@ -285,7 +290,7 @@ namespace bririlin.unity.surface
 			TouchComponent c = first_;
 			first_ = null;
 			if (c == null || cancelled_ || lost_) return;
-			if (!(c.option.IsDrag() && dragged_)) Send(c, TouchEvent.CLICK, x, y, 0, 0);
+			if (!(option_.IsDrag() && dragged_)) Send(c, TouchEvent.CLICK, x, y, 0, 0);
 			Send(c, TouchEvent.RELEASE, x, y, 0, 0);
 			Send(c, TouchEvent.LOST, x, y, 0, 0);
 		}
