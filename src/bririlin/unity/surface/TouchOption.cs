@@ -4,7 +4,8 @@ namespace bririlin.unity.surface
 	/// How a touch component takes a touch: its margins (how far past its edges a touch still
 	/// hits it), a drag option (moves are reported as GRID_DRAG in grid steps, and a drag is not
 	/// a click), or a value grid (the area is cut into cells and the cell under the finger is
-	/// reported as GRID), further values delivered with its own, and flags.
+	/// reported as GRID), further values delivered with its own, and flags (kept with the option;
+	/// none of them changes how a touch is taken here).
 	/// </summary>
 	public class TouchOption
 	{
