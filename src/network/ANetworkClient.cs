@@ -307,8 +307,9 @@ namespace network
 		// ---------------------------------------------------------------- frame
 
 		/// <summary>
-		/// One step of the session: PreUpdate, send what is queued (with an acknowledgement or a
-		/// resend when due), hand each received command to ProcessingCommand, then PostUpdate.
+		/// One step of the session: PreUpdate, send what is queued, hand each received command to
+		/// ProcessingCommand, send an acknowledgement (and so the resends) when due, then
+		/// PostUpdate.
 		/// An error stops the session and is kept for IsError.
 		/// </summary>
 		public virtual void Update()
@@ -323,13 +324,6 @@ namespace network
 				{
 					PreUpdate();
 					long now = JSystem.CurrentTimeMillis();
-					if (ackPending_
-						|| (rudp_.reliable_buffer_.Size() > 0 && now - lastSendMillsecond_ >= RESEND_INTERVAL_MILLSECOND)
-						|| now - lastSendMillsecond_ >= ALIVE_INTERVAL_MILLSECOND)
-					{
-						rudp_.AddCommandUnReliable(Command.MakeCommand(NetCommand.SYS_C_ACK));
-						ackPending_ = false;
-					}
 					if (rudp_.IsUpdated())
 					{
 						lastSendMillsecond_ = now;
@@ -359,6 +353,17 @@ namespace network
 							}
 							ProcessingCommand(packet, command);
 						}
+					}
+					// Decided after the acknowledgements received were taken in, so that what they
+					// acknowledged is not sent again.
+					if (ackPending_
+						|| (rudp_.reliable_buffer_.Size() > 0 && now - lastSendMillsecond_ >= RESEND_INTERVAL_MILLSECOND)
+						|| now - lastSendMillsecond_ >= ALIVE_INTERVAL_MILLSECOND)
+					{
+						rudp_.AddCommandUnReliable(Command.MakeCommand(NetCommand.SYS_C_ACK));
+						ackPending_ = false;
+						lastSendMillsecond_ = now;
+						socket_.Handle();
 					}
 					if (_exception != null)
 					{
