@@ -5,7 +5,6 @@ using System.Text;
 using bririlin.common.cfg;
 using bririlin.unity.io;
 using bririlin.unity.native;
-using bririlin.unity.ui;
 using bririlin.unity.util;
 using java.io;
 using java.lang;
@@ -42,6 +41,11 @@ namespace bririlin.unity.system
 		/// elsewhere.
 		/// </summary>
 		private static readonly string[] ILLEGAL_COUNTRIES = new string[] { "CN" };
+
+		/// <summary>
+		/// Package id the app is published under.
+		/// </summary>
+		private const string PACKAGE_NAME = "com.example.game";
 
 		protected static BririlinBase instance_;
 
@@ -255,12 +259,13 @@ namespace bririlin.unity.system
 		}
 
 		/// <summary>
-		/// The package installed on the device is not the one this app was built as.
+		/// The package installed on the device is not the one this app is published as (a
+		/// repackaged copy).
 		/// </summary>
 		public bool IsIllegalPackage()
 		{
 			string installed = BririlinPlugin.GetPackageName();
-			return installed == null || !installed.Equals(IApplication.GetCurrentApp().GetPackageName());
+			return installed == null || !installed.Equals(PACKAGE_NAME);
 		}
 
 		// ---------------------------------------------------------------- saves
