@@ -97,6 +97,14 @@ namespace Game.Tests
 				List<List<int>> login = peer.Receive(5000);
 				Assert.Contains((int)NetCommand.SYS_H_REQUEST_LOGIN, login[0]);
 				peer.Send(NetCommand.SYS_S_ACCEPT_LOGIN);
+				// A resend that crossed the answer is acknowledged too, as the server does.
+				for (int t = 0; t < 50 && !start.IsCompleted; t++)
+				{
+					if (peer.Receive(100).Count > 0)
+					{
+						peer.Send(NetCommand.SYS_C_ACK);
+					}
+				}
 				Assert.True(start.Wait(5000));
 				Assert.True(client.IsConnectionActive());
 
