@@ -1228,7 +1228,7 @@ namespace main
         public static JTimeZone GetTimeZone()
         {
             AppData app = GetInstance();
-            if (app.sysSave_.strs[12] == null || java.lang.StringEx.Length(app.sysSave_.strs[12]) <= 0)
+            if (app.sysSave_.strs[12] == null || bririlin.unity.util.StringEx.Length(app.sysSave_.strs[12]) <= 0)
             {
                 JTimeZone zone = JTimeZone.GetDefault();
                 app.sysSave_.strs[12] = zone.GetID();

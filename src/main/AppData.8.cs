@@ -497,7 +497,7 @@ namespace main
 		{
 			// Slot 45 is treated as 1-based. Its value is clamped at zero and mapped onto 6 shop
 			// attributes.
-			int num = this.ClampMin((int)this.save_.ints[45] - 1, 0);
+			int num = ClampMin((int)this.save_.ints[45] - 1, 0);
 			return num % 6;
 		}
 
