@@ -15,10 +15,10 @@ namespace main
 		/// <summary>
 		/// 建物の背景を描画します。
 		/// </summary>
-		public int[] DrawBuildBack(Graphics g, int x, int y, int w, int h, bool focus, int edge_color, int edge_color2, bool enable = true)
+		public int[] DrawBuildBack(Graphics g, int x, int y, int w, int h, bool focus, bool enable = true)
 		{
 			// A fresh array is returned here, unlike the ring-buffer helpers below, so the caller
-			// may keep it; w, h and the edge colors do not affect the drawing, since sprite 101 is
+			// may keep it; w and h do not affect the drawing, since sprite 101 is
 			// drawn at its own size.
 			int[] rt = {x, y, w, h};
 			// Frame 2 is the disabled look and wins over focus; frame 1 is focused and frame 0 is

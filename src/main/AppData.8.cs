@@ -197,7 +197,7 @@ namespace main
 		/// centre alignment. The method returns the left x of what was drawn, and the max-level
 		/// marker is placed from that value.
 		/// </summary>
-		public int DrawLevelMini(Graphics g, int level, int max, int x, int y, int anchor, int frame)
+		public int DrawLevelMini(Graphics g, int level, int max, int x, int y, int anchor, int frame = -1)
 		{
 			if (BitUtil.Check(anchor, 32))
 			{
@@ -223,7 +223,7 @@ namespace main
 			{
 				// The centred width counts a 10-pixel icon plus 7 pixels for each digit. For
 				// example, level 25 is 10 + 2*7 = 24 wide, so x moves left by 12.
-				int num2 = 10 + this.GetFig(level) * 7;
+				int num2 = 10 + GetFig(level) * 7;
 				x -= num2 / 2;
 				this.resCom_.seb[70].DrawFrame(g, (float)x, (float)(y + 2), this.resCom_.img, 0, -1);
 				num = this.DrawNumImage(g, 31, string.Empty, (long)level, string.Empty, x + 10, y, 0, 1);
@@ -233,7 +233,7 @@ namespace main
 			// 10. A frame value of -1 turns the blink off.
 			if (level == max && frame != -1 && frame / 10 % 2 == 0)
 			{
-				int num3 = this.GetFig(level) * this.resNum_.seb[31].GetBoundingRect(2)[2];
+				int num3 = GetFig(level) * this.resNum_.seb[31].GetBoundingRect(2)[2];
 				this.resCom_.seb[121].DrawFrame(g, (float)(num + (this.resCom_.seb[70].GetBoundingRect(2)[2] + num3 + 1) / 2), (float)(y + 1), this.resCom_.img, 1, -1);
 			}
 			return num;
@@ -303,7 +303,7 @@ namespace main
 		{
 			int[] sprite = this.resNum_.seb[6].GetSprite(0, 0);
 			// The badge is 11 pixels wide plus one digit width per digit, and it is centred on cx.
-			int num = 11 + this.GetFig(value) * sprite[4];
+			int num = 11 + GetFig(value) * sprite[4];
 			int num2 = cx - num / 2;
 			int num3 = cy - 5;
 			this.resCom_.seb[30].DrawFrame(g, (float)num2, (float)num3, this.resCom_.img, rank, -1);
