@@ -42,7 +42,9 @@ namespace form
 		/// </summary>
 		public enum TYPE
 		{
+			NONE = -1,	// 種類なし
 			TALK,
+			CALL = TALK,	// 話しかけてくるキャラクター(TALK)
 			DIALOG,
 			MAIN_MENU,
 			EVENT,
