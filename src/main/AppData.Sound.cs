@@ -16,6 +16,11 @@ namespace main
 		};
 
 		/// <summary>
+		/// The sound pack, loaded by BootForm.Load from RSFILENAMESS[1][1].
+		/// </summary>
+		public bririlin.unity.ui.ResourceManager resSound_;
+
+		/// <summary>
 		/// Number of sounds in the sound pack (resSound_.sound).
 		/// </summary>
 		private const int SOUND_NUM = 70;

@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using bririlin.unity.io;
+using bririlin.unity.util;
+using game;
+using main;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The saves go to a store 0 of their own (GAME_SAVE_DIR), so these share that collection.
+	[Collection("GAME_SAVE_DIR")]
+	public class AppDataTests : IDisposable
+	{
+		readonly string dir_ = Path.Combine(Path.GetTempPath(), "appdata-store-" + Guid.NewGuid().ToString("N"));
+		readonly string old_ = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
+		readonly AppData apdat_ = AppData.GetInstance();
+
+		public AppDataTests()
+		{
+			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir_);
+			// Store 0 as BootForm makes it on a first start: six records, then system data.
+			apdat_.frmBoot_.UpdateRecordStore();
+			apdat_.InitSystemSaveData();
+		}
+
+		public void Dispose()
+		{
+			apdat_.save_ = null;
+			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", old_);
+			if (Directory.Exists(dir_)) {
+				Directory.Delete(dir_, true);
+			}
+		}
+
+		// A new game as the character screen starts it: the tables of store 1, the player's
+		// character made from character 100.
+		void NewGame()
+		{
+			if (apdat_.characters_ == null) {
+				apdat_.frmBoot_.Load();
+			}
+			Human template = new Human(0, 100);
+			template.name_ = "テスト";
+			apdat_.NewGame(0, "テストタウン", template);
+		}
+
+		static byte[] Bytes(Action<java.io.OutputStream> write)
+		{
+			java.io.ByteArrayOutputStream os = new java.io.ByteArrayOutputStream();
+			write(os);
+			return os.ToByteArray();
+		}
+
+		[Fact]
+		public void NewGameSavedAndLoadedKeepsMoneyHumanAndMap()
+		{
+			NewGame();
+			apdat_.AddMoney(1234, -1);
+			apdat_.SaveGame(false, true);
+			Human my = apdat_.GetMyHuman();
+			byte[] human = Bytes(os => my.Serialize(os));
+			Map town = apdat_.scene_.GetCurrentTownMap();
+			byte[] map = Bytes(os => town.Serialize(os));
+			int maps = apdat_.scene_.maps_.Size();
+
+			apdat_.save_ = null;
+			apdat_.LoadGame(0);
+
+			Assert.Equal(1234L, apdat_.GetMoney());
+			Assert.Equal("テストタウン", (string)apdat_.save_.strs[0]);
+			Assert.True(apdat_.GetMyHuman().IsMyChara());
+			Assert.Equal(human, Bytes(os => apdat_.GetMyHuman().Serialize(os)));
+			Assert.Equal(maps, apdat_.scene_.maps_.Size());
+			Assert.Equal(map, Bytes(os => apdat_.scene_.GetCurrentTownMap().Serialize(os)));
+			Assert.Same(apdat_.scene_.GetCurrentTownMap(), apdat_.GetMyHuman().mapHome_);
+		}
+
+		[Fact]
+		public void CorruptGameRecordThrowsAndTheBackupLoads()
+		{
+			NewGame();
+			apdat_.AddMoney(100, -1);
+			apdat_.SaveGame(true, true);
+			apdat_.AddMoney(100, -1);
+			// The save before this one goes to record 5, where TitleForm looks first.
+			apdat_.SaveGame(true, true);
+
+			byte[] record = RecordStore.ReadRecord(0, 1);
+			RecordStore.WriteRecord(0, 1, new ArraySegment<byte>(record, 0, record.Length / 2).ToArray());
+			Assert.ThrowsAny<Exception>(() => apdat_.LoadGame(0));
+			// Bytes that are no save at all throw as well.
+			RecordStore.WriteRecord(0, 1, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+			Assert.ThrowsAny<Exception>(() => apdat_.LoadGame(0, true, null));
+
+			apdat_.LoadGame(0, true, RecordStore.ReadRecord(0, 5));
+			Assert.Equal(100L, apdat_.GetMoney());
+		}
+
+		[Fact]
+		public void MoneyStopsAtItsMaximumAndSpendingGoesBelowZero()
+		{
+			apdat_.save_ = new SecureProperty(AppData.defSaveP_, AppData.defSaveI_, AppData.defSaveL_, AppData.defSaveS_, AppData.defSaveB_);
+			long income = apdat_.recordReports_[0][0][3];
+			long spending = apdat_.recordReports_[0][1][3];
+
+			apdat_.save_.lngs[0] = apdat_.GetMoneyMax() - 10;
+			Assert.Equal(apdat_.GetMoneyMax(), apdat_.AddMoney(10, -1));
+			// At the maximum an income is dropped, yet still reported.
+			Assert.Equal(apdat_.GetMoneyMax(), apdat_.AddMoney(500, 3));
+			Assert.Equal(income + 500, apdat_.recordReports_[0][0][3]);
+
+			apdat_.save_.lngs[0] = 30;
+			Assert.Equal(-20L, apdat_.SubMoney(50, 3));
+			Assert.Equal(spending + 50, apdat_.recordReports_[0][1][3]);
+			Assert.Equal(-20L, apdat_.GetMoney());
+		}
+	}
+}
