@@ -435,6 +435,17 @@ namespace main
 		}
 
 		/// <summary>
+		/// Text in color over a copy in shadow_color one pixel below it.
+		/// </summary>
+		public static void DrawStringShadow(Graphics g, string str, float x, float y, int color, int shadow_color, int anchor)
+		{
+			g.SetColor(shadow_color);
+			g.DrawString(str, x, y + 1, anchor);
+			g.SetColor(color);
+			g.DrawString(str, x, y, anchor);
+		}
+
+		/// <summary>
 		/// TextLayout text with a copy in shadow_color one pixel down and right under it;
 		/// line_space and anchor go to TextLayout.Draw, font -1 keeps the current font.
 		/// </summary>
