@@ -75,9 +75,10 @@ namespace main
 				DrawShadow(g, characterIndex, x, y, seb, frame, height, scale, null, null);
 			}
 			Image enemyImg = null;
-			if (res == resBody_enemy_ && res != resBody_)
+			bool enemy = res == resBody_enemy_ && res != resBody_;
+			if (enemy)
 			{
-				enemyImg = res.img[characters_[characterIndex].enemyImgId_];
+				enemyImg = _image(res, characters_[characterIndex].enemyImgId_);
 			}
 			float lift = height * scale / 100f;
 			int[][] sprites = sebBody.GetSprites(frame);
@@ -88,7 +89,7 @@ namespace main
 				{
 					continue;
 				}
-				if (enemyImg != null)
+				if (enemy)
 				{
 					_drawSprite(g, enemyImg, x, y, sp, scale);
 					continue;
@@ -98,34 +99,34 @@ namespace main
 				switch (sp[1])
 				{
 				case 0:
-					img = (body != null) ? res.img[body.imgIdBody_] : null;
+					img = (body != null) ? _image(res, body.imgIdBody_) : null;
 					break;
 				case 1:
-					img = (body != null) ? res.img[body.imgIdHand_] : null;
+					img = (body != null) ? _image(res, body.imgIdHand_) : null;
 					break;
 				case 2:
-					img = (head != null && resHead_ != null) ? resHead_.img[head.imgId_] : null;
+					img = (head != null) ? _image(resHead_, head.imgId_) : null;
 					dy = lift;
 					break;
 				case 3:
-					img = (hair != null && resHair_ != null) ? resHair_.img[hair.imgId_] : null;
+					img = (hair != null) ? _image(resHair_, hair.imgId_) : null;
 					dy = lift;
 					break;
 				case 4:
-					img = (boushi != null && resBoushi_ != null) ? resBoushi_.img[boushi.imgId_] : null;
+					img = (boushi != null) ? _image(resBoushi_, boushi.imgId_) : null;
 					dy = lift;
 					break;
 				case 5:
-					img = (shippo != null && resShippo_ != null) ? resShippo_.img[shippo.imgId_] : null;
+					img = (shippo != null) ? _image(resShippo_, shippo.imgId_) : null;
 					break;
 				case 6:
-					img = (buki != null && resBuki_ != null) ? resBuki_.img[buki.imgId_] : null;
+					img = (buki != null) ? _image(resBuki_, buki.imgId_) : null;
 					break;
 				case 7:
-					img = (tate != null && resTate_ != null) ? resTate_.img[tate.imgId_] : null;
+					img = (tate != null) ? _image(resTate_, tate.imgId_) : null;
 					break;
 				default:
-					img = res.img[sp[1]];
+					img = _image(res, sp[1]);
 					break;
 				}
 				_drawSprite(g, img, x, y - dy, sp, scale);
@@ -267,9 +268,14 @@ namespace main
 				{
 					continue;
 				}
+				Image img = _image(res, sp[1]);
+				if (img == null)
+				{
+					continue;
+				}
 				// Mirrored like DrawSebReverse: the offset and the width are taken off x.
 				g.SetFlipMode(1);
-				g.DrawScaledImage(res.img[sp[1]], x - (sp[6] + sp[4]) * scale / 100f, y + sp[7] * scale / 100f, sp[4] * scale / 100f, sp[5] * scale / 100f, sp[2], sp[3], sp[4], sp[5]);
+				g.DrawScaledImage(img, x - (sp[6] + sp[4]) * scale / 100f, y + sp[7] * scale / 100f, sp[4] * scale / 100f, sp[5] * scale / 100f, sp[2], sp[3], sp[4], sp[5]);
 				g.SetFlipMode(0);
 			}
 		}

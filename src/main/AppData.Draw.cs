@@ -534,6 +534,21 @@ namespace main
 			}
 		}
 
+		/// 画像配列の index 番目　範囲外なら null
+		private static Image _image(Image[] img, int index)
+		{
+			if (img == null || index < 0 || index >= img.Length)
+			{
+				return null;
+			}
+			return img[index];
+		}
+
+		private static Image _image(ResourceManager res, int index)
+		{
+			return (res == null) ? null : _image(res.img, index);
+		}
+
 		/// 行列を積む　積んだ数を返す
 		private static int _pushMatrix(Graphics g, Vector<Matrix> matrix)
 		{
@@ -581,7 +596,7 @@ namespace main
 				{
 					continue;
 				}
-				_drawSprite(g, img[sp[1]], x, y, sp, scale);
+				_drawSprite(g, _image(img, sp[1]), x, y, sp, scale);
 			}
 			if (clip_area != null)
 			{
@@ -600,7 +615,7 @@ namespace main
 				DrawSebScale2(g, x, y, seb, frame, scale, matrix, null, null);
 				return;
 			}
-			if (seb == null || layer >= seb.GetLayersNum())
+			if (seb == null || layer >= seb.GetSprites(frame).Length)
 			{
 				return;
 			}
@@ -610,7 +625,7 @@ namespace main
 				return;
 			}
 			int pushed = _pushMatrix(g, matrix);
-			_drawSprite(g, seb.GetManager().img[sp[1]], x, y, sp, scale);
+			_drawSprite(g, _image(seb.GetManager(), sp[1]), x, y, sp, scale);
 			_popMatrix(g, pushed);
 		}
 
@@ -658,7 +673,12 @@ namespace main
 				{
 					g.SetFlipMode(2);
 				}
-				g.DrawScaledImage(img[sp[1]], x + r[0] + (sp[6] - r[0]) * sx, y + r[1] + (sp[7] - r[1]) * sy, sp[4] * sx, sp[5] * sy, sp[2], sp[3], sp[4], sp[5]);
+				Image image = _image(img, sp[1]);
+				if (image == null)
+				{
+					continue;
+				}
+				g.DrawScaledImage(image, x + r[0] + (sp[6] - r[0]) * sx, y + r[1] + (sp[7] - r[1]) * sy, sp[4] * sx, sp[5] * sy, sp[2], sp[3], sp[4], sp[5]);
 				if (flipH || flipV)
 				{
 					g.SetFlipMode(0);
@@ -707,7 +727,7 @@ namespace main
 			{
 				return;
 			}
-			Image img = seb.GetManager().img[imgId];
+			Image img = _image(seb.GetManager(), imgId);
 			foreach (int[] sp in seb.GetSprites(frame))
 			{
 				if (sp[1] < 0)
