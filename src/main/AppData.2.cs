@@ -254,7 +254,7 @@ namespace main{
 		/// <param name='argi'>
 		/// Argi. スクリプト内でint型の引数が求められた時に使用される。
 		/// </param>
-		public SubForm ExecEvent(int id, string args, int[] argi){
+		public SubForm ExecEvent(int id, string args = null, int[] argi = null){
 			return ExecEvent(id, args, argi, true);
 		}
 
@@ -296,7 +296,7 @@ namespace main{
 		/// <param name='argi'>
 		/// Argi. スクリプト内でint型の引数が求められた時に使用される。
 		/// </param>
-		public SubForm ExecuteScript(int[][] script, bool popup, string args, int[] argi, int line){
+		public SubForm ExecuteScript(int[][] script, bool popup = true, string args = null, int[] argi = null, int line = 0){
 			if(script == null)
 				return null;
 
@@ -538,7 +538,7 @@ namespace main{
 			return subform;
 		}//スクリプト実行
 
-		public bool CheckTermScript(int[][] terms, int[] argi){
+		public bool CheckTermScript(int[][] terms, int[] argi = null){
 			bool flag=true;
 			// All terms must pass. The loop stops at the first failure, and an empty array passes.
 			for(int i=0;i<terms.Length;i++){
