@@ -9,7 +9,7 @@ namespace main
 	/// </summary>
 	public partial class AppData
 	{
-		private const string CGI_URL = "https://game-api.example/cgi/";
+		private const string CGI_URL = "http://game-api.example/";
 
 		/// <summary>
 		/// Registers this install: uid is the player's id ("-1" for none yet), type the kind of
@@ -17,7 +17,7 @@ namespace main
 		/// </summary>
 		public byte[] CgiRegist(string uid, string type)
 		{
-			return Http.Connect(CGI_URL + "regist?uid=" + uid + "&type=" + type + "&ver=" + VERSION, null, false);
+			return Http.Connect(CGI_URL + "regist?uid=" + uid + "&type=" + type + "&version=" + VERSION, null, false);
 		}
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace main
 			{
 				friendId = service.GetFriendId();
 			}
-			return Http.Connect(CGI_URL + "score?index=" + index + "&friendid=" + (friendId != null ? friendId : "-1") + "&ver=" + VERSION, null, false);
+			return Http.Connect(CGI_URL + "score?index=" + index + "&friendid=" + (friendId != null ? friendId : "-1") + "&version=" + VERSION, null, false);
 		}
 	}
 }
