@@ -69,6 +69,7 @@ namespace MyFormEditor
             SYOKIKA,
             MAIL,
             KAIROLAND,
+            DUMMY,
             MAX,
         }
 
@@ -139,7 +140,8 @@ namespace MyFormEditor
 					 {SOFT.TAPJOY              ,"ﾀｯﾌﾟｼﾞｮｲ"                               },
 					 {SOFT.SYOKIKA             ,"初期化"                               },
 					 {SOFT.MAIL                ,"ﾒｰﾙ"                               },
-					 {SOFT.KAIROLAND           ,"ｴｸｻﾝﾌﾟﾙ"                               }
+					 {SOFT.KAIROLAND           ,"ｴｸｻﾝﾌﾟﾙ"                               },
+					 {SOFT.DUMMY               ,string.Empty                              }
 				};
     }
 }

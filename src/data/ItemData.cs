@@ -387,7 +387,7 @@ namespace data
 						// The pet is clipped to the 34x34 inside of the 36x36 icon. The clip must
 						// be popped after drawing.
 						g.ClipRect(x + 1, y + 1, 34, 34);
-						ch.Draw(g, x + 18, y + 36 - 1 + ch.windowOffY_, 10);
+						ch.Draw(g, x + 18, y + 36 - 1 + ch.windowOffY_, 10, 0);
 						g.PopClip();
 					}
 				}

@@ -1049,7 +1049,7 @@ namespace form
 					// of Push ends this step at once, so no later row sees the same key.
 					if (canvas_.CheckKeyRepeat(1048576) && AppData.talks_[talk_] != null)
 					{
-						SubForm subForm2 = SubForm.MakeTalkForm(talk_);
+						SubForm subForm2 = SubForm.MakeTalkForm(talk_, null);
 						return Push(subForm2);
 					}
 				}
@@ -1081,7 +1081,7 @@ namespace form
 					}
 					if (canvas_.CheckKeyRepeat(1048576) && apdat_.newsTexts_[news_] != null)
 					{
-						SubForm subForm4 = SubForm.MakeNews(news_);
+						SubForm subForm4 = SubForm.MakeNews(news_, null);
 						return Push(subForm4);
 					}
 				}

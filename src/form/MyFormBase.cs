@@ -50,6 +50,9 @@ namespace form
         internal static readonly int WNDRET_TOP = 0;
 
         internal int menuFrame_ = int.MaxValue;
+
+        // メニューの項目 {メニュー番号, 有効(1)}。AddMenu で足していく
+        internal int[][] menus_;
 		
 		protected const int FEED_INOUT_FRAME = 8;
 		protected const int FEED_INOUT_FULL_FRAME = 12;
@@ -809,6 +812,34 @@ namespace form
 			feedInFullFrame_ = 0;
         }
 		
+		// メニューの項目を末尾に足す
+		internal void AddMenu(int id, int enable)
+		{
+			int num = menus_ == null ? 0 : menus_.Length;
+			int[][] menus = new int[num + 1][];
+			for (int i = 0; i < num; i++)
+			{
+				menus[i] = menus_[i];
+			}
+			menus[num] = new int[] { id, enable };
+			menus_ = menus;
+		}
+
+		// 閉じられるまで (スタックに載っている間) true
+		public bool CheckUsable()
+		{
+			return IsAlive();
+		}
+
+		/// <summary>
+		/// Sets how many times a second the forms are run. The form manager runs update and draw
+		/// together, so drawFps follows updateFps; keepTime keeps the frame timing as it was.
+		/// </summary>
+		internal void SetFrameRate(int updateFps, int drawFps, bool keepTime)
+		{
+			FormManager.GetInstance().SetTargetFps(updateFps);
+		}
+
 		public void DrawHomeIndicatorBG(Graphics g)
 		{
 			int[] nfa = BririlinPlugin.GetSafeArea(false);

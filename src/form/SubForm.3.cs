@@ -41,21 +41,21 @@ namespace form
 			java.util.Vector sortList = new java.util.Vector();
 			MyFormEditor.SoftLabel.SOFT softleft_ = configData_[this.type_].softLeft_;
 			MyFormEditor.SoftLabel.SOFT softright_ = configData_[this.type_].softRight_;
-			base.SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[(int)softleft_], MyFormEditor.SoftLabel.softLabels_[(int)softright_], null, null);
-			this.VIEW_W = this.view_.GetGameWidth();
+			base.SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[softleft_], MyFormEditor.SoftLabel.softLabels_[softright_], null, null);
+			VIEW_W = this.view_.GetGameWidth();
 			// VIEW_W equals the game width here, so VIEW_X always works out to 0.
-			this.VIEW_X = (this.view_.GetGameWidth() - this.VIEW_W) / 2;
-			this.VIEW_Y = 0;
+			VIEW_X = (this.view_.GetGameWidth() - VIEW_W) / 2;
+			VIEW_Y = 0;
 			// The top-bar offset is skipped while a battle form exists, so the view then starts at
 			// the top of the screen.
 			if (this.apdat_ != null && !this.apdat_.ExistForm(this.apdat_.frmBattle_))
 			{
-				this.VIEW_Y = this.apdat_.GetTopBarHeight();
+				VIEW_Y = this.apdat_.GetTopBarHeight();
 			}
-			this.VIEW_H = this.view_.GetGameHeight() - this.VIEW_Y;
+			VIEW_H = this.view_.GetGameHeight() - VIEW_Y;
 			// Records the size worked out here so later code can compare against it.
-			this._oldViewW = this.VIEW_W;
-			this._oldViewH = this.VIEW_H;
+			this._oldViewW = VIEW_W;
+			this._oldViewH = VIEW_H;
 			this.ResetFeedInOut();
 			// Background offscreens are reset only when this is the first sub form, meaning no
 			// other form with ID 4 is open. Stacked pop-ups then do not reset them again.
@@ -482,7 +482,7 @@ namespace form
 						((java.util.Vector)this.ary1_).AddElement(gatyaData);
 					}
 				}
-				this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA;
+				this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA;
 				this.numElements_ = ((java.util.Vector)this.ary1_).Size();
 				this.numMaxElements_ = this.numElements_;
 				this.numMaxViewW_ = 1;
@@ -627,12 +627,12 @@ namespace form
 					this.page_ = 2;
 					java.util.Vector<data.GatyaData> pageList = (java.util.Vector<data.GatyaData>)((java.util.Vector)this.ary1_).ElementAt(this.page_);
 					this.touchScroll_ = 0;
-					this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA;
+					this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA;
 					this.numElements_ = pageList.Size();
 					this.numMaxElements_ = this.numElements_;
 					// The column count is (VIEW_W - 11) / BUILD_STEP_X: margins of 4 + 4 + 9 + 2
 					// less an 8 px allowance.
-					this.numMaxViewW_ = (this.VIEW_W - 4 - 4 - 9 - 2 + 8) / SubForm.BUILD_STEP_X;
+					this.numMaxViewW_ = (VIEW_W - 4 - 4 - 9 - 2 + 8) / SubForm.BUILD_STEP_X;
 					this.numMaxViewH_ = this.listViewH_ / SubForm.BUILD_STEP_Y;
 					this.listBoxHeight_ = SubForm.BUILD_H;
 					this.space_ = 4;
@@ -647,7 +647,7 @@ namespace form
 						this.page_ = 0;
 					}
 					java.util.Vector<data.GatyaData> pageList = (java.util.Vector<data.GatyaData>)((java.util.Vector)this.ary1_).ElementAt(this.page_);
-					this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA;
+					this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA;
 					this.numElements_ = pageList.Size();
 					this.numMaxElements_ = this.numElements_;
 					this.numMaxViewW_ = 5;
@@ -714,7 +714,7 @@ namespace form
 				}
 				this.numMaxElements_ = this.numElements_;
 				this.listViewH_ = 162;
-				this.numMaxViewW_ = SubForm.TICKET_SHOP_LIST_X_NUM;
+				this.numMaxViewW_ = this.TICKET_SHOP_LIST_X_NUM;
 				this.numMaxViewH_ = this.listViewH_ / 17;
 				this.listBoxHeight_ = 17;
 				this.space_ = 0;
@@ -831,10 +831,10 @@ namespace form
 				}
 				this.buildCategory_ = 0;
 				this.touchScroll_ = 0;
-				this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA;
+				this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA;
 				this.numElements_ = this.buildList_[this.buildCategory_].Length;
 				this.numMaxElements_ = this.numElements_;
-				this.numMaxViewW_ = (this.VIEW_W - 4 - 4 - 9 - 2 + 8) / SubForm.BUILD_STEP_X;
+				this.numMaxViewW_ = (VIEW_W - 4 - 4 - 9 - 2 + 8) / SubForm.BUILD_STEP_X;
 				this.numMaxViewH_ = this.listViewH_ / SubForm.BUILD_STEP_Y;
 				this.listBoxHeight_ = SubForm.BUILD_H;
 				this.space_ = 4;
@@ -918,7 +918,7 @@ namespace form
 						((java.util.Vector)this.ary1_).InsertElementAt(jobData, 0);
 					}
 				}
-				this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA - 2;
+				this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA - 2;
 				this.numElements_ = ((java.util.Vector)this.ary1_).Size();
 				this.numMaxElements_ = this.numElements_;
 				this.numMaxViewW_ = 1;
@@ -3238,7 +3238,7 @@ namespace form
 						}
 					}
 				}
-				this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA - 55;
+				this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA - 55;
 				this.numElements_ = ((java.util.Vector)this.ary1_).Size();
 				this.numMaxElements_ = this.numElements_;
 				this.numMaxViewW_ = 2;
@@ -3277,7 +3277,7 @@ namespace form
 						}
 					}
 				}
-				this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA - 39;
+				this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA - 39;
 				this.numElements_ = ((java.util.Vector)this.ary1_).Size();
 				this.numMaxElements_ = this.numElements_;
 				this.numMaxViewW_ = 1;
@@ -3314,7 +3314,7 @@ namespace form
 						}
 					}
 				}
-				this.listViewH_ = this.VIEW_H - 35 - SubForm.MENU_RITAIYA - 39;
+				this.listViewH_ = VIEW_H - 35 - SubForm.MENU_RITAIYA - 39;
 				this.numElements_ = ((java.util.Vector)this.ary1_).Size();
 				this.numMaxElements_ = this.numElements_;
 				this.numMaxViewW_ = 1;
@@ -3426,7 +3426,7 @@ namespace form
 							{
 								this.threadState_ = 3;
 								net.Stop();
-								base.Push(this.MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。")));
+								base.Push(MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。")));
 								return;
 							}
 						}
@@ -3439,7 +3439,7 @@ namespace form
 							if ((int)java.lang.JInteger.ValueOf(hostInfo[2]) != 0)
 							{
 								this.threadState_ = 3;
-								base.Push(this.MakeDialog(MyFormBase.LT("メンテナンス中です。")));
+								base.Push(MakeDialog(MyFormBase.LT("メンテナンス中です。")));
 								return;
 							}
 							string host = hostInfo[0];
@@ -3463,7 +3463,7 @@ namespace form
 						{
 							this.threadState_ = 3;
 							net.Stop();
-							base.Push(this.MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。")));
+							base.Push(MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。")));
 						}
 					}
 					catch (System.Exception e)
@@ -3497,12 +3497,12 @@ namespace form
 							else
 							{
 								net.ClearError();
-								base.Push(this.MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。3")));
+								base.Push(MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。3")));
 							}
 						}
 						else
 						{
-							base.Push(this.MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。4")));
+							base.Push(MakeDialog(MyFormBase.LT("サーバーへのログインに失敗しました。4")));
 						}
 					}
 					finally

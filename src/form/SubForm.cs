@@ -213,8 +213,6 @@ namespace form {
 
         private TextLayout textLay_;
 
-        private int[][] menus_;
-
         private string[] selectButtons_;
 
         public int value0_;

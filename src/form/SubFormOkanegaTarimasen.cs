@@ -78,10 +78,10 @@ namespace form
 		{
 			// PROPERTY INITIALIZE
 			// Simple Size
-			this.width20_ = FormBase.view_.GetGameWidth();
+			this.width20_ = view_.GetGameWidth();
 			// One pixel taller than the game height, so the dimming image covers the last row when
 			// the height is odd or scaled.
-			this.height20_ = (FormBase.view_.GetGameHeight() + 1);
+			this.height20_ = (view_.GetGameHeight() + 1);
 			// Simple Size
 			width18_ = 230;
 			height18_ = 146;

@@ -71,9 +71,9 @@ namespace form
 			this.maxTimeLineFrameNum_ = 100;
 			// PROPERTY INITIALIZE
 			// INIT COORDINATES
-			this.width3_ = FormBase.view_.GetGameWidth();
+			this.width3_ = view_.GetGameWidth();
 			// One pixel taller than the game height so the overlay leaves no uncovered row.
-			this.height3_ = (FormBase.view_.GetGameHeight() + 1);
+			this.height3_ = (view_.GetGameHeight() + 1);
 			// INIT IMAGE KEY FRAME
 			this.width4_ = 90;
 			this.height4_ = 90;

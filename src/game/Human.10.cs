@@ -137,7 +137,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             if(sk.skillData_.job_ == -1) {
                 continue;
             }
-            if(sk.skillData_.type_ != data.SkillData.TYPE_ABILITY) {
+            if(sk.skillData_.type_ != data.SkillData.TYPE_PASSIVE) {
                 continue;
             }
             if(sk.skillData_.job_ != job_ && sk.skillData_.job_ != jobSub_) {
@@ -284,7 +284,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
             if (human.GetJobData() == null) {
                 continue;
             }
-            if (!data.JobData.IsJob(data.JobData.JOB_NAITO, human.GetJobData(), human.GetJobSubData())) {	// ナイトでない
+            if (!data.JobData.IsJob(data.JobData.ID_3, human.GetJobData(), human.GetJobSubData())) {	// ナイトでない
                 continue;
             }
 
@@ -925,12 +925,12 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     }
     
     public int GetKougekiZokusei () {
-        int zokusei = data.Character.ZOKUSEI_FUMEI;
+        int zokusei = Battle.ZOKUSEI_NONE;
         if (buki_ != null) {
             zokusei = (int)buki_.zokusei_;
         }
         // Sub characters and enemies use the character's element regardless of weapon.
-        if (GetCharacter().type_ == data.Character.TYPE_SUB || type_ == TYPE_ENEMY) {
+        if (GetCharacter().type_ == data.Character.TYPE_PET || type_ == TYPE_ENEMY) {
             zokusei = GetCharacter().zokusei_;
         }
 
@@ -938,19 +938,19 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     }
     
     public int GetJakutenZokusei () {
-        int zokusei = data.Character.ZOKUSEI_FUMEI;
-        if (GetCharacter().type_ == data.Character.TYPE_SUB || type_ == TYPE_ENEMY) {
+        int zokusei = Battle.ZOKUSEI_NONE;
+        if (GetCharacter().type_ == data.Character.TYPE_PET || type_ == TYPE_ENEMY) {
             zokusei = GetCharacter().jyakuten_;
         }
         return zokusei;
     }
     
     public int GetBougyoZokusei () {
-        int zokusei = data.Character.ZOKUSEI_FUMEI;
+        int zokusei = Battle.ZOKUSEI_NONE;
         if (tate_ != null) {
             zokusei = (int)tate_.zokusei_;
         }
-        if (GetCharacter().type_ == data.Character.TYPE_SUB || type_ == TYPE_ENEMY) {
+        if (GetCharacter().type_ == data.Character.TYPE_PET || type_ == TYPE_ENEMY) {
             zokusei = GetCharacter().zokusei_;
         }
 
@@ -962,7 +962,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     }
 
     public int GetHpMax() {
-        return GetParam(data.SkillData.PARAM_TYPE_HP, true);
+        return GetParam(data.SkillData.BONUS_TYPE_PARA0, true);
     }
 
     /// <summary>
@@ -1037,7 +1037,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
 
             // Only my human's friend, when the owner has the Houkai job, fires owner skills 106
             // (targets within 120) and 107 (all players).
-            if (type_ == TYPE_PET && owner_ == apdat_.GetMyHuman () && data.JobData.IsJob (data.JobData.JOB_HOUKAI, owner_.GetJobData (), owner_.GetJobSubData ())) {
+            if (type_ == TYPE_PET && owner_ == apdat_.GetMyHuman () && data.JobData.IsJob (data.JobData.ID_6, owner_.GetJobData (), owner_.GetJobSubData ())) {
                 for(int i=0; i<owner_.skillInfo_.Size(); i++) {
                     SkillInfo sk = owner_.skillInfo_.ElementAt(i);
                     if (sk.skillData_.id_ == 106) {
@@ -1065,7 +1065,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     }
 
     public int GetSpMax() {
-        return GetParam(data.SkillData.PARAM_TYPE_SP, true);
+        return GetParam(data.SkillData.BONUS_TYPE_PARA1, true);
     }
 
     public int GetDrawSp() {
@@ -1329,7 +1329,7 @@ public int GetParam(int p, int level, int sub_level, bool equip) {
     
     public int GetMahouDistance(data.SkillData skill) {
         // A magic user's non-type-0 skill reaches 120; everything else reaches 48.
-        if (skill != null && skill.job_ == data.JobData.JOB_MAHOUTSUKAI && !skill.CheckKoukaType (this, 0) && data.JobData.IsJob (data.JobData.JOB_MAHOUTSUKAI, GetJobData (), GetJobSubData ())) {
+        if (skill != null && skill.job_ == data.JobData.ID_5 && !skill.CheckKoukaType (this, 0) && data.JobData.IsJob (data.JobData.ID_5, GetJobData (), GetJobSubData ())) {
             return 120;
         }
         return 48;

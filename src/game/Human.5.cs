@@ -435,21 +435,21 @@ namespace game {
 							if (!CheckKyoriHanareteru(kougeki_target_, lenRFx) && CheckSyougaibutsuNashi(kougeki_target_, lenRFx)) {
 								// The time to spend SP comes from the character's strongest trait.
 								// The boss, and companions that are not the player character,
-								// always use the target-max timing.
+								// always use the liberal (GANGAN_TSUKAU) timing.
 								TokutyouData tsyData = GetTsuyoiSeikaku();
 								int procumTime = tsyData.skillTiming_;
 								if (this == apdat_.battle_.GetBossHuman()) {
-									procumTime = TokutyouData.TIME_SP_TARGET_MAX;
+									procumTime = TokutyouData.SKILL_TIMING_GANGAN_TSUKAU;
 								} else {
 									/* 主人公以外の仲間は、SP消費タイミング固定 */
 									if (this != my && type_ == TYPE_RESIDENT) {
-										procumTime = TokutyouData.TIME_SP_TARGET_MAX;
+										procumTime = TokutyouData.SKILL_TIMING_GANGAN_TSUKAU;
 									}
 								}
 								
 								bool spHaiki = false;
 								if (this == my) {
-								} else if (procumTime == TokutyouData.TIME_SP_MAX) {
+								} else if (procumTime == TokutyouData.SKILL_TIMING_OMAKASE) {
 									// Each timing rolls against an easing curve of current SP
 									// against maximum SP. For example, Easing(50, 80, ...) gives a
 									// percent chance between 50 and 80 that rises with SP.
@@ -462,12 +462,12 @@ namespace game {
 											spHaiki = true;
 										}
 									}
-								} else if (procumTime == TokutyouData.TIME_SP_TARGET_MAX) {
+								} else if (procumTime == TokutyouData.SKILL_TIMING_GANGAN_TSUKAU) {
 									int ep = Graph.Easing(50, 80, GetSpMax(), GetSp(), 0);
 									if (AppData.Random(100) < ep) {
 										spHaiki = true;
 									}
-								} else if (procumTime == TokutyouData.TIME_SP_CHANGE_UP) {
+								} else if (procumTime == TokutyouData.SKILL_TIMING_KYOUTEKI_TSUKAU) {
 									if (kougeki_target_.GetPetLevel() > GetPetLevel()) {
 										int ep = Graph.Easing(50, 80, GetSpMax(), GetSp(), 0);
 										if (AppData.Random(100) < ep) {
@@ -479,7 +479,7 @@ namespace game {
 											spHaiki = true;
 										}
 									}
-								} else if (procumTime == TokutyouData.TIME_SP_CHANGE_DOWN) {
+								} else if (procumTime == TokutyouData.SKILL_TIMING_YOWAI_TSUKAU) {
 									if (kougeki_target_.GetPetLevel() < GetPetLevel()) {
 										int ep = Graph.Easing(50, 80, GetSpMax(), GetSp(), 0);
 										if (AppData.Random(100) < ep) {
@@ -712,11 +712,11 @@ namespace game {
 										if (IsMeityuu(targ, false) && guardHuman == null) {
 											trace2_ = 206;
 											trace3_ = ra_taisyou;
-											apdat_.battle_.AddCommandDamage(Battle.COMMAND_ADMIN_HANDLE_ID, this.id_, targ.id_, damg, krt, picrt, -1, -1, -1, false);
+											apdat_.battle_.AddCommandDamage(0, this.id_, targ.id_, damg, krt, picrt, -1, -1, -1, false);
 										} else {
 											trace2_ = 207;
 											trace3_ = ra_taisyou;
-											apdat_.battle_.AddCommandDamage(Battle.COMMAND_ADMIN_HANDLE_ID, this.id_, targ.id_, -1, krt, picrt, -1, -1, -1, false);
+											apdat_.battle_.AddCommandDamage(0, this.id_, targ.id_, -1, krt, picrt, -1, -1, -1, false);
 											if (guardHuman != null) {
 												guardHuman.SetFukidashi(95, 20);
 											}

@@ -200,7 +200,7 @@ namespace game {
 			if (float.IsNaN(disc) || disc == float.PositiveInfinity || disc == float.NegativeInfinity) {
 				return false;
 			}
-			float t = (-qb - FastMath.Sqrt(disc)) / (2 * qa);
+			float t = (-qb - bririlin.unity.math.FastMath.Sqrt(disc)) / (2 * qa);
 			if (t < 0 || 1 < t) {
 				return false;
 			}

@@ -169,7 +169,7 @@ namespace game
 					}
 					
 					if(GetJyoutaiIjyouNum() > 0 && map_.data_.Check( 8 ) ){
-						DrawJyoutaiIjyou(g, x+effectIkioi, y);
+						DrawJyoutaiIjyou(g, x+effectIkioi, y, 100);
 					}
 					if(CheckBattleParamBonus(SCR_FLAG_ON)){
 						apdat_.resBattle_.seb[ 126 ].
