@@ -3,7 +3,6 @@ using bririlin.unity.util;
 using game;
 using java.io;
 using java.lang;
-using java.net;
 using java.util;
 using main;
 using system.friend.ui;
@@ -14,10 +13,14 @@ namespace system.friend
 	/// The player's friends and the friend server's CGIs. The friend list (friends_) is this
 	/// game's block of the game save; the player's own entry (FriendData) is the block of the
 	/// system save.
-	/// The CGIs are posted to API_URL + name as "key=value&amp;..." with the player's friend id;
-	/// the answer is UTF-8 text, a record a line, fields split by '|'. A friend record has the
-	/// 42 fields of Friend.Set in its order (name and skills URL-encoded; friend_state is the
-	/// friend's state as seen by the player).
+	/// A CGI is a POST to API_URL + name of "friendid=...&amp;key=value..." (values URL-encoded);
+	/// the reply is UTF-8 text, a record a line, fields split by '|'. A friend record has the 42
+	/// fields of Friend.Set in its order (name and skills URL-encoded, friend_state as the player
+	/// sees the friend: 0 none, 1 friend, 2 applied to the player, 3 applied to by the player).
+	/// friend/host_udp, friend/host_tcp (debug=0|1): "host|port|maintenance".
+	/// friend/regist (data=the player's record): stores it. friend/list: the records of those
+	/// related to the player. friend/data (ids=id,id...): their records.
+	/// friend/apply, friend/remove (target=id), friend/answer (target=id&amp;accept=1|0).
 	/// </summary>
 	public class MyFriend
 	{
@@ -334,7 +337,7 @@ namespace system.friend
 		public void CgiRegistFriend()
 		{
 			FriendData fd = FriendData.GetInstance();
-			CallCgi("friend/regist", "data=" + URLEncoder.Encode(MakeMyRecord()));
+			CallCgi("friend/regist", "data=" + System.Uri.EscapeDataString(MakeMyRecord()));
 			fd.regist_ = true;
 			fd.changed_ = false;
 		}
@@ -377,12 +380,12 @@ namespace system.friend
 		/// </summary>
 		public Vector<Friend> CgiGetFriendDataList(Vector<string> ids, bool add)
 		{
-			string list = string.Empty;
+			string query = string.Empty;
 			for (int i = 0; i < ids.Size(); i++)
 			{
-				list += (i > 0 ? "," : string.Empty) + ids.ElementAt(i);
+				query += (i > 0 ? "," : string.Empty) + ids.ElementAt(i);
 			}
-			string[] lines = ReadLines(CallCgi("friend/data", "ids=" + URLEncoder.Encode(list)));
+			string[] lines = ReadLines(CallCgi("friend/data", "ids=" + System.Uri.EscapeDataString(query)));
 			Vector<Friend> list = new Vector<Friend>();
 			for (int i = 0; i < lines.Length; i++)
 			{
@@ -486,7 +489,7 @@ namespace system.friend
 				s[i] = "-1";
 			}
 			s[0] = GetFriendID();
-			s[1] = URLEncoder.Encode(GetFriendName());
+			s[1] = System.Uri.EscapeDataString(GetFriendName());
 			s[9] = s[12] = string.Empty;
 			if (human != null)
 			{
