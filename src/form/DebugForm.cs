@@ -1065,7 +1065,7 @@ namespace form
 					}
 					if (canvas_.CheckKeyRepeat(1048576) && apdat_.eventMsgs_[eventMsg_] != null)
 					{
-						SubForm subForm3 = SubForm.MakeEvent(apdat_.eventMsgs_[eventMsg_]);
+						SubForm subForm3 = SubForm.MakeEvent(apdat_.eventMsgs_[eventMsg_], null);
 						return Push(subForm3);
 					}
 				}

@@ -284,7 +284,7 @@ namespace form
 									// changes. A character with no talk scripts would divide by
 									// zero here.
 									int i = (int)apdat_.save_.ints[45] % f.GetCharacter().talkExecScript_.Length;
-									apdat_.ExecuteScript(f.GetCharacter().talkExecScript_[i], false, null, null, 0);
+									apdat_.ExecuteScript(f.GetCharacter().talkExecScript_[i]);
 							}else if(select_ >= 2000 && select_ < 2000 + aniCharas.Length){
 									int no = select_ - 2000;
 									select_ = 0;

@@ -182,7 +182,7 @@ namespace form
 				textLayout5_.SetLineSpace(4);
 				textLayout5_.SetColor(Graphics.GetColorOfRGB(32,32,32));
 				textLayout5_.SetSize(220,48);
-				textLayout5_.SetAnchor(graphics.anchor.TOP|graphics.anchor.LEFT);
+				textLayout5_.SetAnchor(Graphics.TOP|Graphics.LEFT);
 				// With one-character-at-a-time typing on, the text grows over successive Frame()
 				// calls instead of appearing all at once.
 				textLayout5_.isOneCharacterAtATime = true;
@@ -311,7 +311,7 @@ namespace form
 					else
 						g.SetRenderMode(opt,alpha);
 					
-					MyFormEditor.SebImage.Draw(apdat_.resFormEditor_, g, dx, dy, (int)sebId9_, frame, -1, -1, scale, graphics.anchor.LEFT|graphics.anchor.TOP,flipMode9_ );
+					MyFormEditor.SebImage.Draw(apdat_.resFormEditor_, g, dx, dy, (int)sebId9_, frame, -1, -1, scale, Graphics.LEFT|Graphics.TOP,flipMode9_ );
 					
 					g.SetRenderMode();
 

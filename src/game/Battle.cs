@@ -57,6 +57,17 @@ namespace game {
         
         public const int ZOKUSEI_NONE = -1;
         
+        // 自動で使うアイテムの種類 (GetAutoItem, GetEnableAutoItemValue)
+        public const int AUTOITEM_KAIHUKU = 0;      // HP回復
+        
+        public const int AUTOITEM_SP_KAIHUKU = 1;   // SP回復
+        
+        public const int AUTOITEM_CHIRYOU = 2;      // 状態異常の治療
+        
+        public const int AUTOITEM_PLAYER = 3;       // ちからアップ
+        
+        public const int AUTOITEM_DISMISSAL = 4;    // まもりアップ
+        
         public const int TENKI_HUTSUU = 0;
         
         public const int TENKI_AME = 1;

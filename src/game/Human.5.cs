@@ -369,7 +369,7 @@ namespace game {
 						if (kaminariCandidate != null) {
 							/* まだ他のヒトが回復中でないのなら */
 							if (tougyoCandidate == null) {
-								iddata = apdat_.battle_.GetAutoItem(apdat_.battle_.AUTOITEM_KAIHUKU);
+								iddata = apdat_.battle_.GetAutoItem(Battle.AUTOITEM_KAIHUKU);
 							}
 						}
 					}
@@ -377,7 +377,7 @@ namespace game {
 						/* 状態異常回復対象がいて、まだ他のヒトが使用中でないのなら */
 						if (syoucyuCandidate != null) {
 							if (makamiCandidate == null) {
-								iddata = apdat_.battle_.GetAutoItem(apdat_.battle_.AUTOITEM_CHIRYOU);
+								iddata = apdat_.battle_.GetAutoItem(Battle.AUTOITEM_CHIRYOU);
 							}
 						}
 					}
@@ -386,18 +386,18 @@ namespace game {
 						if (enemyWorstSP != null) {
 							/* 設定値以下なら */
 							if (enemyWorstSP.GetSp() <= apdat_.battle_.GetEnableAutoItemValue(1)) {
-								iddata = apdat_.battle_.GetAutoItem(apdat_.battle_.AUTOITEM_SP_KAIHUKU);
+								iddata = apdat_.battle_.GetAutoItem(Battle.AUTOITEM_SP_KAIHUKU);
 							}
 						}
 					}
 					if (iddata == null) {
 						if (firstFriendPlayer != null) {
-							iddata = apdat_.battle_.GetAutoItem(apdat_.battle_.AUTOITEM_PLAYER);
+							iddata = apdat_.battle_.GetAutoItem(Battle.AUTOITEM_PLAYER);
 						}
 					}
 					if (iddata == null) {
 						if (firstMyDisMissal != null) {
-							iddata = apdat_.battle_.GetAutoItem(apdat_.battle_.AUTOITEM_DISMISSAL);
+							iddata = apdat_.battle_.GetAutoItem(Battle.AUTOITEM_DISMISSAL);
 						}
 					}
 					// After an item is used, the next use is held off for 20 frames. Stock is

@@ -669,7 +669,7 @@ namespace game {
 							if (AppData.Random(100) < val) {
 								SkillData skillData1 = GetTokutyouSkillData(d);
 								if (skillData1 != null) {
-									apdat_.battle_.UseSkill(human, this, skillData1);
+									apdat_.battle_.UseSkill(human, this, skillData1, 0);
 									break;
 								}
 							}
