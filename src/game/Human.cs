@@ -411,9 +411,9 @@ namespace game
 
 		// 攻撃待ちの残りフレームがこれ以下になると攻撃に入れる
 		public const int ATTACK_READY_POINT = 30;
-		// マップのエフェクト種類(ダメージ数字)
-		public const int EFFECT_DAMAGE_DAMAGE = 24;
-		public const int EFFECT_DAMAGE_ADD = 25;
+		// マップのエフェクト種類(ダメージ数字: AppData.AddEffectDamage, AddEffectDamageCritical)
+		public const int EFFECT_DAMAGE_DAMAGE = 8;
+		public const int EFFECT_DAMAGE_ADD = 7;
 		// フレンドの状態:登録済み
 		public const int FRIEND_JOIN = 1;
 		public int state_;
