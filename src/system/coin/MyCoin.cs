@@ -142,7 +142,8 @@ namespace system.coin
 
 		/// <summary>
 		/// Reports the bought and spent counts of bought tickets to the server's access counter
-		/// and clears them; a failure keeps them for the next time.
+		/// and clears them. With thread the calls go on threads of their own, which drop their
+		/// failures; a call made at once that fails keeps its count for the next time.
 		/// </summary>
 		public void SendPaymentRecord(bool thread)
 		{
