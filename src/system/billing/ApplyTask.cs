@@ -12,7 +12,6 @@ namespace system.billing
 	public class ApplyTask
 	{
 		public const int TYPE_PROVISION = 0;
-		public const int TYPE_CANCEL = 1;
 
 		public int type_;
 		public string orderId_;

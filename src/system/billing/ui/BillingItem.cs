@@ -14,7 +14,6 @@ namespace system.billing.ui
 		private string productId_;
 		private string name_;
 		private string button_;
-		private bool subscription_;
 		private string description_;
 		private string provisionType_;
 		private int provisionValue_;
@@ -26,7 +25,6 @@ namespace system.billing.ui
 			productId_ = row[2];
 			name_ = row[3];
 			button_ = row[4];
-			subscription_ = row[5].Equals("1");
 			description_ = row[6];
 			string[] s = productId_.Split('_');
 			provisionType_ = s[0];
@@ -69,11 +67,6 @@ namespace system.billing.ui
 		public string GetDescription()
 		{
 			return description_;
-		}
-
-		public bool IsSubscription()
-		{
-			return subscription_;
 		}
 
 		public string GetProvisionType()
