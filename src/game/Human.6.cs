@@ -200,7 +200,7 @@ namespace game {
 			if (float.IsNaN(disc) || disc == float.PositiveInfinity || disc == float.NegativeInfinity) {
 				return false;
 			}
-			float t = (-qb - FastMath.Sqrt(disc)) / (2 * qa);
+			float t = (-qb - bririlin.unity.math.FastMath.Sqrt(disc)) / (2 * qa);
 			if (t < 0 || 1 < t) {
 				return false;
 			}
@@ -669,7 +669,7 @@ namespace game {
 							if (AppData.Random(100) < val) {
 								SkillData skillData1 = GetTokutyouSkillData(d);
 								if (skillData1 != null) {
-									apdat_.battle_.UseSkill(human, this, skillData1);
+									apdat_.battle_.UseSkill(human, this, skillData1, 0);
 									break;
 								}
 							}
