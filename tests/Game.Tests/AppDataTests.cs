@@ -33,11 +33,13 @@ namespace Game.Tests
 			}
 		}
 
-		// A new game as the character screen starts it: the tables of store 1, the player's
+		// A new game as the character screen starts it: the tables of store 1 read by BootForm's
+		// loader (given the AppData its Init would give it, without booting), the player's
 		// character made from character 100.
 		void NewGame()
 		{
 			if (apdat_.characters_ == null) {
+				typeof(form.MyFormBase).GetField("apdat_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(apdat_.frmBoot_, apdat_);
 				apdat_.frmBoot_.Load();
 			}
 			Human template = new Human(0, 100);
