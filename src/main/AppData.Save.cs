@@ -15,9 +15,9 @@ namespace main
 	///   record 0  the system save (sysSave_, a Property)
 	///   record 1  the game save of slot 0 (save_, a SecureProperty); slot s is record 1 + s
 	///   record 2  the system save before the last one
-	///   record 3  the game save before record 5
+	///   record 3  the game save record 5 held before
 	///   record 4  the last system save again
-	///   record 5  the game save before the last backed-up save
+	///   record 5  the game save record 1 held before the last save with backup
 	/// A system save is also kept in the "sys" preference. BootForm falls back on records 4
 	/// and 2 and the preference, TitleForm on records 5 and 3.
 	/// </summary>
