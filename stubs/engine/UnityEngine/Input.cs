@@ -6,5 +6,15 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static int touchCount { get; set; }
+
+		/// <summary>
+		/// The touch the player holds this frame; the player sets it.
+		/// </summary>
+		public static Touch touch_;
+
+		public static Touch GetTouch(int index)
+		{
+			return touch_;
+		}
 	}
 }

@@ -155,6 +155,19 @@ namespace bririlin.unity.surface
 		}
 
 		/// <summary>
+		/// Whether the finger is down on a component with that id and value.
+		/// </summary>
+		public bool CheckTouch(int id, int value)
+		{
+			if (!touching_) return false;
+			foreach (TouchComponent c in components_)
+			{
+				if (c.id == id && c.value == value && Active(c) && c.Hit(lastTouchX, lastTouchY) >= 0) return true;
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// Whether the finger held now went down on a component with that id.
 		/// </summary>
 		public bool CheckFirstTouch(int id)

@@ -14,7 +14,7 @@ namespace bririlin.unity.ui
 	///   seb N                       seb[N] starts; the frame and sprite lines below belong to it
 	///   frame                       the next frame of the current seb starts
 	///   sprite F I SX SY W H OX OY  one layer of the current frame (the eight ints of a Seb row)
-	///   snd N                       sound[N] is a sound
+	///   snd N [NAME]                sound[N] is a sound, named NAME in list_[2]
 	/// Each array is as long as its highest index plus one; indices no line names stay null.
 	/// Load's second argument picks what is read: bit 1 images, bit 2 animations and sounds.
 	/// </summary>
@@ -26,6 +26,10 @@ namespace bririlin.unity.ui
 		public Image[] img;
 		public Seb[] seb;
 		public Sound[] sound;
+		/// <summary>
+		/// Entry names by kind: [2] holds the sounds' names (the debug menu lists them).
+		/// </summary>
+		public string[][] list_ = new string[3][];
 
 		private int recordNameBits_;
 
@@ -64,6 +68,7 @@ namespace bririlin.unity.ui
 			var imgs = new SortedDictionary<int, Image>();
 			var sebs = new SortedDictionary<int, List<List<int[]>>>();
 			var sounds = new SortedDictionary<int, Sound>();
+			var names = new SortedDictionary<int, string>();
 			List<List<int[]>> curSeb = null;
 			List<int[]> curFrame = null;
 			string[] lines = Encoding.UTF8.GetString(data).Split('\n');
@@ -99,6 +104,7 @@ namespace bririlin.unity.ui
 					case "snd":
 						Need(f, 2, n);
 						sounds[Int(f[1], n)] = new Sound(null);
+						names[Int(f[1], n)] = f.Length > 2 ? f[2] : f[1];
 						break;
 					default:
 						throw new FormatException("pack line " + (n + 1) + ": unknown entry " + f[0]);
@@ -120,6 +126,8 @@ namespace bririlin.unity.ui
 				}
 				sound = new Sound[Length(sounds.Keys)];
 				foreach (var e in sounds) sound[e.Key] = e.Value;
+				list_[2] = new string[sound.Length];
+				foreach (var e in names) list_[2][e.Key] = e.Value;
 			}
 		}
 
@@ -152,7 +160,7 @@ namespace bririlin.unity.ui
 			sound = null;
 		}
 
-		public void DrawSeb(Graphics g, int x, int y, int sebIndex, int frame)
+		public void DrawSeb(Graphics g, float x, float y, int sebIndex, int frame)
 		{
 			seb[sebIndex].DrawFrame(g, x, y, img, frame);
 		}

@@ -438,6 +438,14 @@ namespace bririlin.unity.ui
 			Record(text, x, y, anchor, font_.GetHeight());
 		}
 
+		public void DrawString(string text, float x, float y, int anchor, int color)
+		{
+			int old = color_;
+			color_ = color;
+			DrawString(text, x, y, anchor);
+			color_ = old;
+		}
+
 		public void DrawString(long value, float x, float y)
 		{
 			DrawString(value.ToString(), x, y);
