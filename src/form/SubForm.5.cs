@@ -1356,7 +1356,7 @@ namespace form
 						g.SetRenderMode(Graphics.RENDER_ALPHA, falpha, 255 - falpha);
 					}
 					int currY = DY + MENU_SHOP_HIROBA + 20;
-					data.UranaiData uranai = (data.UranaiData)((Vector<object>)ary1_).ElementAt(value0_);
+					data.UranaiData uranai = (data.UranaiData)((Vector)ary1_).ElementAt(value0_);
 					resEvents_[eventId].seb[2].DrawFrame(g, VIEW_W / 2, currY, resEvents_[eventId].img, 0);
 					AppData.DrawStringBold(g, UranaiData.TEXT_KEKKA[(int)apdat_.save_.ints[MENU_ZISSEKI]], VIEW_W / 2, currY - BUILD_H, AppData.COLOR_WHITE, AppData.COLOR_RED, 2, 16);
 
@@ -1459,7 +1459,7 @@ namespace form
 						continue;
 					}
 
-					data.GatyaData d = (data.GatyaData)((Vector<object>)ary1_).ElementAt(i);
+					data.GatyaData d = (data.GatyaData)((Vector)ary1_).ElementAt(i);
 
 					// Only state_ 1 is drawn at full strength. Other states are dimmed until the
 					// restore below.
@@ -2053,7 +2053,7 @@ namespace form
 						}
 					}
 					// ary1_ holds one vector per tab, and the badge shows its size.
-					Vector<GatyaData> c1 = (Vector<GatyaData>)((Vector<object>)ary1_).ElementAt(i);
+					Vector<GatyaData> c1 = (Vector<GatyaData>)((Vector)ary1_).ElementAt(i);
 					apdat_.DrawNumImage(g, 8, string.Empty, c1.Size(), string.Empty, r[0] + r[2] - 1, r[1] + 1, 0, 4);
 				}
 				
@@ -2063,15 +2063,15 @@ namespace form
 				// Tab to list mapping: equipment 0, clothing 1, buildings 2.
 				if (type_ == TYPE.GATYA_KEIHIN_LIST_AVATAR)
 				{
-					v = (Vector<GatyaData>)((Vector<object>)ary1_).ElementAt(1);// 服
+					v = (Vector<GatyaData>)((Vector)ary1_).ElementAt(1);// 服
 				}
 				else if (type_ == TYPE.GATYA_KEIHIN_LIST_BUILDGING)
 				{
-					v = (Vector<GatyaData>)((Vector<object>)ary1_).ElementAt(2);// 施設
+					v = (Vector<GatyaData>)((Vector)ary1_).ElementAt(2);// 施設
 				}
 				else if (type_ == TYPE.GATYA_KEIHIN_LIST_ITEM)
 				{
-					v = (Vector<GatyaData>)((Vector<object>)ary1_).ElementAt(0);// 装備
+					v = (Vector<GatyaData>)((Vector)ary1_).ElementAt(0);// 装備
 				}
 				if (type_ == TYPE.GATYA_KEIHIN_LIST_AVATAR)
 				{
@@ -2599,7 +2599,7 @@ namespace form
 						{
 							continue;
 						}
-						CoinLogRecord log = (CoinLogRecord)((Vector<object>)ary1_).ElementAt(i);
+						CoinLogRecord log = (CoinLogRecord)((Vector)ary1_).ElementAt(i);
 						long logDate = log.Time.Get();
 						int logType = log.Type.Get();
 						int logBefore = log.Before.Get();
@@ -2647,11 +2647,11 @@ namespace form
 					else if (page_ == 0)
 					{
 						// 購入品
-						if (i >= ((Vector<object>)ary2_).Size())
+						if (i >= ((Vector)ary2_).Size())
 						{
 							continue;
 						}
-						CoinSet item = (CoinSet)((Vector<object>)ary2_).ElementAt(i);
+						CoinSet item = (CoinSet)((Vector)ary2_).ElementAt(i);
 						if (i == select_)
 						{
 							items = item;
@@ -3115,13 +3115,13 @@ namespace form
 				{
 					tmps = new string[] { LT("建築する") };
 					_select = select_;
-					_maxCount = ((Vector<object>)ary1_).Size();
+					_maxCount = ((Vector)ary1_).Size();
 				}
 				else if (type_ == TYPE.SHOP_BUILDING_CONFIRM)
 				{
 					_title = LT("施設を購入しますか？");
 					_select = select_;
-					_maxCount = ((Vector<object>)ary1_).Size();
+					_maxCount = ((Vector)ary1_).Size();
 				}
 				int[] r = null;
 				int width = 96;

@@ -79,9 +79,9 @@ namespace game{
 				}
 				effects_.AddElement(array);
 			}
+			seed_ = StreamUtil.ReadInt(stream);
 			satisfaction_ = StreamUtil.ReadShort(stream);
 			satisfactionNum_ = StreamUtil.ReadShort(stream);
-			seed_ = StreamUtil.ReadInt(stream);
 			new_ = StreamUtil.ReadBoolean(stream);
 			deserializeTarget_		= StreamUtil.ReadShort(stream);
 			deserializeOwner_		= StreamUtil.ReadShort(stream);

@@ -1315,9 +1315,9 @@ namespace game
 		public void AddFriendHuman(Vector humans, bool online)
 		{
 			Vector<Map> list = GetEnableTownMapList();
-			for (int i = 0; i < ((Vector<object>)humans).Size(); i++)
+			for (int i = 0; i < ((Vector)humans).Size(); i++)
 			{
-				Human human = (Human)((Vector<object>)humans).ElementAt(i);
+				Human human = (Human)((Vector)humans).ElementAt(i);
 				int num = AppData.Random(list.Size());
 				Map map = list.ElementAt(num);
 				AddFriendHuman(human, map, map);
