@@ -8,7 +8,7 @@ namespace main
 {
 	/// <summary>
 	/// The behaviour the engine starts: Start creates the game with the boot form first, and each
-	/// Update hands the touch to the surfaces and runs one frame.
+	/// Update hands the touch, keys and text to the surfaces, canvas and input panel and runs one frame.
 	/// </summary>
 	public class Main : MonoBehaviour
 	{
@@ -54,6 +54,17 @@ namespace main
 				else if (t.phase == TouchPhase.Ended)
 				{
 					surfaces.TouchUp((int)t.position.x, (int)t.position.y);
+				}
+			}
+			if (Input.inputString != null)
+			{
+				kfw.panel.MainPanel.Answer(Input.inputString);
+			}
+			foreach (MyFormEditor.Key.ID id in MyFormEditor.Key.canvasKeyId_.Keys)
+			{
+				if (Input.GetKeyDown(id.ToString()))
+				{
+					Canvas.GetInstance().KeyClick(MyFormEditor.Key.canvasKeyId_[id]);
 				}
 			}
 			if (jingleWait_ > 0 && --jingleWait_ == 0)

@@ -16,5 +16,20 @@ namespace UnityEngine
 		{
 			return touch_;
 		}
+
+		/// <summary>
+		/// Text typed this frame (the player's text command), or null.
+		/// </summary>
+		public static string inputString;
+
+		/// <summary>
+		/// The key pressed this frame (the player's key command), or null.
+		/// </summary>
+		public static string keyDown_;
+
+		public static bool GetKeyDown(string name)
+		{
+			return name == keyDown_;
+		}
 	}
 }

@@ -45,6 +45,7 @@ namespace bririlin.unity.form
 		public void SetTargetFps(int fps)
 		{
 			targetFps_ = fps;
+			UnityEngine.Application.targetFrameRate = fps;
 		}
 
 		public int GetTargetFps()
