@@ -151,6 +151,12 @@ namespace surface
 				}
 				if (!deliver) return;
 				Deliver(target, c.value);
+				// A scroll-list value selects its row and presses SELECT on it, unless the area's
+				// state says it clicks no key.
+				if ((c.value & ~0xffff) == Key.VALUE_KEY_SCROLL_LIST && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK)
+				{
+					Canvas.GetInstance().KeyClick(Key.canvasKeyId_[Key.ID.SELECT]);
+				}
 			}
 			else
 			{
