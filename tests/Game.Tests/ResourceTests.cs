@@ -51,6 +51,14 @@ namespace Game.Tests
 			images.Load(Encoding.UTF8.GetBytes(PACK), 1);
 			Assert.Null(images.seb);
 
+			// A run of sebs shares the frames below it; a later single seb replaces one of them.
+			ResourceManager run = Load("seb 2 4\nframe\nsprite 0 0 0 0 1 1 0 0\nseb 3\n");
+			Assert.Equal(5, run.seb.Length);
+			Assert.Null(run.seb[1]);
+			Assert.Equal(1, run.seb[2].GetMaxFrame());
+			Assert.Equal(0, run.seb[3].GetMaxFrame());
+			Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 0, 0 }, run.seb[4].GetSprite(0, 0));
+
 			Assert.Throws<FormatException>(() => Load("sprite 0 0 0 0 1 1 0 0\n"));
 			Assert.Throws<FormatException>(() => Load("seb 0\nframe\nsprite 0 0 0\n"));
 			Assert.Throws<FormatException>(() => Load("img x 1 1\n"));

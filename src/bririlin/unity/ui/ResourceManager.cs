@@ -12,10 +12,12 @@ namespace bririlin.unity.ui
 	/// lines and lines starting with '#' are skipped.
 	///   img N W H                   img[N] is a blank image W by H pixels
 	///   seb N                       seb[N] starts; the frame and sprite lines below belong to it
+	///   seb N M                     seb[N] to seb[M] start, all alike: each gets the frames below
 	///   frame                       the next frame of the current seb starts
 	///   sprite F I SX SY W H OX OY  one layer of the current frame (the eight ints of a Seb row)
 	///   snd N [NAME]                sound[N] is a sound, named NAME in list_[2]
-	/// Each array is as long as its highest index plus one; indices no line names stay null.
+	/// Each array is as long as its highest index plus one; indices no line names stay null. A
+	/// later line for the same index replaces the earlier one (a single seb N over a run N M).
 	/// Load's second argument picks what is read: bit 1 images, bit 2 animations and sounds.
 	/// </summary>
 	public class ResourceManager
@@ -87,7 +89,7 @@ namespace bririlin.unity.ui
 						Need(f, 2, n);
 						curSeb = new List<List<int[]>>();
 						curFrame = null;
-						sebs[Int(f[1], n)] = curSeb;
+						for (int i = Int(f[1], n), last = f.Length > 2 ? Int(f[2], n) : i; i <= last; i++) sebs[i] = curSeb;
 						break;
 					case "frame":
 						if (curSeb == null) throw new FormatException("pack line " + (n + 1) + ": frame before seb");
