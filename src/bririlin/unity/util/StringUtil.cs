@@ -121,7 +121,7 @@ namespace bririlin.unity.util
 		public static string[] LoadStringArray(JarInflater jar, string name)
 		{
 			string text = GetString(jar.GetData(name));
-			if (text.StartsWith("\uFEFF")) {
+			if (text.StartsWith("\uFEFF", System.StringComparison.Ordinal)) {
 				text = text.Substring(1);
 			}
 			string[] lines = Split(text, "\n");
