@@ -75,8 +75,9 @@ namespace bririlin.unity.form
 		{
 			if (form == null || forms_.Contains(form)) return false;
 			forms_.Insert(index, form);
-			form.alive_ = true;
+			// alive_ only once Init has run: a thread may push while the frame draws.
 			form.Init();
+			form.alive_ = forms_.Contains(form);
 			return true;
 		}
 
@@ -228,7 +229,7 @@ namespace bririlin.unity.form
 			if (!pause_)
 			{
 				FormBase top = GetTopForm();
-				if (top != null) top.Update();
+				if (top != null && top.alive_) top.Update();
 			}
 			Updated();
 			if (forms_.Count == 0) return false;
