@@ -172,6 +172,9 @@ namespace main
 			h.job_ = human.job_;
 			h.jobSub_ = human.jobSub_;
 			h.flag_ = BitUtil.On(h.flag_, Human.FLAG_MY_CHARA);
+			// The player's own character gets its empty shortcut pages (GetShortutCommand).
+			h.shortcut_ = new ShortcutCommand[ShortcutCommand.PAGE_MAX][];
+			for (int i = 0; i < h.shortcut_.Length; i++) h.shortcut_[i] = new ShortcutCommand[ShortcutCommand.NUM];
 			if (h.buki_ != null && !equips_.Contains(h.buki_))
 			{
 				AddEquip(h.buki_);
