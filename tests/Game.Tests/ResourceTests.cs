@@ -79,6 +79,45 @@ namespace Game.Tests
 			Assert.Equal(new[] { 0, 0, 10, 20 }, seb.GetBoundingRect());
 		}
 
+		private static ResourceManager Shipped(int record)
+		{
+			var rm = new ResourceManager(null, null, null, null, null, null, null);
+			rm.Load(bririlin.unity.io.RecordStore.ReadRecord(1, record), 3);
+			return rm;
+		}
+
+		[Fact]
+		public void ShippedPacksHoldWhatTheirReadersIndex()
+		{
+			// BootForm's loading screen: the gauge's frame 1 is the fill it clips.
+			var load = new ResourceManager(null, null, null, null, null, null, null);
+			load.Load("load.dat", 3);
+			Assert.Equal(2, load.seb[34].GetMaxFrame());
+			Assert.True(load.seb[34].GetSprite(1, 0)[4] > 0);
+
+			// The TALK box's layer 1 is the text rectangle; digit sheets reach frame 21.
+			Assert.True(Shipped(9).seb[40].GetSprite(0, 1)[4] > 0);
+			Assert.Equal(22, Shipped(5).seb[49].GetMaxFrame());
+
+			// An attack set must last past its hit frame, or the blow never lands.
+			ResourceManager body = Shipped(11);
+			for (int t = 0; t < data.EquipData.BUKI_BODY_SEB.Length; t++)
+			{
+				Assert.True(body.seb[data.EquipData.BUKI_BODY_SEB[t]].GetMaxFrame() > data.EquipData.BUKI_HIT_FRAME[t]);
+			}
+
+			var sounds = new ResourceManager(null, null, null, null, null, null, null);
+			sounds.Load("sound.dat", 3);
+			Assert.Equal(70, sounds.sound.Length);
+			Assert.Equal("bgm_title", sounds.list_[2][27]);
+
+			// Every event picture a form sets by a fixed id.
+			foreach (int id in new[] { 0, 2, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 })
+			{
+				new ResourceManager(null, null, null, null, null, null, null).Load("event" + id + ".dat", 3);
+			}
+		}
+
 		[Fact]
 		public void TextLayoutTypesAndPagesToTheEnd()
 		{
