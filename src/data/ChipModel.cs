@@ -343,12 +343,10 @@ namespace data
 		public const int TYPE_NPC = 20;
 		/* チップタイプ:バス停(人の出入りに使わないゲート) */
 		public const int TYPE_BUSS = 21;
-		/* チップタイプ:天気(マップに置かず位置だけ記録) 雨 */
-		public const int TYPE_WEATHER_RAIN = 22;
-		/* チップタイプ:天気 雲 */
-		public const int TYPE_WEATHER_CLOUD = 23;
-		/* チップタイプ:天気 曇り */
-		public const int TYPE_WEATHER_CLOUDY = 24;
+		/* チップタイプ:マップに置かず位置だけ記録(infoChipModel_) 敵 宝箱 ボス: Battle.StartBattle が読む */
+		public const int TYPE_WEATHER_RAIN = TYPE_TEKI;
+		public const int TYPE_WEATHER_CLOUD = TYPE_TAKARABAKO;
+		public const int TYPE_WEATHER_CLOUDY = TYPE_BOSS;
 
 		/* 向きフラグ:上 */
 		public const int ROTATE_FLAG_UP = 0x00000001;

@@ -334,8 +334,8 @@ namespace game
 							{
 								int ix = i + offXi;
 								int iy = x + offYi;
-								// Weather chips are not placed on the map; they are only recorded
-								// with their position in infoChipModel_.
+								// Enemy, chest and boss chips are not placed on the map; they are
+								// only recorded with their position in infoChipModel_.
 								if (data.type_ == ChipModel.TYPE_WEATHER_RAIN || data.type_ == ChipModel.TYPE_WEATHER_CLOUD || data.type_ == ChipModel.TYPE_WEATHER_CLOUDY)
 								{
 									this.infoChipModel_.AddElement(new int[]{model, ix, iy});
