@@ -88,6 +88,8 @@ namespace main
 			ints[41] = -1;
 			ints[42] = -1;
 			ints[43] = -1;
+			// the item box holds 20 kinds at first (GetItemBoxNumMax; expanded 5 at a time)
+			ints[68] = 20;
 			return ints;
 		}
 
