@@ -183,6 +183,37 @@ namespace form
 					}
 				}
 			}
+			else if (type_ == TYPE.NEW_GAME || type_ == TYPE.CHARA_TSUIKA)
+			{
+				// キャラ作成: 体と髪は左右で選び、名前は入力、決定で開始
+				int[] p = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, type_ == TYPE.NEW_GAME ? LT("はじめから") : LT("キャラクタ追加"));
+				int x = p[WNDRET_LEFT] + 10;
+				int y = p[WNDRET_BOX_TOP] + 6;
+				int w = p[WNDRET_WIDTH] - 20;
+				string[] rows = new string[] {
+					LT("からだ") + " : " + ((data.BodyData)ary1_.ElementAt(value0_)).name_,
+					LT("かみ") + " : " + ((data.HairData)ary2_.ElementAt(value1_)).name_,
+					LT("なまえ") + " : " + human_.GetName()
+				};
+				int[] values = new int[] { 0, 1, 100 };
+				for (int i = 0; i < rows.Length; i++)
+				{
+					int ry = y + i * 28;
+					g.SetColor(select_ == values[i] ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
+					g.DrawString(rows[i], x + 20, ry + 6);
+					surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x + 20, ry, w - 40, 24, 131072 | values[i], TouchOption.Create().Margin(0, 0, 0, 0));
+					if (i < 2)
+					{
+						g.DrawString("<", x, ry + 6);
+						g.DrawString(">", x + w - 12, ry + 6);
+						surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX_NO_KEYCLICK, x, ry, 18, 24, 131072 | values[i], TouchOption.Create().Margin(0, 0, 0, 0).ExtendValues(MyFormEditor.Key.VALUE_KEY | (int)MyFormEditor.Key.ID.LEFT));
+						surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX_NO_KEYCLICK, x + w - 18, ry, 18, 24, 131072 | values[i], TouchOption.Create().Margin(0, 0, 0, 0).ExtendValues(MyFormEditor.Key.VALUE_KEY | (int)MyFormEditor.Key.ID.RIGHT));
+					}
+				}
+				int[] r = AppData.FillRect(g, x + (w - 100) / 2, y + 3 * 28 + 8, 100, 24, AppData.COLOR_BLUE);
+				AppData.DrawStringBold(g, LT("決定"), r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 786432 | 100, TouchOption.Create().Margin(0, 0, 0, 0));
+			}
 			else if (type_ == TYPE.WINDOW_FORM_EDITOR)
 			{
 				// フォームエディタ製のフォームは自分で描く

@@ -151,9 +151,10 @@ namespace surface
 				}
 				if (!deliver) return;
 				Deliver(target, c.value);
-				// A scroll-list value selects its row and presses SELECT on it, unless the area's
-				// state says it clicks no key.
-				if ((c.value & ~0xffff) == Key.VALUE_KEY_SCROLL_LIST && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK)
+				// A value that selects something (a row, a button) presses SELECT on it too, unless
+				// it is a key value or the area's state says it clicks no key.
+				int kind = c.value & ~0xffff;
+				if (kind != 0 && kind != Key.VALUE_KEY && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK)
 				{
 					Canvas.GetInstance().KeyClick(Key.canvasKeyId_[Key.ID.SELECT]);
 				}
