@@ -276,7 +276,14 @@ namespace network.socket
 			receive_buffer_.AddElement(buffer);
 
 			//データ受信を開始する
-			udp_client.BeginReceive(new AsyncCallback(ReceiveCallback), state);
+			try
+			{
+				udp_client.BeginReceive(new AsyncCallback(ReceiveCallback), state);
+			}
+			catch (ObjectDisposedException)
+			{
+				// Closed since the datagram came: receiving stops here too.
+			}
 		}
 
 		public int GetLocalPort()
