@@ -213,6 +213,7 @@ namespace form
 				int[] r = AppData.FillRect(g, x + (w - 100) / 2, y + 3 * 28 + 8, 100, 24, AppData.COLOR_BLUE);
 				AppData.DrawStringBold(g, LT("決定"), r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
 				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 786432 | 100, TouchOption.Create().Margin(0, 0, 0, 0));
+				return;
 			}
 			else if (type_ == TYPE.WINDOW_FORM_EDITOR)
 			{

@@ -805,10 +805,9 @@ namespace form {
 			AppData.DrawStringShadow(g, LT("ﾌﾚﾝﾄﾞID <0>", AppData.CommaSeparate(JLong.ParseLong(system.friend.MyFriend.GetInstance().GetFriendID()))) , (int)view_.GetGameWidth() - 4, 22, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 4);
 
 			if (state_ == STATE_MENU) {
-				if (!_finishTitleAnim) {
-					if (thread_ == null && !_finishTitleAnim) {
-						surface.GameView.AddTouch(MyFormEditor.Key.STATE.DLGCMD);
-					}
+				// A tap anywhere skips the animation, and once it is over starts the game.
+				if (thread_ == null) {
+					surface.GameView.AddTouch(MyFormEditor.Key.STATE.DLGCMD);
 				}
 
 				if (bririlin.common.cfg.Config.DEBUG && bririlin.common.cfg.Config.SHOW_DEBUG && !formMan_.IsCapturing()) {

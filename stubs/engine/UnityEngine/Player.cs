@@ -7,7 +7,8 @@
 //   wait N               N frames pass before the next command
 //   text STRING          the answer of the next text-input panel
 //   key NAME             a key pressed for one frame (SELECT, UP, SOFT1, BACK, _0...)
-//   screen               prints the top form and the strings drawn in the last frame
+//   screen               prints the top form and the strings drawn in the last frame, each
+//                        with the screen point at its middle
 //   quit                 ends the program (so does the end of input)
 using System;
 using System.Collections.Concurrent;
@@ -146,7 +147,14 @@ namespace UnityEngine
 			var fm = IApplication.GetCurrentApp().GetFormManager();
 			var top = fm != null ? fm.GetTopForm() : null;
 			o.WriteLine("[screen] " + (top != null ? top.GetType().Name : "(none)"));
-			foreach (string s in Graphics.GetDrawnStrings()) o.WriteLine("  " + s);
+			var strings = Graphics.GetDrawnStrings();
+			var places = Graphics.GetDrawnPlaces();
+			for (int i = 0; i < strings.Count; i++)
+			{
+				// A bold or outlined string is drawn several times over: it is printed once.
+				if (i > 0 && strings[i] == strings[i - 1]) continue;
+				o.WriteLine("  " + strings[i].Replace("\n", " / ") + "  @" + places[i][0] + "," + places[i][1]);
+			}
 		}
 	}
 }

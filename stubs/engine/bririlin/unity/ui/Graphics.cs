@@ -36,6 +36,8 @@ namespace bririlin.unity.ui
 
 		[System.ThreadStatic]
 		private static List<string> drawnStrings_;
+		[System.ThreadStatic]
+		private static List<int[]> drawnPlaces_;
 		private static Graphics current_;
 		private static readonly MeshManager meshManager_ = new MeshManager();
 		private static bool autoTextLayout_;
@@ -107,6 +109,16 @@ namespace bririlin.unity.ui
 		public static void ClearDrawnStrings()
 		{
 			GetDrawnStrings().Clear();
+			GetDrawnPlaces().Clear();
+		}
+
+		/// <summary>
+		/// The screen point at the middle of each string of GetDrawnStrings, in the same order.
+		/// </summary>
+		public static List<int[]> GetDrawnPlaces()
+		{
+			if (drawnPlaces_ == null) drawnPlaces_ = new List<int[]>();
+			return drawnPlaces_;
 		}
 
 		public static List<string> GetDrawnStrings()
@@ -517,20 +529,18 @@ namespace bririlin.unity.ui
 			if (text == null) return;
 			string plain = Font.Plain(text);
 			if (plain.Length == 0) return;
-			if (clip_ != null)
-			{
-				int lines = plain.Split('\n').Length;
-				float w = Font.Width(plain, size);
-				float h = lines * size;
-				float left = x + originX_;
-				float top = y + originY_;
-				if ((anchor & HCENTER) != 0) left -= w / 2;
-				else if ((anchor & RIGHT) != 0) left -= w;
-				if ((anchor & VCENTER) != 0) top -= h / 2;
-				else if ((anchor & BOTTOM) != 0) top -= h;
-				if (left >= clip_[0] + clip_[2] || left + w <= clip_[0] || top >= clip_[1] + clip_[3] || top + h <= clip_[1]) return;
-			}
+			int lines = plain.Split('\n').Length;
+			float w = Font.Width(plain, size);
+			float h = lines * size;
+			float left = x + originX_;
+			float top = y + originY_;
+			if ((anchor & HCENTER) != 0) left -= w / 2;
+			else if ((anchor & RIGHT) != 0) left -= w;
+			if ((anchor & VCENTER) != 0) top -= h / 2;
+			else if ((anchor & BOTTOM) != 0) top -= h;
+			if (clip_ != null && (left >= clip_[0] + clip_[2] || left + w <= clip_[0] || top >= clip_[1] + clip_[3] || top + h <= clip_[1])) return;
 			GetDrawnStrings().Add(plain);
+			GetDrawnPlaces().Add(new int[] { (int)(left + w / 2), (int)(top + h / 2) });
 		}
 	}
 }
