@@ -28,6 +28,14 @@ namespace main
 
 		public override void Start()
 		{
+#if DEBUG
+			// GAME_DEBUG=1 in a Debug build: a development build, the flags MyConfig derives from DEBUG
+			if ("1".Equals(System.Environment.GetEnvironmentVariable("GAME_DEBUG")))
+			{
+				global::cfg.MyConfig.DEBUG = global::cfg.MyConfig.COUNT_ENABLE = global::cfg.MyConfig.PRINT = global::cfg.MyConfig.DEBUG_CMD = true;
+				global::cfg.MyConfig.USE_UNUSE_CHECK = global::cfg.MyConfig.SHOW_DEBUG = global::cfg.MyConfig.SHOW_FPS = !global::cfg.MyConfig.PTW;
+			}
+#endif
 			IApplication.GetCurrentApp();
 			AppData apdat = AppData.GetInstance();
 			FormManager.GetInstance().ChangeCurrentForm(apdat.frmBoot_, false);
