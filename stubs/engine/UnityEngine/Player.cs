@@ -4,6 +4,7 @@
 // input:
 //   tap X Y              a touch down and up at X, Y of the 240x240 screen
 //   drag X1 Y1 X2 Y2     a touch down at X1, Y1 moved over some frames to X2, Y2 and lifted
+//   hold X Y N           a touch down at X, Y held there for N frames and lifted
 //   wait N               N frames pass before the next command
 //   text STRING          the answer of the next text-input panel
 //   key NAME             a key pressed for one frame (SELECT, UP, SOFT1, BACK, _0...)
@@ -102,6 +103,11 @@ namespace UnityEngine
 						touches.Enqueue(At(n[0] + (n[2] - n[0]) * i / DRAG_FRAMES, n[1] + (n[3] - n[1]) * i / DRAG_FRAMES, TouchPhase.Moved));
 					}
 					touches.Enqueue(At(n[2], n[3], TouchPhase.Ended));
+					break;
+				case "hold":
+					touches.Enqueue(At(n[0], n[1], TouchPhase.Began));
+					for (int i = 0; i < n[2]; i++) touches.Enqueue(At(n[0], n[1], TouchPhase.Stationary));
+					touches.Enqueue(At(n[0], n[1], TouchPhase.Ended));
 					break;
 				case "wait":
 					wait = n[0];
