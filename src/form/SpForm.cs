@@ -81,6 +81,7 @@ namespace form
 				g.DrawString(lines_[i].Trim(), 4, y);
 				y += 14;
 			}
+			apdat_.DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR());
 		}
 	}
 }
