@@ -103,7 +103,9 @@ namespace system.form
 		private void SetSoftlabel()
 		{
 			MyFormEditor.SoftLabel.SOFT soft1 = threadState_ == THSTATE_NONE ? MyFormEditor.SoftLabel.SOFT.MODORU : MyFormEditor.SoftLabel.SOFT.NONE;
-			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[MyFormEditor.SoftLabel.SOFT.NONE], MyFormEditor.SoftLabel.softLabels_[soft1], null, null);
+			// The shop's left key opens the ticket history.
+			MyFormEditor.SoftLabel.SOFT soft0 = threadState_ == THSTATE_NONE && type_ == TYPE_TICKET ? MyFormEditor.SoftLabel.SOFT.INFO : MyFormEditor.SoftLabel.SOFT.NONE;
+			SetSoftLabel(MyFormEditor.SoftLabel.softLabels_[soft0], MyFormEditor.SoftLabel.softLabels_[soft1], null, null);
 		}
 
 		public override bool Update()
@@ -159,6 +161,10 @@ namespace system.form
 					return Pop(type_ == TYPE_NOTICE ? 1 : -1);
 				}
 				return true;
+			}
+			if (type_ == TYPE_TICKET && apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.INFO))
+			{
+				return Push(new SubForm(SubForm.TYPE.TICKET_RIREKI));
 			}
 			int max = list_.Count;
 			if (max > 0)
@@ -273,6 +279,10 @@ namespace system.form
 			if (threadState_ == THSTATE_RUN)
 			{
 				ConnectForm.DrawConnect(g);
+			}
+			if (apdat_.IsTopForm(this))
+			{
+				apdat_.DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR());
 			}
 		}
 
