@@ -152,9 +152,10 @@ namespace surface
 				if (!deliver) return;
 				Deliver(target, c.value);
 				// A value that selects something (a row, a button) presses SELECT on it too, unless
-				// it is a key value or the area's state says it clicks no key.
+				// it is a key value, a menu command (0xD0000: the form acts on the command alone) or
+				// the area's state says it clicks no key.
 				int kind = c.value & ~0xffff;
-				if (kind != 0 && kind != Key.VALUE_KEY && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK)
+				if (kind != 0 && kind != Key.VALUE_KEY && kind != 0xD0000 && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK)
 				{
 					Canvas.GetInstance().KeyClick(Key.canvasKeyId_[Key.ID.SELECT]);
 				}
