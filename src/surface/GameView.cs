@@ -152,9 +152,10 @@ namespace surface
 				if (!deliver) return;
 				Deliver(target, c.value);
 				// A value that selects something (a row, a button) presses SELECT on it too, unless
-				// it is a key value or the area's state says it clicks no key.
+				// it is a key value or the area's state says it clicks no key. A menu command (the
+				// main menu's buttons, build mode's back) is read by the form without a key.
 				int kind = c.value & ~0xffff;
-				if (kind != 0 && kind != Key.VALUE_KEY && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK)
+				if (kind != 0 && kind != Key.VALUE_KEY && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK && (Key.STATE)c.id != Key.STATE.MENU_COMMAND)
 				{
 					Canvas.GetInstance().KeyClick(Key.canvasKeyId_[Key.ID.SELECT]);
 				}
