@@ -166,6 +166,7 @@ namespace form
 		/// </summary>
 		private void _draw3(Graphics g)
 		{
+			if (DrawOnline(g)) return;
 			if (type_ == TYPE.TALK)
 			{
 				Seb box = apdat_.resInterface_.seb[40];

@@ -1,0 +1,76 @@
+namespace form
+{
+	using bririlin.unity.surface;
+	using bririlin.unity.ui;
+	using main;
+	using network;
+
+	/// <summary>
+	/// Draw branches of the online screens the first commit draws nothing for: the plaza menu,
+	/// logging in and out of the game server and the list of lobbies.
+	/// </summary>
+	public partial class SubForm : MyFormBase
+	{
+		/// <summary>
+		/// Draws this screen when it is one of the online screens; false for any other.
+		/// </summary>
+		private bool DrawOnline(Graphics g)
+		{
+			if (type_ == TYPE.LOBBY_MENU)
+			{
+				// 0 通常の広場, 1 オンライン広場: the update takes select_ on SELECT
+				string[] rows = new string[ary1_.Size()];
+				for (int i = 0; i < rows.Length; i++)
+				{
+					rows[i] = (string)ary1_.ElementAt(i);
+				}
+				DrawOnlineRows(g, LT("広場"), rows, 0x20000, 30);
+				return true;
+			}
+			if (type_ == TYPE.LOGIN_LOBBY || type_ == TYPE.LOGOUT_LOBBY)
+			{
+				// 通信中: the update waits for its thread, no key
+				int[] p = DrawWindow(g, WINDOW_WIDTH, 60, 0, string.Empty);
+				g.SetColor(AppData.COLOR_WHITE);
+				g.DrawString(type_ == TYPE.LOGIN_LOBBY ? LT("ログイン中…") : LT("ログアウト中…"), p[WNDRET_LEFT] + p[WNDRET_WIDTH] / 2, p[WNDRET_BOX_TOP] + 20, 2);
+				return true;
+			}
+			if (type_ == TYPE.LOBBY_LIST)
+			{
+				// 広場: name and players of each ({id, players}), the one the player is in marked
+				string[] rows = new string[ary1_.Size()];
+				for (int i = 0; i < rows.Length; i++)
+				{
+					int[] lobby = (int[])ary1_.ElementAt(i);
+					string name = lobby[0] >= 0 && lobby[0] < NetController.LOBBY_NAME.Length ? NetController.LOBBY_NAME[lobby[0]].Replace("\n", " ") : lobby[0].ToString();
+					rows[i] = (lobby[0] == NetController.GetInstance().GetLobbyId() ? "* " : string.Empty) + name + " " + lobby[1] + LT("人");
+				}
+				DrawOnlineRows(g, LT("オンライン広場"), rows, 0x20000, 16);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// A window with title and rows (two columns when they would not fit in one), select_'s
+		/// row marked; a touch on row i gives valueType | i and SELECT.
+		/// </summary>
+		private void DrawOnlineRows(Graphics g, string title, string[] rows, int valueType, int rowHeight)
+		{
+			int[] p = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, 0, title);
+			int columns = rows.Length > 8 ? 2 : 1;
+			int w = (p[WNDRET_WIDTH] - 20) / columns;
+			int perColumn = (rows.Length + columns - 1) / columns;
+			g.PushFont(10);
+			for (int i = 0; i < rows.Length; i++)
+			{
+				int x = p[WNDRET_LEFT] + 10 + i / perColumn * w;
+				int y = p[WNDRET_BOX_TOP] + 6 + i % perColumn * rowHeight;
+				g.SetColor(select_ == i ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
+				g.DrawString(rows[i], x + 4, y + rowHeight / 2 - 5);
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, y, w - 4, rowHeight - 2, valueType | i, TouchOption.Create().Margin(0, 0, 0, 0));
+			}
+			g.PopFont();
+		}
+	}
+}
