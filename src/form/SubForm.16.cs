@@ -215,6 +215,10 @@ namespace form
 				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 786432 | 100, TouchOption.Create().Margin(0, 0, 0, 0));
 				return;
 			}
+			else if (_drawQuest(g))
+			{
+				return;
+			}
 			else if (type_ == TYPE.WINDOW_FORM_EDITOR)
 			{
 				// フォームエディタ製のフォームは自分で描く
