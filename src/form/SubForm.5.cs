@@ -738,10 +738,10 @@ namespace form
 						g.DrawString((long)value, BASEX2 - 12, BASEY, 4);
 						// -
 						surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.MINUS, BASEXX, BASEY - 6, (BASEX2 + 20) - BASEXX, STEREO,
-							131072 | i, TouchOption.Create().ExtendValues(65552));
+							131072 | i, TouchOption.Create().ExtendValues(65553));
 						// +
 						surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.PLUS, BASEX3 - 20, BASEY - 6, 240, STEREO,
-							131072 | i, TouchOption.Create().ExtendValues(65554));
+							131072 | i, TouchOption.Create().ExtendValues(65555));
 						// ドラッグ
 						surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.TRACKBAR, BASEX2 + MENU_TOWN_INFO, BASEY - 6, BASEX3 - BASEX2 - 50, STEREO,
 							CONFIG_VALUES[i], TouchOption.Drag(g.GetOriginX() + BASEX2 + MENU_TOWN_INFO, g.GetOriginY(), BASEX3 - BASEX2 - 50, 0, 6, 0).Flag(4).ExtendValues(131072 | i));

@@ -60,6 +60,8 @@ namespace system.form
 			base.Update();
 			if (threadState_ == THSTATE_SUCCESS)
 			{
+				// 登録済みかはシステムセーブに残す
+				BririlinService.GetInstance().Save();
 				return Pop(1);
 			}
 			if (threadState_ == THSTATE_FAILURE)
