@@ -90,6 +90,11 @@ namespace system.form
 			{
 				g.SetOrigin(0, 0);
 			}
+			// 戻るのソフトキー
+			if (apdat_.IsTopForm(this))
+			{
+				apdat_.DrawSoftMenu(g, canvas_.GetSoftLabelL(), canvas_.GetSoftLabelR());
+			}
 		}
 	}
 }
