@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using bririlin.unity.util;
 using main;
 using system.billing;
@@ -13,7 +15,13 @@ namespace Game.Tests
 		// The terms, the title (a tap starts once its animation is over) and the new-game panel.
 		const string NEW_GAME = "wait 200; tap 120 146; wait 60; tap 120 120; wait 20; tap 120 120; wait 60; tap 57 87; wait 5; text ミスク; wait 5; tap 120 122; wait 100";
 
+		// In the tutorial battle once its title has gone: the menu button, its 設定変更; and from
+		// there to the lobby: リタイヤ, はい.
+		const string BATTLE_CONFIG = "tap 224 224; wait 20; tap 199 98; wait 30";
+		const string RETIRE = "tap 224 224; wait 15; tap 59 98; wait 15; tap 72 160; wait 40; tap 120 120; wait 40; tap 120 120; wait 40; tap 120 120; wait 80";
+
 		readonly string dir_ = Path.Combine(Path.GetTempPath(), "misc-" + Guid.NewGuid().ToString("N"));
+		readonly string dir2_ = Path.Combine(Path.GetTempPath(), "misc-" + Guid.NewGuid().ToString("N"));
 
 		public MiscJobsTests(StandInServer server)
 		{
@@ -23,6 +31,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("GAME_DEBUG", null);
 			if (Directory.Exists(dir_)) Directory.Delete(dir_, true);
+			if (Directory.Exists(dir2_)) Directory.Delete(dir2_, true);
 		}
 
 		static string Repeat(string command, int times)
@@ -53,6 +62,60 @@ namespace Game.Tests
 			Assert.StartsWith("SubForm", screens[4]);
 			Assert.Contains("アイテムショップ  @120,38", screens[4]);
 			Assert.Contains("やくそう", screens[4]);
+		}
+
+		[Fact]
+		public void MigrationCodeBringsTheSaveAndItsSettingsToASecondGame()
+		{
+			// First game: the volume rows' - and + (BG 3 to 2, 効果音 3 to 4), kept on leaving.
+			string first = GameRun.Play(dir_, NEW_GAME + "; wait 60; " + BATTLE_CONFIG + "; tap 60 102; wait 2; tap 215 130; wait 2; screen; tap 220 203; wait 20");
+			Assert.Contains("2  @76,102", GameRun.LastScreen(first));
+			Assert.Contains("4  @76,130", GameRun.LastScreen(first));
+
+			// Next start: 引き継ぎ, ゲームデータを送る, はい; the title shows the code.
+			string send = GameRun.Play(dir_, "wait 200; tap 78 43; wait 10; tap 101 165; wait 5; tap 72 167; wait 10; screen");
+			string code = Regex.Match(send, "ﾃﾞｰﾀｺｰﾄﾞ『([0-9]{8})』").Groups[1].Value;
+			Assert.NotEqual("", code);
+			string id = Regex.Match(send, "ﾌﾚﾝﾄﾞID [0-9,]+").Value;
+			byte[] save = File.ReadAllBytes(Path.Combine(dir_, "store0", "record1.bin"));
+
+			// A second game, clean: the terms, then ゲームデータを受け取る with the code; the app restarts.
+			string second = GameRun.Play(dir2_, "wait 200; tap 120 146; wait 100; screen; tap 78 43; wait 10; tap 113 186; wait 5; text " + code + "; wait 40; screen");
+			string[] screens = second.Split("[screen] ");
+			Assert.DoesNotContain(id, screens[1]);
+			Assert.Contains("[dialog] 完了: データの移行が完了しました。", second);
+			Assert.Contains(id, screens[2]);
+			Assert.Equal(save, File.ReadAllBytes(Path.Combine(dir2_, "store0", "record1.bin")));
+			Assert.Contains("ミスク", Encoding.UTF8.GetString(File.ReadAllBytes(Path.Combine(dir2_, "store0", "record0.bin"))));
+
+			// Its next start continues that game (no new-game panel) with the first game's settings.
+			string next = GameRun.Play(dir2_, "wait 200; tap 120 120; wait 20; tap 120 120; wait 100; " + BATTLE_CONFIG + "; screen");
+			Assert.DoesNotContain("はじめから", next);
+			Assert.Contains("設定  @120,13", GameRun.LastScreen(next));
+			Assert.Contains("2  @76,102", GameRun.LastScreen(next));
+			Assert.Contains("4  @76,130", GameRun.LastScreen(next));
+		}
+
+		[Fact]
+		public void BillingScreensOfTheMenuAnswerUnpaidAndGrantNothing()
+		{
+			// From the lobby's menu: the ticket shop, its first item bought; the store answers unpaid.
+			string output = GameRun.Play(dir_, NEW_GAME + "; wait 60; " + RETIRE + "; tap 224 224; wait 20; tap 44 180; wait 20; tap 62 68; wait 15; screen"
+				+ "; tap 120 167; wait 10; tap 220 203; wait 20; tap 224 224; wait 20; tap 22 203; wait 20; tap 120 153; wait 5; screen"
+				+ "; tap 220 203; wait 20; tap 220 203; wait 20; tap 15 130; wait 5; screen");
+			string[] screens = output.Split("[screen] ");
+			Assert.Equal(4, screens.Length);
+			Assert.Contains("[store] purchase ticket_200_case0 not paid", screens[0]);
+			Assert.Contains("購入を中止しました", screens[1]);
+			Assert.Contains("所持ﾁｹｯﾄ 100枚", screens[1]);
+			// The menu's left key: the partner app's install form, its button opens the store app.
+			Assert.Contains("[browser] market://", screens[1]);
+			Assert.StartsWith("InstallForm", screens[2]);
+			Assert.Contains("ｲﾝｽﾄｰﾙ", screens[2]);
+			Assert.Contains("戻る  @220,203", screens[2]);
+			// The lobby's offerwall button: the offerwall shows; its balance of 0 grants nothing.
+			Assert.Contains("[ad] offerwall", screens[2]);
+			Assert.StartsWith("LobbyForm", screens[3]);
 		}
 
 		// Needs the whole program (MyBilling starts from the application and AppData).
