@@ -60,6 +60,12 @@ namespace system.form
 			base.Update();
 			if (threadState_ == THSTATE_SUCCESS)
 			{
+				// The entry registered now is kept in the system save: the next start continues
+				// the game instead of offering a new one.
+				if (type_ == TYPE_UPDATE)
+				{
+					apdat_.SaveSystem();
+				}
 				return Pop(1);
 			}
 			if (threadState_ == THSTATE_FAILURE)
