@@ -7,7 +7,8 @@ namespace form
 
 	/// <summary>
 	/// Draw branches of the online screens the first commit draws nothing for: the plaza menu,
-	/// logging in and out of the game server and the list of lobbies.
+	/// logging in and out of the game server, the list of lobbies, the friend list of the
+	/// plaza and the adventurers' guild (its friend ID search).
 	/// </summary>
 	public partial class SubForm : MyFormBase
 	{
@@ -46,6 +47,27 @@ namespace form
 					rows[i] = (lobby[0] == NetController.GetInstance().GetLobbyId() ? "* " : string.Empty) + name + " " + lobby[1] + LT("人");
 				}
 				DrawOnlineRows(g, LT("オンライン広場"), rows, 0x20000, 16);
+				return true;
+			}
+			if (type_ == TYPE.FRIEND_LIST_LOBBY)
+			{
+				// ﾌﾚﾝﾄﾞ一覧: each friend and the lobby it is in (-1 and -32768: not in the plaza)
+				string[] rows = new string[ary1_.Size()];
+				for (int i = 0; i < rows.Length; i++)
+				{
+					game.Human human = (game.Human)ary1_.ElementAt(i);
+					short lobby = human.friend_.lobbyId_;
+					string where = lobby >= 0 && lobby < NetController.LOBBY_NAME.Length ? NetController.LOBBY_NAME[lobby].Replace("\n", " ") : LT("オフライン");
+					rows[i] = human.GetName() + " " + where;
+				}
+				DrawOnlineRows(g, LT("フレンド一覧"), rows, 0x20000, 16);
+				return true;
+			}
+			if (type_ == TYPE.SHOP_FRIEND_MENU)
+			{
+				// 冒険者ギルド: its menus (依頼, 転職, フレンドID検索) like the other shops
+				DrawWindowFull(g, LT("冒険者ギルド"), 0, 0);
+				DrawMenu3(g, menus_);
 				return true;
 			}
 			return false;
