@@ -978,12 +978,14 @@ namespace server
 
 		/// <summary>
 		/// 420 to each member: match id, random seed, the members' friend ids (the first leads).
+		/// The client reads the seed as a signed byte and starts its random table there, so it
+		/// stays 0-127.
 		/// </summary>
 		private void Form(Match m)
 		{
 			m.formed_ = true;
 			m.id_ = ++lastMatchId_;
-			int seed = random_.Next(256);
+			int seed = random_.Next(128);
 			foreach (Session o in m.members_)
 			{
 				Writer w = new Writer().Int(m.id_).Byte(seed).Byte(m.members_.Count);
