@@ -167,6 +167,7 @@ namespace form
 		private void _draw3(Graphics g)
 		{
 			if (DrawOnline(g)) return;
+			if (_drawTown(g)) return;
 			if (type_ == TYPE.TALK)
 			{
 				Seb box = apdat_.resInterface_.seb[40];
@@ -254,6 +255,13 @@ namespace form
 				break;
 			case 0xC0000:
 				select2_ = value;
+				break;
+			case 0x50000:
+				// 建築の分類(タブ): その分類の一覧の先頭から
+				buildCategory_ = value;
+				numElements_ = buildList_[value].Length;
+				select_ = 0;
+				touchScroll_ = 0;
 				break;
 			default:
 				base.SetTouchValue(type, value);
