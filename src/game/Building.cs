@@ -61,9 +61,13 @@ namespace game
 			yi_ = yi;
 		}
 
+		/// <summary>
+		/// The construction chip while the building is being built (callers ask GetModel(true) for
+		/// the real one), so the town's update counts a house's construction down.
+		/// </summary>
 		public ChipModel GetModel()
 		{
-			return GetModel(true);
+			return GetModel(false);
 		}
 
 		/// <summary>
