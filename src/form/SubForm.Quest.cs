@@ -17,6 +17,10 @@ namespace form
 		/// </summary>
 		private bool _drawQuest(Graphics g)
 		{
+			if (DrawQuestChoice(g))
+			{
+				return true;
+			}
 			string title = null;
 			java.util.Vector<string> rows = new java.util.Vector<string>();
 			// 全画面のタッチで押す値(0 ならキーだけ)
@@ -89,6 +93,23 @@ namespace form
 				rows.AddElement(human_.GetName() + " Lv" + value0_ + " → Lv" + level);
 				touch = 0;
 			}
+			else if (type_ == TYPE.NEW_PET)
+			{
+				// 仲間にする (select2_ 100) か、お別れする (101)
+				title = LT("仲間になりたそうにこちらを見ている");
+				rows.AddElement(human_.GetName() + " Lv" + human_.GetPetLevel());
+				int[] wp = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, title);
+				g.SetColor(AppData.COLOR_WHITE);
+				g.DrawString(rows.ElementAt(0), wp[WNDRET_LEFT] + 10, wp[WNDRET_BOX_TOP] + 6);
+				string[] buttons = new string[] { LT("仲間にする"), LT("お別れする") };
+				for (int i = 0; i < buttons.Length; i++)
+				{
+					int[] r = AppData.FillRect(g, wp[WNDRET_LEFT] + 10 + i * 110, wp[WNDRET_BOX_BOTTOM] - 30, 100, 24, AppData.COLOR_BLUE);
+					AppData.DrawStringBold(g, buttons[i], r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
+					surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 0xC0000 | 100 + i, TouchOption.Create().Margin(0, 0, 0, 0));
+				}
+				return true;
+			}
 			else if (type_ == TYPE.GAMEOVER)
 			{
 				title = LT("ゲームオーバー");
@@ -114,6 +135,92 @@ namespace form
 			else if (touch == 0)
 			{
 				surface.GameView.AddTouch(MyFormEditor.Key.STATE.DLGCMD);
+			}
+			return true;
+		}
+		/// <summary>
+		/// The screens a quest is chosen on: the kinds of quest, the quest groups of a kind and the
+		/// quests of a group, the party for it. A touch on row i sets select_ and presses SELECT; on
+		/// the quest list and the party the start button sets select2_ 100 as their updates wait
+		/// for. False for any other screen.
+		/// </summary>
+		private bool DrawQuestChoice(Graphics g)
+		{
+			string title;
+			java.util.Vector<string> rows = new java.util.Vector<string>();
+			if (type_ == TYPE.QUEST_MENU)
+			{
+				// 通常・ボーナス・オンライン広場: select_ is the kind
+				title = LT("クエスト") + " " + LT("スタミナ") + " " + apdat_.GetStamina(apdat_.GetMyHuman()) + "/" + apdat_.GetStaminaMax();
+				for (int i = 0; i < ary1_.Size(); i++)
+				{
+					rows.AddElement((string)ary1_.ElementAt(i));
+				}
+			}
+			else if (type_ == TYPE.QUEST_GROUP_LIST)
+			{
+				title = data.QuestGroupData.TYPE_NAME[value1_];
+				for (int i = 0; i < ary1_.Size(); i++)
+				{
+					rows.AddElement(((data.QuestGroupData)ary1_.ElementAt(i)).name_);
+				}
+			}
+			else if (type_ == TYPE.QUEST_LIST)
+			{
+				// 見つけていないクエストは名前を伏せる
+				title = apdat_.questGroupData_[value1_].name_;
+				for (int i = 0; i < ary1_.Size(); i++)
+				{
+					data.QuestData quest = (data.QuestData)ary1_.ElementAt(i);
+					string name = quest.state_ == data.QuestData.STATE_FINDED ? quest.name_ : LT("？？？");
+					rows.AddElement(name + (quest.clear_ ? " " + LT("クリア") : ""));
+				}
+			}
+			else if (type_ == TYPE.PET_LIST)
+			{
+				// 仲間のペット: select_ opens its info
+				title = LT("ペット") + " " + ary1_.Size();
+				for (int i = 0; i < ary1_.Size(); i++)
+				{
+					Human pet = (Human)ary1_.ElementAt(i);
+					rows.AddElement(pet.GetName() + " Lv" + pet.GetPetLevel());
+				}
+			}
+			else if (type_ == TYPE.FRIEND_SENTAKU_LIST)
+			{
+				// 一緒に行く仲間: the list of page_, the party (ary2_) marked
+				title = LT("一緒に行く仲間") + " " + ary2_.Size() + "/3";
+				java.util.Vector<Human> list = (java.util.Vector<Human>)ary1_.ElementAt(page_);
+				for (int i = 0; i < list.Size(); i++)
+				{
+					Human human = list.ElementAt(i);
+					rows.AddElement((ary2_.Contains(human) ? "* " : "") + human.GetName());
+				}
+			}
+			else
+			{
+				return false;
+			}
+			int[] p = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, 0, title);
+			int x = p[WNDRET_LEFT] + 10;
+			int y = p[WNDRET_BOX_TOP] + 6;
+			int w = p[WNDRET_WIDTH] - 20;
+			// 行は出発ボタンの上に収める
+			bool start = type_ == TYPE.QUEST_LIST || type_ == TYPE.FRIEND_SENTAKU_LIST;
+			int bottom = start ? p[WNDRET_BOX_BOTTOM] - 34 : p[WNDRET_BOX_BOTTOM];
+			int rowHeight = rows.Size() > 0 ? System.Math.Min(20, (bottom - y) / rows.Size()) : 20;
+			for (int i = 0; i < rows.Size(); i++)
+			{
+				int ry = y + i * rowHeight;
+				g.SetColor(select_ == i ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
+				g.DrawString(rows.ElementAt(i), x + 4, ry + rowHeight / 2 - 5);
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, ry, w, rowHeight - 2, 0x20000 | i, TouchOption.Create().Margin(0, 0, 0, 0));
+			}
+			if (start)
+			{
+				int[] r = AppData.FillRect(g, x + (w - 100) / 2, p[WNDRET_BOX_BOTTOM] - 30, 100, 24, AppData.COLOR_BLUE);
+				AppData.DrawStringBold(g, LT("出発"), r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 0xC0000 | 100, TouchOption.Create().Margin(0, 0, 0, 0));
 			}
 			return true;
 		}

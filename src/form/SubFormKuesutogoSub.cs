@@ -1,3 +1,6 @@
+using bririlin.unity.ui;
+using MyFormEditor;
+
 namespace form
 {
 	/// <summary>
@@ -7,5 +10,14 @@ namespace form
 	/// </summary>
 	public class SubFormKuesutogoSub : SubFormKuesutogo
 	{
+		public override void Draw(Graphics g)
+		{
+			base.Draw(g);
+			// 止まったら画面のどこを押しても決定
+			if (loopCounterEx_ >= 0 && !isPlayTimeLine_)
+			{
+				surface.GameView.AddTouch(g, Key.STATE.KEYCLICK, 0, 0, view_.GetGameWidth(), view_.GetGameHeight(), 0x10000 | (int)Key.ID.SELECT);
+			}
+		}
 	}
 } // namespace form
