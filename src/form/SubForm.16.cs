@@ -212,9 +212,7 @@ namespace form
 						surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX_NO_KEYCLICK, x + w - 18, ry, 18, 24, 131072 | values[i], TouchOption.Create().Margin(0, 0, 0, 0).ExtendValues(MyFormEditor.Key.VALUE_KEY | (int)MyFormEditor.Key.ID.RIGHT));
 					}
 				}
-				int[] r = AppData.FillRect(g, x + (w - 100) / 2, y + 3 * 28 + 8, 100, 24, AppData.COLOR_BLUE);
-				AppData.DrawStringBold(g, LT("決定"), r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
-				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 786432 | 100, TouchOption.Create().Margin(0, 0, 0, 0));
+				DrawButton(g, LT("決定"), x + (w - 100) / 2, y + 3 * 28 + 8, 786432 | 100);
 				return;
 			}
 			else if (_drawQuest(g))
@@ -231,6 +229,27 @@ namespace form
 				DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, 0, text_);
 			}
 			surface.GameView.AddTouch(MyFormEditor.Key.STATE.DLGCMD);
+		}
+
+		/// <summary>
+		/// A 100x24 button at x, y with its text; a touch on it gives value and SELECT.
+		/// </summary>
+		private void DrawButton(Graphics g, string text, int x, int y, int value)
+		{
+			int[] r = AppData.FillRect(g, x, y, 100, 24, AppData.COLOR_BLUE);
+			AppData.DrawStringBold(g, text, r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
+			surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], value, TouchOption.Create().Margin(0, 0, 0, 0));
+		}
+
+		/// <summary>
+		/// Row i of a list at x, y (h high), marked when it is select_; a touch on it (touchWidth
+		/// wide) gives 0x20000 | i and SELECT.
+		/// </summary>
+		private void DrawRow(Graphics g, string text, int i, int x, int y, int touchWidth, int h)
+		{
+			g.SetColor(select_ == i ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
+			g.DrawString(text, x + 4, y + h / 2 - 5);
+			surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, y, touchWidth, h - 2, 0x20000 | i, TouchOption.Create().Margin(0, 0, 0, 0));
 		}
 
 		public override int GetTouchValue(int type, int index)

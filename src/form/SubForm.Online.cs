@@ -1,6 +1,5 @@
 namespace form
 {
-	using bririlin.unity.surface;
 	using bririlin.unity.ui;
 	using main;
 	using network;
@@ -25,7 +24,7 @@ namespace form
 				{
 					rows[i] = (string)ary1_.ElementAt(i);
 				}
-				DrawOnlineRows(g, LT("広場"), rows, 0x20000, 30);
+				DrawOnlineRows(g, LT("広場"), rows, 30);
 				return true;
 			}
 			if (type_ == TYPE.LOGIN_LOBBY || type_ == TYPE.LOGOUT_LOBBY)
@@ -46,7 +45,7 @@ namespace form
 					string name = lobby[0] >= 0 && lobby[0] < NetController.LOBBY_NAME.Length ? NetController.LOBBY_NAME[lobby[0]].Replace("\n", " ") : lobby[0].ToString();
 					rows[i] = (lobby[0] == NetController.GetInstance().GetLobbyId() ? "* " : string.Empty) + name + " " + lobby[1] + LT("人");
 				}
-				DrawOnlineRows(g, LT("オンライン広場"), rows, 0x20000, 16);
+				DrawOnlineRows(g, LT("オンライン広場"), rows, 16);
 				return true;
 			}
 			if (type_ == TYPE.FRIEND_LIST_LOBBY)
@@ -60,7 +59,7 @@ namespace form
 					string where = lobby >= 0 && lobby < NetController.LOBBY_NAME.Length ? NetController.LOBBY_NAME[lobby].Replace("\n", " ") : LT("オフライン");
 					rows[i] = human.GetName() + " " + where;
 				}
-				DrawOnlineRows(g, LT("フレンド一覧"), rows, 0x20000, 16);
+				DrawOnlineRows(g, LT("フレンド一覧"), rows, 16);
 				return true;
 			}
 			if (type_ == TYPE.SHOP_FRIEND_MENU)
@@ -75,9 +74,9 @@ namespace form
 
 		/// <summary>
 		/// A window with title and rows (two columns when they would not fit in one), select_'s
-		/// row marked; a touch on row i gives valueType | i and SELECT.
+		/// row marked; a touch on row i gives 0x20000 | i and SELECT.
 		/// </summary>
-		private void DrawOnlineRows(Graphics g, string title, string[] rows, int valueType, int rowHeight)
+		private void DrawOnlineRows(Graphics g, string title, string[] rows, int rowHeight)
 		{
 			int[] p = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, 0, title);
 			int columns = rows.Length > 8 ? 2 : 1;
@@ -88,9 +87,7 @@ namespace form
 			{
 				int x = p[WNDRET_LEFT] + 10 + i / perColumn * w;
 				int y = p[WNDRET_BOX_TOP] + 6 + i % perColumn * rowHeight;
-				g.SetColor(select_ == i ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
-				g.DrawString(rows[i], x + 4, y + rowHeight / 2 - 5);
-				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, y, w - 4, rowHeight - 2, valueType | i, TouchOption.Create().Margin(0, 0, 0, 0));
+				DrawRow(g, rows[i], i, x, y, w - 4, rowHeight);
 			}
 			g.PopFont();
 		}

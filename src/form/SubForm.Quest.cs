@@ -104,9 +104,7 @@ namespace form
 				string[] buttons = new string[] { LT("仲間にする"), LT("お別れする") };
 				for (int i = 0; i < buttons.Length; i++)
 				{
-					int[] r = AppData.FillRect(g, wp[WNDRET_LEFT] + 10 + i * 110, wp[WNDRET_BOX_BOTTOM] - 30, 100, 24, AppData.COLOR_BLUE);
-					AppData.DrawStringBold(g, buttons[i], r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
-					surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 0xC0000 | 100 + i, TouchOption.Create().Margin(0, 0, 0, 0));
+					DrawButton(g, buttons[i], wp[WNDRET_LEFT] + 10 + i * 110, wp[WNDRET_BOX_BOTTOM] - 30, 0xC0000 | 100 + i);
 				}
 				return true;
 			}
@@ -211,16 +209,11 @@ namespace form
 			int rowHeight = rows.Size() > 0 ? System.Math.Min(20, (bottom - y) / rows.Size()) : 20;
 			for (int i = 0; i < rows.Size(); i++)
 			{
-				int ry = y + i * rowHeight;
-				g.SetColor(select_ == i ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
-				g.DrawString(rows.ElementAt(i), x + 4, ry + rowHeight / 2 - 5);
-				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, ry, w, rowHeight - 2, 0x20000 | i, TouchOption.Create().Margin(0, 0, 0, 0));
+				DrawRow(g, rows.ElementAt(i), i, x, y + i * rowHeight, w, rowHeight);
 			}
 			if (start)
 			{
-				int[] r = AppData.FillRect(g, x + (w - 100) / 2, p[WNDRET_BOX_BOTTOM] - 30, 100, 24, AppData.COLOR_BLUE);
-				AppData.DrawStringBold(g, LT("出発"), r[0] + r[2] / 2, r[1] + r[3] / 2, AppData.COLOR_BLACK, AppData.COLOR_WHITE, 34, 10);
-				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, r[0], r[1], r[2], r[3], 0xC0000 | 100, TouchOption.Create().Margin(0, 0, 0, 0));
+				DrawButton(g, LT("出発"), x + (w - 100) / 2, p[WNDRET_BOX_BOTTOM] - 30, 0xC0000 | 100);
 			}
 			return true;
 		}

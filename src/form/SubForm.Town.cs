@@ -1,8 +1,6 @@
 namespace form
 {
-	using bririlin.unity.surface;
 	using bririlin.unity.ui;
-	using main;
 
 	/// <summary>
 	/// Screens of the town, its shops and the bag that the first commit has no draw code for.
@@ -32,10 +30,7 @@ namespace form
 			{
 				object o = list.ElementAt(i);
 				string row = o is data.ItemData ? ((data.ItemData)o).name_ + " ×" + ((data.ItemData)o).GetStock() : ((game.Equip)o).GetName();
-				int y = p[WNDRET_BOX_TOP] + 6 + i * rowHeight;
-				g.SetColor(select_ == i ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
-				g.DrawString(row, x + 4, y + rowHeight / 2 - 5);
-				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, y, w, rowHeight - 2, 0x20000 | i, TouchOption.Create().Margin(0, 0, 0, 0));
+				DrawRow(g, row, i, x, p[WNDRET_BOX_TOP] + 6 + i * rowHeight, w, rowHeight);
 			}
 			g.PopFont();
 			return true;
