@@ -261,6 +261,10 @@ namespace form
 				return select_;
 			case 0xC0000:
 				return select2_;
+			case 0xE0000:
+				return page_;
+			case 0xF0000:
+				return value2_;
 			}
 			return base.GetTouchValue(type, index);
 		}
@@ -274,6 +278,13 @@ namespace form
 				break;
 			case 0xC0000:
 				select2_ = value;
+				break;
+			case 0xE0000:
+				// ページ(タブ)
+				page_ = value;
+				break;
+			case 0xF0000:
+				value2_ = value;
 				break;
 			case 0x50000:
 				// 建築の分類(タブ): その分類の一覧の先頭から

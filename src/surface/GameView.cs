@@ -153,9 +153,10 @@ namespace surface
 				Deliver(target, c.value);
 				// A value that selects something (a row, a button) presses SELECT on it too, unless
 				// it is a key value, a menu command (0xD0000 or a MENU_COMMAND area: the form acts on
-				// the command alone) or the area's state says it clicks no key.
+				// the command alone), a page tab (the page changes alone) or the area's state says it
+				// clicks no key.
 				int kind = c.value & ~0xffff;
-				if (kind != 0 && kind != Key.VALUE_KEY && kind != 0xD0000 && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK && (Key.STATE)c.id != Key.STATE.MENU_COMMAND)
+				if (kind != 0 && kind != Key.VALUE_KEY && kind != 0xD0000 && (Key.STATE)c.id != Key.STATE.GRADATION_BOX_NO_KEYCLICK && (Key.STATE)c.id != Key.STATE.MENU_COMMAND && (Key.STATE)c.id != Key.STATE.GRADATION_PAGE)
 				{
 					Canvas.GetInstance().KeyClick(Key.canvasKeyId_[Key.ID.SELECT]);
 				}

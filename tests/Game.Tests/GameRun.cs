@@ -35,6 +35,43 @@ namespace Game.Tests
 			}
 		}
 
+		// The terms, the title, the new-game panel, the tutorial battle (a tap on the first slime)
+		// and its clear screens up to the login bonus; the game is saved on the way to the lobby.
+		const string TUTORIAL = "wait 200; tap 120 146; wait 60; tap 120 120; wait 20; tap 120 120; wait 60; tap 57 87; wait 5; text ユウ; wait 5; tap 120 122; wait 160; tap 234 4; wait 1300; tap 120 36; wait 60";
+
+		// A start on a save past the tutorial: the title tapped twice, then the lobby.
+		public const string CONTINUE = "wait 200; tap 120 120; wait 20; tap 120 120; wait 100";
+
+		static readonly object lock_ = new object();
+		static string pastTutorial_;
+
+		/// <summary>
+		/// Copies into saveDir a save of a game past the tutorial (named ユウ), made once for
+		/// all the tests by playing it (a try whose clear does not come is played again). A start
+		/// on it with CONTINUE reaches the lobby; "tap 224 160" there goes to the town.
+		/// </summary>
+		public static void PastTutorial(string saveDir)
+		{
+			lock (lock_)
+			{
+				for (int i = 0; pastTutorial_ == null && i < 3; i++)
+				{
+					string dir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
+					string output = Play(dir, TUTORIAL + string.Concat(System.Linq.Enumerable.Repeat("; tap 120 120; wait 40", 10)) + "; screen");
+					if (LastScreen(output).Contains("ログインボーナス"))
+					{
+						pastTutorial_ = dir;
+					}
+				}
+			}
+			foreach (string file in Directory.GetFiles(pastTutorial_, "*", SearchOption.AllDirectories))
+			{
+				string to = Path.Combine(saveDir, Path.GetRelativePath(pastTutorial_, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(to));
+				File.Copy(file, to);
+			}
+		}
+
 		/// <summary>
 		/// The part of the output from the last screen command on.
 		/// </summary>
