@@ -14,7 +14,15 @@ namespace Game.Tests
 	{
 		public static string Play(string saveDir, string script)
 		{
+			return Play(saveDir, script, Environment.GetEnvironmentVariable("GAME_DEBUG"));
+		}
+
+		// debug: GAME_DEBUG of the program (null: a player's build)
+		public static string Play(string saveDir, string script, string debug)
+		{
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Game.dll") + "\"");
+			start.Environment.Remove("GAME_DEBUG");
+			if (debug != null) start.Environment["GAME_DEBUG"] = debug;
 			start.WorkingDirectory = AppContext.BaseDirectory;
 			start.RedirectStandardInput = true;
 			start.RedirectStandardOutput = true;
@@ -57,7 +65,7 @@ namespace Game.Tests
 				for (int i = 0; pastTutorial_ == null && i < 3; i++)
 				{
 					string dir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
-					string output = Play(dir, TUTORIAL + string.Concat(System.Linq.Enumerable.Repeat("; tap 120 120; wait 40", 10)) + "; screen");
+					string output = Play(dir, TUTORIAL + string.Concat(System.Linq.Enumerable.Repeat("; tap 120 120; wait 40", 10)) + "; screen", null);
 					if (LastScreen(output).Contains("ログインボーナス"))
 					{
 						pastTutorial_ = dir;
