@@ -344,8 +344,8 @@ namespace main
 		}
 
 		/// <summary>
-		/// Saves the game while autosave is on, and shows that it did. A failure is logged and
-		/// play goes on.
+		/// Saves the game and the system data (the login days among them) while autosave is on,
+		/// and shows that it did. A failure is logged and play goes on.
 		/// </summary>
 		public void AutoSave()
 		{
@@ -355,7 +355,7 @@ namespace main
 			}
 			try
 			{
-				SaveGame(false, false);
+				OnSaveGame(false);
 				autoSaveInfoFrame_ = 20;
 			}
 			catch (System.Exception e)

@@ -142,7 +142,8 @@ namespace network
 		}
 
 		/// <summary>
-		/// Logs in; throws (with the session stopped) when the server refuses or does not answer.
+		/// Logs in. When the server refuses or does not answer, the session is stopped and the
+		/// error kept (IsError, GetErrorId): the callers learn of it by IsConnectionActive.
 		/// </summary>
 		protected virtual void Login(string passwd = "")
 		{
@@ -158,14 +159,11 @@ namespace network
 			SendCommandSequence(cmd, LOGIN_WAIT_SECOND);
 			if (!login_)
 			{
-				System.Exception e = _exception;
-				if (e == null)
+				if (_exception == null)
 				{
-					e = new System.Exception(Language.LT("サーバーへのログインに失敗しました。"));
-					_exception = e;
+					_exception = new System.Exception(Language.LT("サーバーへのログインに失敗しました。"));
 				}
 				Stop();
-				throw e;
 			}
 		}
 

@@ -118,6 +118,25 @@ namespace Game.Tests
 			Assert.StartsWith("LobbyForm", screens[3]);
 		}
 
+		[Fact]
+		public void LoginDaysOfTheNextDaysBonusOutlastARestart()
+		{
+			// Past the tutorial (the first day's bonus taken), in the town: the debug menu's
+			// 時間調整DLG (row 9) puts the clock 24 hours on; row 0's ← turns the page and sets the
+			// menu's 戻る again. Back in the town the next day's bonus comes.
+			GameRun.PastTutorial(dir_);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; tap 224 160; wait 60; key _0; wait 5" + Repeat("tap 115 180", 9) + "; tap 150 220; wait 10"
+				+ Repeat("key DOWN", 24) + "; key SELECT; wait 10" + Repeat("tap 75 180", 9) + "; tap 35 180; wait 3; key SOFT2; wait 60; screen"
+				+ "; tap 120 120; wait 60; tap 120 120; wait 60; tap 224 224; wait 30; screen", "1");
+			string[] screens = output.Split("[screen] ");
+			Assert.Contains("連続2日目!!", screens[1]);
+			Assert.Contains("ログイン日数  @41,33\n  2日  @106,33", screens[2]);
+
+			// The next start (the game was left in the town) keeps both days.
+			string again = GameRun.Play(dir_, GameRun.CONTINUE + "; tap 224 224; wait 30; screen");
+			Assert.Contains("ログイン日数  @41,33\n  2日  @106,33", GameRun.LastScreen(again));
+		}
+
 		// Needs the whole program (MyBilling starts from the application and AppData).
 		[Fact]
 		public void PaidTicketsPastTheCapWaitAtTheStoreUntilThereIsRoom()
