@@ -14,7 +14,7 @@ namespace Game.Tests
 	{
 		public static string Play(string saveDir, string script)
 		{
-			return Play(saveDir, script, Environment.GetEnvironmentVariable("GAME_DEBUG"));
+			return Play(saveDir, script, null);
 		}
 
 		// debug: GAME_DEBUG of the program (null: a player's build)

@@ -29,7 +29,6 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			Environment.SetEnvironmentVariable("GAME_DEBUG", null);
 			if (Directory.Exists(dir_)) Directory.Delete(dir_, true);
 			if (Directory.Exists(dir2_)) Directory.Delete(dir2_, true);
 		}
@@ -43,11 +42,10 @@ namespace Game.Tests
 		public void DebugMenuOfADevelopmentBuildRunsItsCommands()
 		{
 			// The menu's own touch keys: ← 35, ↑ 75, ↓ 115, → 155 (y 180) and 決定 150,220.
-			Environment.SetEnvironmentVariable("GAME_DEBUG", "1");
 			string output = GameRun.Play(dir_, NEW_GAME + "; key _0; wait 5; tap 115 180; wait 1; tap 155 180; wait 2; screen"
 				+ Repeat("tap 115 180", 18) + "; tap 150 220; wait 1; screen"
 				+ Repeat("tap 75 180", 19) + "; tap 155 180; wait 1; tap 115 180; wait 1; tap 155 180; wait 1; screen"
-				+ Repeat("tap 75 180", 1) + Repeat("tap 155 180", 7) + "; tap 115 180; wait 1; tap 150 220; wait 20; screen");
+				+ Repeat("tap 75 180", 1) + Repeat("tap 155 180", 7) + "; tap 115 180; wait 1; tap 150 220; wait 20; screen", "1");
 			string[] screens = output.Split("[screen] ");
 			Assert.Equal(5, screens.Length);
 			// Money: row 資金, → adds 100,000.

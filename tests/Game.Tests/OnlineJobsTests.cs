@@ -21,7 +21,6 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			Environment.SetEnvironmentVariable("GAME_DEBUG", null);
 			if (Directory.Exists(dir_)) Directory.Delete(dir_, true);
 		}
 
@@ -35,10 +34,9 @@ namespace Game.Tests
 
 			// The guild of a development build's shop page (page 9, row 9): フレンドID検索 asks for
 			// the ID, finds the other player on the server and applies to it.
-			Environment.SetEnvironmentVariable("GAME_DEBUG", "1");
 			string steps = string.Concat(Enumerable.Repeat("; tap 155 180; wait 1", 8)) + string.Concat(Enumerable.Repeat("; tap 115 180; wait 1", 9));
 			string output = GameRun.Play(Path.Combine(dir_, "b"), TITLE + string.Format(NEW_GAME, "ギルドB") + "; key _0; wait 5" + steps
-				+ "; tap 150 220; wait 30; screen; tap 120 196; wait 20; text " + id + "; wait 80; screen");
+				+ "; tap 150 220; wait 30; screen; tap 120 196; wait 20; text " + id + "; wait 80; screen", "1");
 			string[] screens = output.Split("[screen] ");
 			Assert.Equal(3, screens.Length);
 			Assert.Contains("冒険者ギルド  @120,38", screens[1]);
