@@ -270,6 +270,21 @@ namespace form
 					StartFeedOut();
 					return true;
 				}
+				// オススメゲーム(select2_ 100)・最新情報(101)・撮影: メニューの項目は決定しない
+				if (select2_ != 0 && canvas_.CheckKeyPulse(bririlin.unity.ui.Canvas.IN_PUSH)) {
+					int button	= select2_;
+					select2_	= 0;
+					if (button == 100) {
+						Push(new system.form.InstallForm(0));
+					} else if (button == 101) {
+						Push(MakeNews(apdat_.newsTexts_.Length - 1, null));
+					} else if (button == SHOP_BUKI_LIST_W) {
+						// メニューを閉じて下の画面を撮る
+						((GameFormBase)formMan_.GetCurrentForm()).CaptureMode(0);
+						StartFeedOut();
+					}
+					return true;
+				}
 				
 				int[]	menu					= FrameMenu();
 				if (selectMenu_ != -1 && frame2_ >= 10) {

@@ -139,8 +139,9 @@ namespace form
 		/// <summary>
 		/// The screens a quest is chosen on: the kinds of quest, the quest groups of a kind and the
 		/// quests of a group, the party for it. A touch on row i sets select_ and presses SELECT; on
-		/// the quest list and the party the start button sets select2_ 100 as their updates wait
-		/// for. False for any other screen.
+		/// the quest list and the party the start button sets select2_ 100, on the kinds and the
+		/// groups the stamina button select_ 100, as their updates wait for. False for any other
+		/// screen.
 		/// </summary>
 		private bool DrawQuestChoice(Graphics g)
 		{
@@ -160,7 +161,7 @@ namespace form
 				title = data.QuestGroupData.TYPE_NAME[value1_];
 				for (int i = 0; i < ary1_.Size(); i++)
 				{
-					rows.AddElement(((data.QuestGroupData)ary1_.ElementAt(i)).name_);
+					rows.AddElement(((data.QuestGroupData)ary1_.ElementAt(i)).GetName());
 				}
 			}
 			else if (type_ == TYPE.QUEST_LIST)
@@ -203,9 +204,10 @@ namespace form
 			int x = p[WNDRET_LEFT] + 10;
 			int y = p[WNDRET_BOX_TOP] + 6;
 			int w = p[WNDRET_WIDTH] - 20;
-			// 行は出発ボタンの上に収める
+			// 行は出発ボタン・スタミナ回復ボタン(select_ 100)の上に収める
 			bool start = type_ == TYPE.QUEST_LIST || type_ == TYPE.FRIEND_SENTAKU_LIST;
-			int bottom = start ? p[WNDRET_BOX_BOTTOM] - 34 : p[WNDRET_BOX_BOTTOM];
+			bool stamina = type_ == TYPE.QUEST_MENU || type_ == TYPE.QUEST_GROUP_LIST;
+			int bottom = start || stamina ? p[WNDRET_BOX_BOTTOM] - 34 : p[WNDRET_BOX_BOTTOM];
 			int rowHeight = rows.Size() > 0 ? System.Math.Min(20, (bottom - y) / rows.Size()) : 20;
 			for (int i = 0; i < rows.Size(); i++)
 			{
@@ -214,6 +216,10 @@ namespace form
 			if (start)
 			{
 				DrawButton(g, LT("出発"), x + (w - 100) / 2, p[WNDRET_BOX_BOTTOM] - 30, 0xC0000 | 100);
+			}
+			else if (stamina)
+			{
+				DrawButton(g, LT("スタミナ回復"), x + (w - 100) / 2, p[WNDRET_BOX_BOTTOM] - 30, 0x20000 | 100);
 			}
 			return true;
 		}

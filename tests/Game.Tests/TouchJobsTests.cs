@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TouchJobsTests : IClassFixture<StandInServer>, IDisposable
+	{
+		// From the lobby to the town, where the menu (224,224) and the quests (224,192) are.
+		const string TOWN = "; tap 224 160; wait 60";
+
+		readonly string dir_ = Path.Combine(Path.GetTempPath(), "touch-" + Guid.NewGuid().ToString("N"));
+
+		public TouchJobsTests(StandInServer server)
+		{
+		}
+
+		public void Dispose()
+		{
+			if (Directory.Exists(dir_)) Directory.Delete(dir_, true);
+		}
+
+		// A game past the tutorial continued to the lobby, then the script; the output split at
+		// each screen command (the part before the first is element 0).
+		string[] Play(string script, int screens)
+		{
+			GameRun.PastTutorial(dir_);
+			string[] parts = GameRun.Play(dir_, GameRun.CONTINUE + script).Split("[screen] ");
+			Assert.Equal(screens + 1, parts.Length);
+			return parts;
+		}
+
+		[Fact]
+		public void AGuildRequestIsAcceptedAfterATabSwitch()
+		{
+			// The lobby scrolled down to the 酒場 (six drags bring it to 84,58): its guild list.
+			// The 装備 tab lists the sword request, the ｱｲﾃﾑ tab the herb one; 依頼を受ける takes it.
+			string drags = string.Concat(Enumerable.Repeat("; drag 120 120 120 70; wait 10", 6));
+			string[] screens = Play(drags + "; tap 84 84; wait 30; tap 100 37; wait 5; screen"
+				+ "; tap 44 37; wait 5; screen; tap 63 58; wait 20; tap 120 189; wait 20; screen", 3);
+			Assert.Contains("ギルド依頼一覧", screens[1]);
+			Assert.Contains("スライム退治", screens[1]);
+			Assert.DoesNotContain("やくそう集め", screens[1]);
+			Assert.Contains("やくそう集め  @63,58", screens[2]);
+			Assert.Contains("受注済", screens[3]);
+			Assert.Contains("受託 1/2件", screens[3]);
+		}
+
+		[Fact]
+		public void MainMenuButtonsOpenTheNewsTheOtherGamesAndTheScreenshot()
+		{
+			// 最新情報 shows the latest news; closed, the menu stands with no item opened.
+			// オススメゲーム opens the install form; 撮影 closes the menu and shares the town.
+			string[] screens = Play(TOWN + "; tap 224 224; wait 20; tap 121 231; wait 20; screen"
+				+ "; tap 120 120; wait 20; screen; tap 70 226; wait 20; screen; tap 220 203; wait 20; tap 172 231; wait 40; screen", 4);
+			Assert.Contains("お知らせ", screens[1]);
+			Assert.Contains("冒険者が集まっています。", screens[1]);
+			Assert.StartsWith("SubForm", screens[2]);
+			Assert.Contains("最新情報  @121,231", screens[2]);
+			Assert.DoesNotContain("お知らせ", screens[2]);
+			Assert.StartsWith("InstallForm", screens[3]);
+			Assert.Contains("[share] ", screens[3]);
+			Assert.StartsWith("GameForm", screens[4]);
+		}
+
+		[Fact]
+		public void StaminaRecoveryAsksForTicketsAndTheStoreAnswersUnpaid()
+		{
+			// The plaza group names its hours. スタミナ回復 with no drink asks 200 tickets; a player
+			// with fewer is sent to the ticket shop, where the store answers unpaid.
+			string[] screens = Play(TOWN + "; tap 224 192; wait 20; tap 53 81; wait 20; screen"
+				+ "; tap 220 203; wait 20; tap 120 189; wait 20; screen; tap 72 167; wait 30; tap 62 68; wait 20; screen", 3);
+			Assert.Matches("広場クエスト -?[0-9]+時～[0-9]+時", screens[1]);
+			Assert.Contains("スタミナ回復  @120,191", screens[1]);
+			Assert.Contains("チケット200枚使って", screens[2]);
+			Assert.Contains("[store] purchase ticket_200_case0 not paid", screens[2]);
+			Assert.Contains("ﾁｹｯﾄ購入", screens[3]);
+			Assert.Contains("購入を中止しました", screens[3]);
+			Assert.Contains("スタミナ 5/5", screens[3]);
+		}
+	}
+}
