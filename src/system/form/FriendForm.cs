@@ -34,6 +34,8 @@ namespace system.form
 		private JThread th_;
 		private int threadState_;
 		private string error_;
+		// 下のフォームのソフトキー(閉じる時に戻す)
+		private string[] oldSoftLabel_;
 
 		public FriendForm(int type) : base(FORMID_FRIEND)
 		{
@@ -48,6 +50,7 @@ namespace system.form
 		public override bool Init()
 		{
 			base.Init();
+			oldSoftLabel_ = new string[] { GetLeftSoftLabel(), GetRightSoftLabel() };
 			SetSoftLabel(string.Empty, string.Empty);
 			threadState_ = THSTATE_RUN;
 			th_ = new JThread(this);
@@ -58,6 +61,10 @@ namespace system.form
 		public override bool Update()
 		{
 			base.Update();
+			if (threadState_ == THSTATE_SUCCESS || threadState_ == THSTATE_FAILURE)
+			{
+				SetSoftLabel(oldSoftLabel_[0], oldSoftLabel_[1]);
+			}
 			if (threadState_ == THSTATE_SUCCESS)
 			{
 				// 登録済みかはシステムセーブに残す

@@ -521,7 +521,8 @@ namespace system.friend
 					s[21] = JString.ValueOf(human.tate_.zokusei_);
 				}
 			}
-			s[35] = JSystem.CurrentTimeMillis().ToString();
+			// 最終ログインは秒
+			s[35] = (JSystem.CurrentTimeMillis() / 1000L).ToString();
 			s[36] = s[37] = s[38] = s[41] = "0";
 			return string.Join("|", s);
 		}
