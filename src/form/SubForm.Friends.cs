@@ -16,7 +16,7 @@ namespace form
 	{
 		/// <summary>
 		/// Draws the friend screens: the lists give 0x20000 | row and SELECT on a row (the bonus
-		/// list row i or 1000 + i to mark or unmark it, its 決定 select2_ 1); the applications and
+		/// list row i or 2000 + i to mark or unmark it, its 決定 select2_ 1); the applications and
 		/// a friend's page give value2_ through 0xF0000 (返事する 1, 登録する 200, 断る 201,
 		/// お別れする or フレンド申請 1) and ← → on a friend's page; the notices are one touch.
 		/// False for any other screen.
@@ -150,7 +150,7 @@ namespace form
 					g.SetColor(AppData.COLOR_WHITE);
 					g.DrawString(list4_[i] == 0 ? "☑ " + LT("フレンド申請") : "☐ " + LT("フレンド申請"), x + 4, ry + mark + 2);
 					g.PopFont();
-					value = list4_[i] == 0 ? 1000 + i : i;
+					value = list4_[i] == 0 ? 2000 + i : i;
 				}
 				AddScrollListTouch(g, x, ry, 199, h, y, listViewH_, value, 5);
 			}
