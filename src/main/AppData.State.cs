@@ -175,6 +175,8 @@ namespace main
 			// The player's own character gets its empty shortcut pages (GetShortutCommand).
 			h.shortcut_ = new ShortcutCommand[ShortcutCommand.PAGE_MAX][];
 			for (int i = 0; i < h.shortcut_.Length; i++) h.shortcut_[i] = new ShortcutCommand[ShortcutCommand.NUM];
+			// and a state for each skill of the table (the skill screens and the battle look each one up)
+			for (int i = 0; i < skillData_.Length; i++) if (skillData_[i] != null) h.skillInfo_.AddElement(new SkillInfo(skillData_[i]));
 			if (h.buki_ != null && !equips_.Contains(h.buki_))
 			{
 				AddEquip(h.buki_);

@@ -93,17 +93,21 @@ namespace bririlin.unity.form
 		}
 
 		// The soft-key labels are the screen's (Canvas); a form sets them and reads them back.
+		// The labels this form set last: the manager puts them back when it is on top again.
+		internal string[] softLabels_;
 
 		public void SetSoftLabel(string left, string right)
 		{
 			Canvas.GetInstance().SetSoftLabel(left, right);
 			Canvas.GetInstance().UpdateSoftLabel();
+			softLabels_ = new string[] { left, right, Canvas.GetInstance().GetSoftLabel(2), Canvas.GetInstance().GetSoftLabel(3) };
 		}
 
 		public void SetSoftLabel(string left, string right, string third, string fourth)
 		{
 			Canvas.GetInstance().SetSoftLabel(left, right, third, fourth);
 			Canvas.GetInstance().UpdateSoftLabel();
+			softLabels_ = new string[] { left, right, third, fourth };
 		}
 
 		public string GetLeftSoftLabel()

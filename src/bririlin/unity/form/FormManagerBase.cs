@@ -92,7 +92,7 @@ namespace bririlin.unity.form
 
 		/// <summary>
 		/// Takes form off the stack and finishes it; when it was on top, the form now on top
-		/// resumes.
+		/// shows its soft labels again and resumes.
 		/// </summary>
 		public bool Pop(FormBase form)
 		{
@@ -102,7 +102,13 @@ namespace bririlin.unity.form
 			forms_.RemoveAt(index);
 			form.alive_ = false;
 			form.Finish();
-			if (top && forms_.Count > 0) forms_[forms_.Count - 1].Resume();
+			if (top && forms_.Count > 0)
+			{
+				// The form on top again gets back its soft labels (a dialog over it set its own)
+				FormBase next = forms_[forms_.Count - 1];
+				if (next.softLabels_ != null) next.SetSoftLabel(next.softLabels_[0], next.softLabels_[1], next.softLabels_[2], next.softLabels_[3]);
+				next.Resume();
+			}
 			return true;
 		}
 
