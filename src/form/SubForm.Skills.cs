@@ -66,23 +66,21 @@ namespace form
 				int[] p = DrawWindowFull(g, LT("スキル改造"), 0, 0);
 				int x = p[WNDRET_LEFT] + 12;
 				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(LT("改造するスキル"), x, 38);
-				DrawSkillSlot(g, ary1_.Size() > 0 ? new ShortcutCommand((SkillData)ary1_.ElementAt(0)) : null, x, 52, 100);
+				g.DrawString(LT("改造するスキル"), x, 34);
 				if (ary1_.Size() > 0)
 				{
 					SkillData skill = (SkillData)ary1_.ElementAt(0);
-					g.SetColor(AppData.COLOR_WHITE);
-					g.DrawString(LT("威力") + " " + skill.GetIryoku(human) + "  SP " + skill.GetSp(human), x + 50, 66);
+					g.DrawString(LT("威力") + " " + skill.GetIryoku(human) + "  SP " + skill.GetSp(human), x + 50, 60);
 				}
-				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(LT("材料のスキル"), x, 98);
+				g.DrawString(LT("材料のスキル"), x, 100);
+				g.DrawString(LT("費用") + " " + SkillData.KAIZOU_COST[ary2_.Size()] + LT("ゴールド"), 130, 100);
+				g.DrawString(LT("所持金") + " " + apdat_.GetMoney() + LT("ゴールド"), 130, 146);
+				DrawSkillSlot(g, ary1_.Size() > 0 ? new ShortcutCommand((SkillData)ary1_.ElementAt(0)) : null, "-", x, 48, 100);
 				for (int i = 0; i < SkillData.KAIZOU_COST.Length - 1; i++)
 				{
-					DrawSkillSlot(g, i < ary2_.Size() ? new ShortcutCommand((SkillData)ary2_.ElementAt(i)) : null, x + i * SKILL_KAIZOU_LIST_STEP_X, 112, 200 + i);
+					DrawSkillSlot(g, i < ary2_.Size() ? new ShortcutCommand((SkillData)ary2_.ElementAt(i)) : null, (i + 1) + ":-", x + i * SKILL_KAIZOU_LIST_STEP_X, 114, 200 + i);
 				}
-				g.SetColor(AppData.COLOR_WHITE);
-				g.DrawString(LT("費用") + " " + SkillData.KAIZOU_COST[ary2_.Size()] + LT("ゴールド") + "  " + LT("所持金") + " " + apdat_.GetMoney(), x, 158);
-				DrawButton(g, LT("改造する"), (VIEW_W - 100) / 2, 174, 0x20000 | 300);
+				DrawButton(g, LT("改造する"), 130, 118, 0x20000 | 300);
 			}
 			else if (type_ == TYPE.SKILL_KAIZOU_SKILL_LIST1 || type_ == TYPE.SKILL_KAIZOU_SKILL_LIST2)
 			{
@@ -118,7 +116,7 @@ namespace form
 					for (int i = 0; i < human.shortcut_[page].Length; i++)
 					{
 						int x = (VIEW_W - SHORTCUT_LIST_STEP_X * SHORTCUT_LIST_NUM_X) / 2 + i * SHORTCUT_LIST_STEP_X;
-						DrawSkillSlot(g, human.shortcut_[page][i], x, 50 + page * 60, 10 * page + i);
+						DrawSkillSlot(g, human.shortcut_[page][i], (page + 1) + "-" + (i + 1), x, 50 + page * 60, 10 * page + i);
 					}
 				}
 			}
@@ -186,10 +184,10 @@ namespace form
 		}
 
 		/// <summary>
-		/// A 38x38 slot at x, y with the command's icon and name ("-" when empty), marked when it
-		/// is select_; a touch on it gives 0x20000 | value and SELECT.
+		/// A 38x38 slot at x, y with the command's icon and name (empty when there is none), marked
+		/// when it is select_; a touch on it gives 0x20000 | value and SELECT.
 		/// </summary>
-		private void DrawSkillSlot(Graphics g, ShortcutCommand command, int x, int y, int value)
+		private void DrawSkillSlot(Graphics g, ShortcutCommand command, string empty, int x, int y, int value)
 		{
 			DrawPanel(g, x, y, SHORTCUT_LIST_W, SHORTCUT_LIST_H);
 			if (command != null)
@@ -198,7 +196,7 @@ namespace form
 			}
 			g.PushFont(10);
 			g.SetColor(select_ == value ? AppData.COLOR_SELECT : AppData.COLOR_WHITE);
-			g.DrawString(command == null ? "-" : GetCommandName(command), x + 2, y + SHORTCUT_LIST_H + 2);
+			g.DrawString(command == null ? empty : GetCommandName(command), x + 2, y + SHORTCUT_LIST_H + 2);
 			g.PopFont();
 			surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, y, SHORTCUT_LIST_W, SHORTCUT_LIST_H, 0x20000 | value, TouchOption.Create().Margin(0, 0, 0, 0));
 		}
