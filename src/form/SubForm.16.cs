@@ -168,6 +168,7 @@ namespace form
 		{
 			if (DrawOnline(g)) return;
 			if (_drawTown(g)) return;
+			if (_drawChara(g)) return;
 			if (_drawSkills(g)) return;
 			if (type_ == TYPE.TALK)
 			{
