@@ -17,9 +17,11 @@ namespace Game.Tests
 			return Play(saveDir, script, Environment.GetEnvironmentVariable("GAME_DEBUG"));
 		}
 
-		// debug: GAME_DEBUG of the program (null: a player's build)
-		public static string Play(string saveDir, string script, string debug)
+		// debug: GAME_DEBUG of the program (null: a player's build); log: its log (standard
+		// error) comes after the output
+		public static string Play(string saveDir, string script, string debug, bool log = false)
 		{
+			System.Text.StringBuilder logLines = new System.Text.StringBuilder();
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Game.dll") + "\"");
 			start.Environment.Remove("GAME_DEBUG");
 			if (debug != null) start.Environment["GAME_DEBUG"] = debug;
@@ -30,7 +32,7 @@ namespace Game.Tests
 			start.Environment["GAME_SAVE_DIR"] = saveDir;
 			using (Process p = Process.Start(start))
 			{
-				p.ErrorDataReceived += delegate { };
+				p.ErrorDataReceived += delegate (object sender, DataReceivedEventArgs e) { if (log && e.Data != null) lock (logLines) logLines.AppendLine(e.Data); };
 				p.BeginErrorReadLine();
 				p.StandardInput.Write(script.Replace("; ", "\n") + "\nquit\n");
 				p.StandardInput.Close();
@@ -39,7 +41,8 @@ namespace Game.Tests
 				{
 					p.Kill();
 				}
-				return output;
+				p.WaitForExit();
+				return output + logLines;
 			}
 		}
 
