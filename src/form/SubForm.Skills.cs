@@ -62,7 +62,7 @@ namespace form
 			}
 			else if (type_ == TYPE.SKILL_KAIZOU)
 			{
-				// 改造するスキル(100)、材料(200, 201)、費用と所持金、改造ボタン(300)
+				// 改造するスキル(100)、材料(200, 201)、費用と所持金とハート、改造ボタン(300)
 				int[] p = DrawWindowFull(g, LT("スキル改造"), 0, 0);
 				int x = p[WNDRET_LEFT] + 12;
 				g.SetColor(AppData.COLOR_WHITE);
@@ -75,6 +75,7 @@ namespace form
 				g.DrawString(LT("材料のスキル"), x, 100);
 				g.DrawString(LT("費用") + " " + SkillData.KAIZOU_COST[ary2_.Size()] + LT("ゴールド"), 130, 100);
 				g.DrawString(LT("所持金") + " " + apdat_.GetMoney() + LT("ゴールド"), 130, 146);
+				g.DrawString(LT("ハート") + " " + apdat_.GetResearchPoint(), 130, 160);
 				DrawSkillSlot(g, ary1_.Size() > 0 ? new ShortcutCommand((SkillData)ary1_.ElementAt(0)) : null, "-", x, 48, 100);
 				for (int i = 0; i < SkillData.KAIZOU_COST.Length - 1; i++)
 				{
