@@ -13,6 +13,15 @@ namespace form {
 	using Screen = UnityEngine.Screen;
 	using Resources = UnityEngine.Resources;
 	public partial class SubForm : MyFormBase {
+		// 一覧のドラッグ(CAMERA のタッチ)は OnTouchCamera が受ける
+		public override bool OnTouchEvent(TouchEvent e) {
+			if (e.component.id == (int)MyFormEditor.Key.STATE.CAMERA) {
+				OnTouchCamera(e.type, e.component.value, e);
+				return false;
+			}
+			return base.OnTouchEvent(e);
+		}
+
 		new public void OnTouchCamera(int type, int v, TouchEvent e) {
 			TouchComponent component = e.component;
 			int[] array = null;

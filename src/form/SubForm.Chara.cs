@@ -118,9 +118,12 @@ namespace form
 		private void DrawScrollCells(Graphics g, string[] names, int x, int top, int w)
 		{
 			ScrollList(listBoxHeight_, space_, false, false);
-			int cellW = w / numMaxViewW_;
+			// 右のバーでドラッグすると一覧が動く(セルの上はセルのタッチ)
 			int step = listBoxHeight_ + space_;
-			surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.CAMERA, x, top, w, listViewH_, 0, TouchOption.Drag(1, 1).Flag(1));
+			w -= 10;
+			apdat_.DrawVerticalScroll00(g, x + w + 2, top, 8, listViewH_, -touchScroll_, GetLinesNum() * step - space_, listViewH_);
+			surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.CAMERA, x, top, w + 10, listViewH_, 0, TouchOption.Drag(1, 1).Flag(1));
+			int cellW = w / numMaxViewW_;
 			g.ClipRect(x, top, w, listViewH_, true);
 			g.PushFont(numMaxViewW_ > 1 ? 8 : 10);
 			for (int i = 0; i < numElements_; i++)

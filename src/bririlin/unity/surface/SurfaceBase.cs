@@ -50,6 +50,9 @@ namespace bririlin.unity.surface
 		private int moveY_;
 		private int accX_;
 		private int accY_;
+		// the last step a drag reported: the release carries it (a list let go stays where it was dragged)
+		private int stepX_;
+		private int stepY_;
 		private int cell_;
 
 		public SurfaceBase()
@@ -231,6 +234,7 @@ namespace bririlin.unity.surface
 			lastTouchY = downY_ = moveY_ = y;
 			accX_ = 0;
 			accY_ = 0;
+			stepX_ = stepY_ = 0;
 			first_ = Find(x, y);
 			if (first_ == null) return;
 			option_ = first_.option;
@@ -277,6 +281,8 @@ namespace bririlin.unity.surface
 				{
 					accX_ -= sx;
 					accY_ -= sy;
+					stepX_ = sx;
+					stepY_ = sy;
 					Send(c, TouchEvent.GRID_DRAG, x, y, sx, sy);
 				}
 			}
@@ -304,7 +310,7 @@ namespace bririlin.unity.surface
 			first_ = null;
 			if (c == null || cancelled_ || lost_) return;
 			if (!(option_.IsDrag() && dragged_)) Send(c, TouchEvent.CLICK, x, y, 0, 0);
-			Send(c, TouchEvent.RELEASE, x, y, 0, 0);
+			Send(c, TouchEvent.RELEASE, x, y, stepX_, stepY_);
 			Send(c, TouchEvent.LOST, x, y, 0, 0);
 		}
 
