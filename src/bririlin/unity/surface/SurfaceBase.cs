@@ -107,12 +107,14 @@ namespace bririlin.unity.surface
 		}
 
 		/// <summary>
-		/// Removes every component; a touch held on one is cancelled.
+		/// Removes every component; a touch held on one is cancelled, unless a form under another
+		/// clears while it draws (it blocks its own touches, not those of the form over it).
 		/// </summary>
 		public void ClearTouchComponent()
 		{
 			components_.Clear();
-			if (touching_ && first_ != null && !cancelled_)
+			FormBase drawing = FormManagerBase.GetDrawingForm();
+			if (touching_ && first_ != null && !cancelled_ && (drawing == null || first_.form == null || first_.form == drawing))
 			{
 				cancelled_ = true;
 				Send(first_, TouchEvent.CANCEL, lastTouchX, lastTouchY, 0, 0);
