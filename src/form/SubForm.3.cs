@@ -490,7 +490,9 @@ namespace form
 				this.numMaxViewH_ = this.listViewH_ / 40;
 				this.listBoxHeight_ = 38;
 				this.space_ = 2;
-				this.select_ = -1;
+				// SELECT buys row select_, the first until a row is touched (at -1 a SELECT read
+				// ary1_ at -1)
+				this.select_ = 0;
 				this.select2_ = -1;
 				this.StartFeedInFull();
 			}
