@@ -200,7 +200,8 @@ namespace form
 			}
 			Equip equip = (Equip)ary1_.FirstElement();
 			java.util.Vector<string> rows = new java.util.Vector<string>();
-			rows.AddElement(EquipLimitRow(equip));
+			// 解放した: the limit goes once this screen closes
+			rows.AddElement(type_ == TYPE.SOUBI_KYOUKA_JYOUGEN_KAIHOU_KANRYOU ? EquipRow(equip) + "/" + equip.GetLevelMax() : EquipLimitRow(equip));
 			string title;
 			if (type_ == TYPE.SOUBI_KYOUKA_KEKKA)
 			{

@@ -31,14 +31,14 @@ namespace Game.Tests
 		public void TheSmithUpgradesTheWeaponWithThreeMaterials()
 		{
 			// 鍛冶屋さん, 装備を強化する, the weapon worn (first row); its first material slot opens
-			// the list, three rows below it become the materials; back, 強化する, the result taps.
+			// the list, three weapons below it become the materials; back, 強化する, the result taps.
 			GameRun.PastTutorial(dir_);
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TO_SHOPS + BUY
-				+ "; tap 59 67; wait 40; tap 120 79; wait 40; tap 46 59; wait 40; tap 120 71; wait 40; tap 46 77; wait 5; tap 46 95; wait 5; tap 46 113; wait 5; screen"
+				+ "; tap 59 67; wait 40; tap 120 79; wait 40; tap 46 59; wait 40; tap 120 71; wait 40; tap 119 37; wait 5; tap 46 77; wait 5; tap 46 95; wait 5; tap 46 113; wait 5; screen"
 				+ "; tap 220 203; wait 40; screen; tap 120 193; wait 20; tap 120 120; wait 20; tap 120 120; wait 20; tap 120 120; wait 40; screen", "1");
 			string[] screens = output.Split("[screen] ");
 			Assert.Equal(4, screens.Length);
-			Assert.Contains("材料 3/4", screens[1]);
+			Assert.True(screens[1].Contains("材料 3/4"), screens[1]);
 			// Before: level 1 reaches 2 for 750G and 6 強化石 of the 99 bought.
 			Assert.Matches("木の剣 . Lv1/5 → Lv2", screens[2]);
 			Assert.Contains("費用 750G 強化石 6 (99)", screens[2]);

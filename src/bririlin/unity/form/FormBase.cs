@@ -96,14 +96,28 @@ namespace bririlin.unity.form
 
 		public void SetSoftLabel(string left, string right)
 		{
-			Canvas.GetInstance().SetSoftLabel(left, right);
-			Canvas.GetInstance().UpdateSoftLabel();
+			SetSoftLabel(left, right, null, null);
 		}
 
 		public void SetSoftLabel(string left, string right, string third, string fourth)
 		{
+			// kept: the form's labels come back when a form over it is popped
+			softLabels_ = new string[] { left, right, third, fourth };
 			Canvas.GetInstance().SetSoftLabel(left, right, third, fourth);
 			Canvas.GetInstance().UpdateSoftLabel();
+		}
+
+		private string[] softLabels_;
+
+		/// <summary>
+		/// Sets the soft labels this form last set again (none set: they stay as they are).
+		/// </summary>
+		internal void RestoreSoftLabel()
+		{
+			if (softLabels_ != null)
+			{
+				SetSoftLabel(softLabels_[0], softLabels_[1], softLabels_[2], softLabels_[3]);
+			}
 		}
 
 		public string GetLeftSoftLabel()

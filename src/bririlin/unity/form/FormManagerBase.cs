@@ -102,6 +102,7 @@ namespace bririlin.unity.form
 			forms_.RemoveAt(index);
 			form.alive_ = false;
 			form.Finish();
+			if (top && forms_.Count > 0) forms_[forms_.Count - 1].RestoreSoftLabel();
 			if (top && forms_.Count > 0) forms_[forms_.Count - 1].Resume();
 			return true;
 		}
