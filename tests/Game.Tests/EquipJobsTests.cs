@@ -27,6 +27,11 @@ namespace Game.Tests
 			if (Directory.Exists(dir_)) Directory.Delete(dir_, true);
 		}
 
+		static long Money(string screen)
+		{
+			return long.Parse(Regex.Match(screen, "所持金 ([0-9,]+)G").Groups[1].Value.Replace(",", ""));
+		}
+
 		[Fact]
 		public void TheSmithUpgradesTheWeaponWithThreeMaterials()
 		{
@@ -47,8 +52,7 @@ namespace Game.Tests
 			Assert.Contains("ちから10", screens[3]);
 			Assert.Contains("強化石 0 (93)", screens[3]);
 			Assert.Contains("材料1 -", screens[3]);
-			long before = long.Parse(Regex.Match(screens[2], "所持金 ([0-9,]+)G").Groups[1].Value.Replace(",", ""));
-			Assert.Contains("所持金 " + (before - 750).ToString("N0") + "G", screens[3]);
+			Assert.Equal(Money(screens[2]) - 750, Money(screens[3]));
 		}
 	}
 }
