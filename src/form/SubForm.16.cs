@@ -168,6 +168,7 @@ namespace form
 		{
 			if (DrawOnline(g)) return;
 			if (_drawTown(g)) return;
+			if (_drawMachi(g)) return;
 			if (type_ == TYPE.TALK)
 			{
 				Seb box = apdat_.resInterface_.seb[40];
