@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class TownJobsTests : IClassFixture<StandInServer>, IDisposable
+	{
+		// From the lobby to the town, then 町の情報 of the main menu, 建物一覧 and its 施設 tab.
+		const string TOWN = "; tap 224 160; wait 60";
+		const string BUILDING_LIST = "; tap 224 224; wait 20; tap 196 112; wait 20; tap 60 137; wait 20; tap 99 47; wait 5; screen";
+
+		readonly string dir_ = Path.Combine(Path.GetTempPath(), "town-" + Guid.NewGuid().ToString("N"));
+
+		public TownJobsTests(StandInServer server)
+		{
+		}
+
+		public void Dispose()
+		{
+			if (Directory.Exists(dir_)) Directory.Delete(dir_, true);
+		}
+
+		[Fact]
+		public void ADemolishedBuildingLeavesItsCellFree()
+		{
+			// 建築, 環境, 撤去 (the second entry); the pad moves the cursor up two cells from
+			// the player onto the 八百屋; SELECT demolishes it; then the town's building list (戻る twice
+			// leaves it for the town).
+			GameRun.PastTutorial(dir_);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + BUILDING_LIST + "; tap 220 203; wait 20; tap 220 203; wait 30"
+				+ "; tap 224 128; wait 20; tap 46 39; wait 10; tap 160 90; wait 10"
+				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 120 90; wait 3", 4)) + "; screen; key SELECT; wait 20; screen"
+				+ "; tap 224 30; wait 20; tap 196 112; wait 20; tap 60 137; wait 20; tap 99 47; wait 5; screen");
+			string[] screens = output.Split("[screen] ");
+			Assert.Equal(5, screens.Length);
+			Assert.Contains("八百屋 ×1", screens[1]);
+			Assert.Contains("『八百屋』を撤去", screens[2]);
+			// The cell has no chip left: nothing to demolish is named there.
+			Assert.DoesNotContain("撤去", screens[3]);
+			Assert.Contains("家 ×1", screens[4]);
+			Assert.DoesNotContain("八百屋", screens[4]);
+		}
+	}
+}
