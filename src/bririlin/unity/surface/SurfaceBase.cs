@@ -104,12 +104,14 @@ namespace bririlin.unity.surface
 		}
 
 		/// <summary>
-		/// Removes every component; a touch held on one is cancelled.
+		/// Removes every component; a touch held on one is cancelled, unless it is held on a form
+		/// drawn above the one now drawing (a lower form's clear leaves the top form's touch).
 		/// </summary>
 		public void ClearTouchComponent()
 		{
 			components_.Clear();
-			if (touching_ && first_ != null && !cancelled_)
+			FormBase drawing = FormManagerBase.GetDrawingForm();
+			if (touching_ && first_ != null && !cancelled_ && (drawing == null || first_.form == null || first_.form == drawing))
 			{
 				cancelled_ = true;
 				Send(first_, TouchEvent.CANCEL, lastTouchX, lastTouchY, 0, 0);
