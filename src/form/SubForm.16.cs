@@ -172,6 +172,7 @@ namespace form
 			if (_drawChara(g)) return;
 			if (_drawSkills(g)) return;
 			if (_drawEquip(g)) return;
+			if (_drawMachi(g)) return;
 			if (type_ == TYPE.TALK)
 			{
 				Seb box = apdat_.resInterface_.seb[40];
