@@ -642,7 +642,10 @@ namespace server
 						s.state_ = state;
 						foreach (Session o in Lobby(s.lobby_))
 						{
-							if (o != s)
+							// Not to the partners of a formed match: they see each other through
+							// the quest commands, and a lobby state (another map) makes the client
+							// drop the partner it is about to fight beside.
+							if (o != s && !(o.match_ == s.match_ && s.match_ != null && s.match_.formed_))
 							{
 								Send(o, 402, StateOf(s), false);
 							}
