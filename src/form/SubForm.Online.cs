@@ -7,7 +7,7 @@ namespace form
 	/// <summary>
 	/// Draw branches of the online screens the first commit draws nothing for: the plaza menu,
 	/// logging in and out of the game server, the list of lobbies, the friend list of the
-	/// plaza and the adventurers' guild (its friend ID search).
+	/// plaza, the adventurers' guild (its friend ID search) and the partners of a co-op quest's clear.
 	/// </summary>
 	public partial class SubForm : MyFormBase
 	{
@@ -60,6 +60,29 @@ namespace form
 					rows[i] = human.GetName() + " " + where;
 				}
 				DrawOnlineRows(g, LT("フレンド一覧"), rows, 16);
+				return true;
+			}
+			if (type_ == TYPE.QUEST_CLEAR4 && page_ != 1)
+			{
+				// 一緒に戦った仲間 (a co-op quest's clear): for each, 申請する (select_ row) or
+				// しない (100 + row) into list4_, then 決定 (select2_)
+				int[] p = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, 0, LT("一緒に戦った仲間"));
+				java.util.Vector<game.Human> list = apdat_.GetBattleResidentList();
+				for (int i = 0, row = 0; i < list.Size() && row < list4_.Length; i++)
+				{
+					game.Human human = list.ElementAt(i);
+					if (human == apdat_.GetMyHuman() || human.friend_ == null)
+					{
+						continue;
+					}
+					int y = p[WNDRET_BOX_TOP] + 6 + row * 44;
+					g.SetColor(AppData.COLOR_WHITE);
+					g.DrawString(human.GetName() + " " + (list4_[row] == 0 ? LT("フレンド申請する") : LT("フレンド申請しない")), p[WNDRET_LEFT] + 10, y);
+					DrawButton(g, LT("申請する"), p[WNDRET_LEFT] + 10, y + 14, 0x20000 | row);
+					DrawButton(g, LT("しない"), p[WNDRET_LEFT] + 120, y + 14, 0x20000 | 100 + row);
+					row++;
+				}
+				DrawButton(g, LT("決定"), p[WNDRET_LEFT] + p[WNDRET_WIDTH] / 2 - 50, p[WNDRET_BOX_BOTTOM] - 30, 0xC0000 | 1);
 				return true;
 			}
 			if (type_ == TYPE.SHOP_FRIEND_MENU)
