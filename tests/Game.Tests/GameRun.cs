@@ -45,7 +45,7 @@ namespace Game.Tests
 
 		// The terms, the title, the new-game panel, the tutorial battle (a tap on the first slime)
 		// and its clear screens up to the login bonus; the game is saved on the way to the lobby.
-		const string TUTORIAL = "wait 200; tap 120 146; wait 60; tap 120 120; wait 20; tap 120 120; wait 60; tap 57 87; wait 5; text ユウ; wait 5; tap 120 122; wait 160; tap 234 4; wait 1300; tap 120 36; wait 60";
+		public const string TUTORIAL = "wait 200; tap 120 146; wait 60; tap 120 120; wait 20; tap 120 120; wait 60; tap 57 87; wait 5; text ユウ; wait 5; tap 120 122; wait 160; tap 234 4; wait 1300; tap 120 36; wait 60";
 
 		// A start on a save past the tutorial: the title tapped twice, then the lobby.
 		public const string CONTINUE = "wait 200; tap 120 120; wait 20; tap 120 120; wait 100";

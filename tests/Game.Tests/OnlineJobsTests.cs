@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Game.Tests
@@ -46,6 +47,39 @@ namespace Game.Tests
 			Assert.Contains("[input] フレンドのID", output);
 			Assert.Contains("ギルドAさんに", screens[2]);
 			Assert.Contains("フレンド申請しました。", screens[2]);
+		}
+
+		[Fact]
+		public async Task TwoGamesMatchedForACoopQuestBothReachItsClear()
+		{
+			// Two players, each with a friend ID of its own: the shared save past the tutorial and
+			// a new game played past it.
+			string[] dirs = { Path.Combine(dir_, "a"), Path.Combine(dir_, "b") };
+			await Task.WhenAll(Task.Run(() => GameRun.PastTutorial(dirs[0])),
+				Task.Run(() => GameRun.Play(dirs[1], GameRun.TUTORIAL + string.Concat(Enumerable.Repeat("; tap 120 120; wait 40", 10)), null)));
+
+			// The town, 広場 (right column), オンライン広場, the first lobby; クエスト, ｵﾝﾗｲﾝ広場ｸｴｽﾄ,
+			// 広場の森, 出発: the backend matches the two, the quest-go banner closes on a tap.
+			// The forest's slime is five cells up and its goblin three to the right: a drag walks a
+			// cell and the player takes on an enemy that near; the partner joins in. Both down
+			// clears the quest: 帰還する, the clear screens, the partners screen's 決定, the plaza.
+			string up = string.Concat(Enumerable.Repeat("; drag 120 120 120 60; wait 20", 5));
+			string right = string.Concat(Enumerable.Repeat("; drag 120 120 180 120; wait 20", 3));
+			string script = GameRun.CONTINUE + "; tap 224 160; wait 60; tap 224 160; wait 30; tap 120 75; wait 100; tap 60 38; wait 100"
+				+ "; tap 224 192; wait 30; tap 53 81; wait 20; tap 60 41; wait 20; tap 120 191; wait 300"
+				+ "; tap 120 120; wait 60; tap 120 120; wait 60; tap 120 120; wait 100" + up + "; wait 400" + right + "; wait 400; screen"
+				+ "; tap 120 36; wait 60; screen" + string.Concat(Enumerable.Repeat("; tap 120 120; wait 40", 7))
+				+ "; screen; tap 120 191; wait 40; tap 120 120; wait 160; screen";
+			foreach (string output in await Task.WhenAll(dirs.Select(d => Task.Run(() => GameRun.Play(d, script, "1")))))
+			{
+				string[] screens = output.Split("[screen] ");
+				Assert.Equal(5, screens.Length);
+				Assert.Contains("帰還する  @120,36", screens[1]);
+				Assert.Contains("クエストクリア!!", screens[2]);
+				Assert.Contains("一緒に戦った仲間", screens[3]);
+				Assert.Contains("フレンド申請しない", screens[3]);
+				Assert.StartsWith("LobbyForm", screens[4]);
+			}
 		}
 	}
 }
