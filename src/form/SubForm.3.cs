@@ -343,8 +343,8 @@ namespace form
 						this.th_ = null;
 					}
 				});
-				this.th_.Start();
 				this.threadState_ = 1;
+				this.th_.Start();
 			}
 			else if (this.type_ == SubForm.TYPE.LOGIN_BONUS)
 			{
@@ -3510,8 +3510,8 @@ namespace form
 						this.th_ = null;
 					}
 				});
-				this.th_.Start();
 				this.threadState_ = 1;
+				this.th_.Start();
 			}
 			else if (this.type_ == SubForm.TYPE.LOGOUT_LOBBY)
 			{
@@ -3539,8 +3539,8 @@ namespace form
 						this.th_ = null;
 					}
 				});
-				this.th_.Start();
 				this.threadState_ = 1;
+				this.th_.Start();
 			}
 			return true;
 		}

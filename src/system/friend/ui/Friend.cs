@@ -628,7 +628,7 @@ namespace system.friend.ui
 			try
 			{
 				_human.skillInfo_.RemoveAllElements();
-				string[] skills = StringUtil.Split(job0_skill_, "#");
+				string[] skills = StringUtil.Split(job0_skill_, "#", false, true, false);
 				for (int i = 0; i < skills.Length; i++)
 				{
 					string[] skill = StringUtil.Split(skills[i], "&");
@@ -642,7 +642,7 @@ namespace system.friend.ui
 						_human.skillInfo_.AddElement(si);
 					}
 				}
-				skills = StringUtil.Split(job1_skill_, "#");
+				skills = StringUtil.Split(job1_skill_, "#", false, true, false);
 				for (int i = 0; i < skills.Length; i++)
 				{
 					string[] skill = StringUtil.Split(skills[i], "&");
