@@ -343,8 +343,8 @@ namespace form
 						this.th_ = null;
 					}
 				});
-				this.th_.Start();
 				this.threadState_ = 1;
+				this.th_.Start();
 			}
 			else if (this.type_ == SubForm.TYPE.LOGIN_BONUS)
 			{
@@ -3512,8 +3512,8 @@ namespace form
 						this.th_ = null;
 					}
 				});
-				this.th_.Start();
 				this.threadState_ = 1;
+				this.th_.Start();
 			}
 			else if (this.type_ == SubForm.TYPE.LOGOUT_LOBBY)
 			{
@@ -3541,8 +3541,8 @@ namespace form
 						this.th_ = null;
 					}
 				});
-				this.th_.Start();
 				this.threadState_ = 1;
+				this.th_.Start();
 			}
 			return true;
 		}
