@@ -520,6 +520,16 @@ namespace system.friend
 					s[20] = JString.ValueOf(human.tate_.level_);
 					s[21] = JString.ValueOf(human.tate_.zokusei_);
 				}
+				// 職業と副職のスキル: 番号&レベルを # でつなぐ
+				for (int i = 0; i < human.skillInfo_.Size(); i++)
+				{
+					SkillInfo si = human.skillInfo_.ElementAt(i);
+					int k = si.skillData_.job_ == JInteger.ParseInt(s[7]) ? 9 : si.skillData_.job_ == JInteger.ParseInt(s[10]) ? 12 : 0;
+					if (k > 0) s[k] += (s[k].Length > 0 ? "#" : "") + si.skillData_.id_ + "&" + (int)si.level_;
+				}
+				// 名前と同じく URL エンコードして送る
+				s[9] = System.Uri.EscapeDataString(s[9]);
+				s[12] = System.Uri.EscapeDataString(s[12]);
 			}
 			// 最終ログインは秒
 			s[35] = (JSystem.CurrentTimeMillis() / 1000L).ToString();
