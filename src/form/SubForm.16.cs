@@ -168,6 +168,7 @@ namespace form
 		{
 			if (DrawOnline(g)) return;
 			if (_drawTown(g)) return;
+			if (_drawPets(g)) return;
 			if (type_ == TYPE.TALK)
 			{
 				Seb box = apdat_.resInterface_.seb[40];
@@ -282,6 +283,12 @@ namespace form
 			case 0xE0000:
 				// ページ(タブ)
 				page_ = value;
+				if (type_ == TYPE.ZISSEKI_LIST)
+				{
+					// 実績の一覧はタブの行数で先頭から
+					numElements_ = ((java.util.Vector)ary1_.ElementAt(value)).Size();
+					touchScroll_ = 0;
+				}
 				break;
 			case 0xF0000:
 				value2_ = value;
