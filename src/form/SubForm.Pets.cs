@@ -221,7 +221,7 @@ namespace form
 			if (type_ == TYPE.PET_GOUSEI4)
 			{
 				// 知らせの文は送りながら出る; どこを押しても次へ
-				textLay_.Draw(g, wp[WNDRET_LEFT] + wp[WNDRET_WIDTH] / 2, wp[WNDRET_BOX_BOTTOM] - 60);
+				textLay_.Draw(g, x, wp[WNDRET_BOX_BOTTOM] - 60);
 				surface.GameView.AddTouch(MyFormEditor.Key.STATE.DLGCMD);
 			}
 			return true;
