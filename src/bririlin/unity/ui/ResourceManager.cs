@@ -176,6 +176,8 @@ namespace bririlin.unity.ui
 		public void DrawSebImg(Graphics g, int x, int y, int sebId, int frame, int imgId, int layer, int scale, int anchor, int flipMode)
 		{
 			Seb s = seb[sebId];
+			// 自動アニメは通しのフレーム数で来るので、その絵のコマ数で回す
+			frame %= s.GetMaxFrame();
 			short[] rect = s.GetBoundingRect(frame);
 			float dx = x, dy = y;
 			if ((anchor & Graphics.HCENTER) != 0) dx -= (rect[0] + rect[2] / 2f) * scale / 100f;
