@@ -50,11 +50,10 @@ namespace Game.Tests
 		[Fact]
 		public async Task TwoGamesMatchedForACoopQuestBothReachItsClear()
 		{
-			// Two players, each with a friend ID of its own: the shared save past the tutorial and
-			// a new game played past it.
+			// Two players, each with a friend ID of its own on this backend (not one that the
+			// guild test's players were given): two new games played past the tutorial.
 			string[] dirs = { Path.Combine(dir_, "a"), Path.Combine(dir_, "b") };
-			await Task.WhenAll(Task.Run(() => GameRun.PastTutorial(dirs[0])),
-				Task.Run(() => GameRun.Play(dirs[1], GameRun.TUTORIAL + string.Concat(Enumerable.Repeat("; tap 120 120; wait 40", 10)), null)));
+			await Task.WhenAll(dirs.Select(d => Task.Run(() => GameRun.Play(d, GameRun.TUTORIAL + string.Concat(Enumerable.Repeat("; tap 120 120; wait 40", 10)), null))));
 
 			// The town, 広場 (right column), オンライン広場, the first lobby; クエスト, ｵﾝﾗｲﾝ広場ｸｴｽﾄ,
 			// 広場の森, 出発: the backend matches the two, the quest-go banner closes on a tap.
