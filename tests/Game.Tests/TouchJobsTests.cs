@@ -34,10 +34,10 @@ namespace Game.Tests
 		[Fact]
 		public void AGuildRequestIsAcceptedAfterATabSwitch()
 		{
-			// The lobby scrolled down to the 酒場 (six drags bring it to 84,58): its guild list.
+			// The lobby scrolled down to the 酒場 (five drags bring its name to 84,40): its guild list.
 			// The 装備 tab lists the sword request, the ｱｲﾃﾑ tab the herb one; 依頼を受ける takes it.
-			string drags = string.Concat(Enumerable.Repeat("; drag 120 120 120 70; wait 10", 6));
-			string[] screens = Play(drags + "; tap 84 84; wait 30; tap 100 37; wait 5; screen"
+			string drags = string.Concat(Enumerable.Repeat("; drag 120 120 120 70; wait 10", 5));
+			string[] screens = Play(drags + "; tap 84 66; wait 30; tap 100 37; wait 5; screen"
 				+ "; tap 44 37; wait 5; screen; tap 63 58; wait 20; tap 120 189; wait 20; screen", 3);
 			Assert.Contains("ギルド依頼一覧", screens[1]);
 			Assert.Contains("スライム退治", screens[1]);
