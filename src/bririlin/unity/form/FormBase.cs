@@ -98,9 +98,7 @@ namespace bririlin.unity.form
 
 		public void SetSoftLabel(string left, string right)
 		{
-			Canvas.GetInstance().SetSoftLabel(left, right);
-			Canvas.GetInstance().UpdateSoftLabel();
-			softLabels_ = new string[] { left, right, Canvas.GetInstance().GetSoftLabel(2), Canvas.GetInstance().GetSoftLabel(3) };
+			SetSoftLabel(left, right, Canvas.GetInstance().GetSoftLabel(2), Canvas.GetInstance().GetSoftLabel(3));
 		}
 
 		public void SetSoftLabel(string left, string right, string third, string fourth)
