@@ -2659,7 +2659,7 @@ namespace game
 							tx = pos2[0];
 							ty = pos2[1];
 						}
-						else if (pos2[0] * pos2[0] + pos2[1] * pos2[1] < tx * tx + ty * ty)
+						else if (dist < myhuman.GetDistance(tx, ty))
 						{
 							res = building;
 							tx = pos2[0];
