@@ -68,6 +68,10 @@ namespace server
 		/// relations_[a][b]: b as a sees it (1 friend, 2 b applied to a, 3 a applied to b).
 		/// </summary>
 		private readonly Dictionary<long, Dictionary<long, int>> relations_ = new Dictionary<long, Dictionary<long, int>>();
+		/// <summary>
+		/// battles_[a][b]: when b last called friend a into a battle (seconds), sent as a's view of b.
+		/// </summary>
+		private readonly Dictionary<long, Dictionary<long, long>> battles_ = new Dictionary<long, Dictionary<long, long>>();
 		private readonly List<GameRecord> records_ = new List<GameRecord>();
 		private readonly Dictionary<string, Migration> migrations_ = new Dictionary<string, Migration>();
 		private readonly Dictionary<string, long> counters_ = new Dictionary<string, long>();
@@ -276,6 +280,16 @@ namespace server
 						{
 							ids.Add(long.Parse(id.Trim()));
 						}
+						// The friend selection of a quest asks for the records of all friends: a call into battle
+						// to each of them (a search by ID is of a non-friend and does not count).
+						foreach (long id in ids.Where(i => Relations(me).GetValueOrDefault(i) == 1))
+						{
+							if (!battles_.ContainsKey(id))
+							{
+								battles_[id] = new Dictionary<long, long>();
+							}
+							battles_[id][me] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+						}
 						return FriendLines(me, ids);
 					}
 				case "friend/apply":
@@ -418,6 +432,13 @@ namespace server
 				s = (string[])s.Clone();
 				int state;
 				s[36] = (Relations(me).TryGetValue(id, out state) ? state : 0).ToString();
+				long date;
+				if (battles_.ContainsKey(me) && battles_[me].TryGetValue(id, out date))
+				{
+					// The date of id's last call into battle, not yet taken (Friend.Set raises the bonus)
+					s[38] = date.ToString();
+					s[40] = "0";
+				}
 				sb.Append(string.Join("|", s)).Append('\n');
 			}
 			return Text(sb.ToString());
