@@ -71,8 +71,10 @@ namespace Game.Tests
 			Assert.Contains("ビー ﾌﾚﾝﾄﾞID " + idB, screens[4]);
 			Assert.Contains("フレンド登録済です", screens[4]);
 
-			// B (saved in the town): C is in its list too.
-			string list = GameRun.Play(b, GameRun.CONTINUE + FRIEND_LIST);
+			// B (saved in the town): C's party screen called B into battle, so B's town shows the
+			// friend bonus (then its list's 決定); C is in B's list too.
+			string list = GameRun.Play(b, GameRun.CONTINUE + "; screen; tap 120 120; wait 30; tap 120 193; wait 30" + FRIEND_LIST);
+			Assert.Contains("フレンドボーナス ﾌﾚﾝﾄﾞPt +5", list);
 			Assert.Contains("フレンド 1/10", list);
 			Assert.Contains("シー ﾌﾚﾝﾄﾞID " + idC, GameRun.LastScreen(list));
 		}
