@@ -123,7 +123,8 @@ namespace form
 		/// <summary>
 		/// The rows of ary1_ (friends, or the history's entries) from x, y down to listViewH_, one
 		/// every h + 1, scrolled by a drag; a touch on row i gives 0x20000 | i and SELECT. mark
-		/// (the row's own height) draws the bonus list's marks under each row and its touch values.
+		/// (the row's own height) draws the bonus list's marks under the rows of non-friends (only
+		/// they can be applied to) and their touch values.
 		/// </summary>
 		private void DrawFriendRows(Graphics g, int x, int y, int h, int mark)
 		{
@@ -144,7 +145,7 @@ namespace form
 					DrawFriendListRow(g, x, ry, (Human)row, 199, mark > 0 ? mark : h);
 				}
 				int value = i;
-				if (mark > 0)
+				if (mark > 0 && ((Human)row).friend_ != null && (int)((Human)row).friend_.friend_state_ == 0)
 				{
 					g.PushFont(10);
 					g.SetColor(AppData.COLOR_WHITE);
