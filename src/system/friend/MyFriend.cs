@@ -521,10 +521,12 @@ namespace system.friend
 					s[21] = JString.ValueOf(human.tate_.zokusei_);
 				}
 				// 職業と副職のスキル: 番号&レベルを # でつなぐ
+				int job = JInteger.ParseInt(s[7]);
+				int jobSub = JInteger.ParseInt(s[10]);
 				for (int i = 0; i < human.skillInfo_.Size(); i++)
 				{
 					SkillInfo si = human.skillInfo_.ElementAt(i);
-					int k = si.skillData_.job_ == JInteger.ParseInt(s[7]) ? 9 : si.skillData_.job_ == JInteger.ParseInt(s[10]) ? 12 : 0;
+					int k = si.skillData_.job_ == job ? 9 : si.skillData_.job_ == jobSub ? 12 : 0;
 					if (k > 0) s[k] += (s[k].Length > 0 ? "#" : "") + si.skillData_.id_ + "&" + (int)si.level_;
 				}
 				// 名前と同じく URL エンコードして送る
