@@ -576,9 +576,16 @@ namespace server
 			}
 			foreach (Match m in matches_.ToList())
 			{
-				if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L)
+				if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L && m.members_.Count > 1)
 				{
 					Form(m);
+				}
+				else if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L)
+				{
+					// One alone: the client's matching screen goes on only once it has a
+					// partner's info, so a wait with none is answered S_MATCHING_TIMEOUT.
+					Send(m.members_[0], 424, null, true);
+					LeaveMatch(m.members_[0]);
 				}
 			}
 		}
@@ -639,7 +646,14 @@ namespace server
 						Reader xy = new Reader(state, 5, 13);
 						s.x_ = xy.Float();
 						s.y_ = xy.Float();
+						// Its first state on another map (the plaza entered from the town): the
+						// client drops states of a map it is not on, so those there are sent now.
+						bool entered = s.state_ == null || s.state_[0] != state[0] || s.state_[1] != state[1];
 						s.state_ = state;
+						if (entered)
+						{
+							SendStates(s, s.lobby_);
+						}
 						foreach (Session o in Lobby(s.lobby_))
 						{
 							// Not to the partners of a formed match: they see each other through
@@ -969,14 +983,22 @@ namespace server
 		/// </summary>
 		private void Join(Session s, int lobby)
 		{
+			SendStates(s, lobby);
+			s.lobby_ = lobby;
+		}
+
+		/// <summary>
+		/// The player is given the state of the others in lobby.
+		/// </summary>
+		private void SendStates(Session s, int lobby)
+		{
 			foreach (Session o in Lobby(lobby))
 			{
-				if (o.state_ != null)
+				if (o != s && o.state_ != null)
 				{
 					Send(s, 402, StateOf(o), false);
 				}
 			}
-			s.lobby_ = lobby;
 		}
 
 		/// <summary>
