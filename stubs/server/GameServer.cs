@@ -646,14 +646,11 @@ namespace server
 						Reader xy = new Reader(state, 5, 13);
 						s.x_ = xy.Float();
 						s.y_ = xy.Float();
-						// Its first state on another map (the plaza entered from the town): the
-						// client drops states of a map it is not on, so those there are sent now.
-						bool entered = s.state_ == null || s.state_[0] != state[0] || s.state_[1] != state[1];
+						// Its first state on the plaza (-1: another map): the client dropped the
+						// states sent as it joined the lobby from its town, so those on the
+						// plaza are sent now.
+						bool entered = (state[0] != 0xff || state[1] != 0xff) && (s.state_ == null || s.state_[0] != state[0] || s.state_[1] != state[1]);
 						s.state_ = state;
-						if (entered)
-						{
-							SendStates(s, s.lobby_);
-						}
 						foreach (Session o in Lobby(s.lobby_))
 						{
 							// Not to the partners of a formed match: they see each other through
@@ -662,6 +659,10 @@ namespace server
 							if (o != s && !(o.match_ == s.match_ && s.match_ != null && s.match_.formed_))
 							{
 								Send(o, 402, StateOf(s), false);
+							}
+							if (entered && o != s && o.state_ != null && o.state_[0] == state[0] && o.state_[1] == state[1])
+							{
+								Send(s, 402, StateOf(o), false);
 							}
 						}
 					}
@@ -983,22 +984,14 @@ namespace server
 		/// </summary>
 		private void Join(Session s, int lobby)
 		{
-			SendStates(s, lobby);
-			s.lobby_ = lobby;
-		}
-
-		/// <summary>
-		/// The player is given the state of the others in lobby.
-		/// </summary>
-		private void SendStates(Session s, int lobby)
-		{
 			foreach (Session o in Lobby(lobby))
 			{
-				if (o != s && o.state_ != null)
+				if (o.state_ != null)
 				{
 					Send(s, 402, StateOf(o), false);
 				}
 			}
+			s.lobby_ = lobby;
 		}
 
 		/// <summary>
