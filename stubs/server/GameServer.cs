@@ -576,9 +576,16 @@ namespace server
 			}
 			foreach (Match m in matches_.ToList())
 			{
-				if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L)
+				if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L && m.members_.Count > 1)
 				{
 					Form(m);
+				}
+				else if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L)
+				{
+					// One alone: the client's matching screen goes on only once it has a
+					// partner's info, so a wait with none is answered S_MATCHING_TIMEOUT.
+					Send(m.members_[0], 424, null, true);
+					LeaveMatch(m.members_[0]);
 				}
 			}
 		}
@@ -639,6 +646,10 @@ namespace server
 						Reader xy = new Reader(state, 5, 13);
 						s.x_ = xy.Float();
 						s.y_ = xy.Float();
+						// Its first state on the plaza (-1: another map): the client dropped the
+						// states sent as it joined the lobby from its town, so those on the
+						// plaza are sent now.
+						bool entered = (state[0] != 0xff || state[1] != 0xff) && (s.state_ == null || s.state_[0] != state[0] || s.state_[1] != state[1]);
 						s.state_ = state;
 						foreach (Session o in Lobby(s.lobby_))
 						{
@@ -648,6 +659,10 @@ namespace server
 							if (o != s && !(o.match_ == s.match_ && s.match_ != null && s.match_.formed_))
 							{
 								Send(o, 402, StateOf(s), false);
+							}
+							if (entered && o != s && o.state_ != null && o.state_[0] == state[0] && o.state_[1] == state[1])
+							{
+								Send(s, 402, StateOf(o), false);
 							}
 						}
 					}
