@@ -576,11 +576,15 @@ namespace server
 			}
 			foreach (Match m in matches_.ToList())
 			{
-				if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L && m.members_.Count > 1)
+				if (m.formed_ || now - m.since_ < Settings.matchWaitSecond_ * 1000L)
+				{
+					continue;
+				}
+				if (m.members_.Count > 1)
 				{
 					Form(m);
 				}
-				else if (!m.formed_ && now - m.since_ >= Settings.matchWaitSecond_ * 1000L)
+				else
 				{
 					// One alone: the client's matching screen goes on only once it has a
 					// partner's info, so a wait with none is answered S_MATCHING_TIMEOUT.
