@@ -30,7 +30,7 @@ namespace Game.Tests
 			// → to page 9 and row 5 opens the pet fusion shop. Its first slot lists the pets, the
 			// 情報 box at a row's right end opens that pet's info, ＞ the next pet's.
 			GameRun.PastTutorial(dir_);
-			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; key _0; wait 5" + Repeat("tap 115 180", 17) + "; tap 150 220; wait 30"
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; wait 100; key _0; wait 5" + Repeat("tap 115 180", 17) + "; tap 150 220; wait 30"
 				+ Repeat("tap 75 180", 17) + Repeat("tap 155 180", 8) + Repeat("tap 115 180", 5) + "; tap 150 220; wait 40; screen"
 				+ "; tap 61 40; wait 30; screen; tap 212 38; wait 30; screen; tap 227 10; wait 10; screen", "1");
 			string[] screens = output.Split("[screen] ");
