@@ -90,9 +90,8 @@ namespace form
 			java.util.Vector humans = null;
 			if (type_ == TYPE.FRIEND_SHINSEI_KYOKA_SAREMASHITA)
 			{
-				// 申請した相手がフレンドになった(一人ずつ)
-				Human human = (Human)ary1_.ElementAt(System.Math.Min(page_, ary1_.Size() - 1));
-				text = StringUtil.Replace(LT("<0>さんとフレンドになりました"), human.GetName());
+				// 申請した相手がフレンドになった(一人ずつ; デバッグメニューから開くと空)
+				text = ary1_.Size() == 0 ? string.Empty : StringUtil.Replace(LT("<0>さんとフレンドになりました"), ((Human)ary1_.ElementAt(System.Math.Min(page_, ary1_.Size() - 1))).GetName());
 			}
 			else if (type_ == TYPE.FRIEND_BONUS)
 			{

@@ -117,6 +117,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDebugMenusFriendAndRankUpRowsOpenTheirScreens()
+		{
+			// Page 9 (→ 8 times from the top): row 12 フレンド申請許可された opens its screen with
+			// no friend in it (a tap closes it), row 13 実績ﾗﾝｸｱｯﾌﾟ the rank-up of rank 0.
+			GameRun.PastTutorial(dir_);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; wait 100; key _0; wait 5" + Repeat("tap 155 180", 8) + Repeat("tap 115 180", 13)
+				+ "; tap 150 220; wait 60; tap 120 120; wait 40; screen; tap 115 180; wait 5; tap 150 220; wait 60; screen", "1");
+			string[] screens = output.Split("[screen] ");
+			Assert.Equal(3, screens.Length);
+			Assert.StartsWith("DebugForm", screens[1]);
+			Assert.Contains("実績ランク 0 → 1", screens[2]);
+		}
+
+		[Fact]
 		public void LoginDaysOfTheNextDaysBonusOutlastARestart()
 		{
 			// Past the tutorial (the first day's bonus taken), in the town: the debug menu's
