@@ -284,11 +284,7 @@ namespace server
 						// to each of them (a search by ID is of a non-friend and does not count).
 						foreach (long id in ids.Where(i => Relations(me).GetValueOrDefault(i) == 1))
 						{
-							if (!battles_.ContainsKey(id))
-							{
-								battles_[id] = new Dictionary<long, long>();
-							}
-							battles_[id][me] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+							Of(battles_, id)[me] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 						}
 						return FriendLines(me, ids);
 					}
@@ -399,11 +395,19 @@ namespace server
 
 		private Dictionary<long, int> Relations(long id)
 		{
-			Dictionary<long, int> r;
-			if (!relations_.TryGetValue(id, out r))
+			return Of(relations_, id);
+		}
+
+		/// <summary>
+		/// table[id], made empty the first time it is asked for.
+		/// </summary>
+		private static Dictionary<long, T> Of<T>(Dictionary<long, Dictionary<long, T>> table, long id)
+		{
+			Dictionary<long, T> r;
+			if (!table.TryGetValue(id, out r))
 			{
-				r = new Dictionary<long, int>();
-				relations_[id] = r;
+				r = new Dictionary<long, T>();
+				table[id] = r;
 			}
 			return r;
 		}
@@ -433,7 +437,7 @@ namespace server
 				int state;
 				s[36] = (Relations(me).TryGetValue(id, out state) ? state : 0).ToString();
 				long date;
-				if (battles_.ContainsKey(me) && battles_[me].TryGetValue(id, out date))
+				if (Of(battles_, me).TryGetValue(id, out date))
 				{
 					// The date of id's last call into battle, not yet taken (Friend.Set raises the bonus)
 					s[38] = date.ToString();
