@@ -41,5 +41,22 @@ namespace Game.Tests
 			Assert.Contains("家 ×1", screens[4]);
 			Assert.DoesNotContain("八百屋", screens[4]);
 		}
+
+		[Fact]
+		public void AHouseBuiltCompletesAnAchievementAndRanksUp()
+		{
+			// 建築, 施設, the 家, 建築する; the pad moves the cursor two cells left onto free land;
+			// SELECT builds and the top right ends the building. The town's third building and the
+			// first clear are two achievements, the first rank's need.
+			GameRun.PastTutorial(dir_);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; tap 224 128; wait 20; tap 126 39; wait 20; tap 60 90; wait 20; tap 120 189; wait 30"
+				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 90 120; wait 3", 4)) + "; key SELECT; wait 30; screen; tap 224 30; wait 30; tap 220 203; wait 500; screen"
+				+ "; tap 120 120; wait 30; tap 120 120; wait 30; screen");
+			string[] screens = output.Split("[screen] ");
+			Assert.Equal(4, screens.Length);
+			Assert.Contains("家を建築中です", screens[1]);
+			Assert.Contains("実績ランク 0 → 1", screens[2]);
+			Assert.Contains("チケットを手に入れた!!", screens[3]);
+		}
 	}
 }
