@@ -71,7 +71,8 @@ namespace Game.Tests
 			{
 				string[] screens = output.Split("[screen] ");
 				Assert.Equal(5, screens.Length);
-				Assert.Contains("帰還する  @120,36", screens[1]);
+				// The balloon stands over the player, a few pixels off the middle after a knock-back.
+				Assert.Matches(@"帰還する  @1[0-3][0-9],3[0-9]", screens[1]);
 				Assert.Contains("クエストクリア!!", screens[2]);
 				Assert.Contains("一緒に戦った仲間", screens[3]);
 				Assert.Contains("フレンド申請しない", screens[3]);

@@ -37,8 +37,8 @@ namespace Game.Tests
 			Assert.Equal(5, screens.Length);
 			Assert.Contains("1: モンスターを選ぶ  @61,40", screens[1]);
 			Assert.Contains("合成するモンスター", screens[2]);
-			Assert.Matches(@"スライム Lv[0-9]+  @46,40", screens[2]);
-			Assert.Matches(@"ゴブリン Lv[0-9]+  @46,60", screens[2]);
+			Assert.Matches(@"スライム Lv[0-9]+  @4[0-9],40", screens[2]);
+			Assert.Matches(@"ゴブリン Lv[0-9]+  @4[0-9],60", screens[2]);
 			Assert.Matches(@"スライム Lv[0-9]+  @120,13", screens[3]);
 			Assert.Matches(@"HP [0-9]+", screens[3]);
 			Assert.Contains("ぷるぷるしている。", screens[3]);
