@@ -684,10 +684,10 @@ namespace form
 				
 				int prevPage = page_;
 				
-				if (canvas_.CheckKeyRepeat(bririlin.unity.ui.Canvas.IN_DOWN)) {
+				if (canvas_.CheckKeyRepeat(bririlin.unity.ui.Canvas.IN_DOWN | bririlin.unity.ui.Canvas.IN_RIGHT)) {
 					page_ = (page_ + 1) % apdat_.manualTexts_.Length;
 				}
-				if (canvas_.CheckKeyRepeat(bririlin.unity.ui.Canvas.IN_UP)) {
+				if (canvas_.CheckKeyRepeat(bririlin.unity.ui.Canvas.IN_UP | bririlin.unity.ui.Canvas.IN_LEFT)) {
 					page_ = ((page_ + apdat_.manualTexts_.Length - 1) % apdat_.manualTexts_.Length);
 				}
 				if (prevPage != page_) {
@@ -1478,11 +1478,11 @@ namespace form
 			} else if (type_ == TYPE.TICKET_RIREKI) {
 				// チケット履歴表示
 				int prevPage = page_;
-				if (canvas_.CheckKeyPulse(bririlin.unity.ui.Canvas.IN_DOWN)) {
+				if (canvas_.CheckKeyPulse(bririlin.unity.ui.Canvas.IN_DOWN | bririlin.unity.ui.Canvas.IN_RIGHT)) {
 					// Two pages that wrap: page 0 lists ary2_ and page 1 ary1_. A page change
 					// resets the scroll and the selection.
 					page_ = ((page_ + 1 + 2) % 2);
-				} else if (canvas_.CheckKeyPulse(bririlin.unity.ui.Canvas.IN_UP)) {
+				} else if (canvas_.CheckKeyPulse(bririlin.unity.ui.Canvas.IN_UP | bririlin.unity.ui.Canvas.IN_LEFT)) {
 					page_ = ((page_ - 1 + 2) % 2);
 				} else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.MODORU)) {
 					return Pop();
