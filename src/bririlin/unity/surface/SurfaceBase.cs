@@ -9,7 +9,8 @@ namespace bririlin.unity.surface
 	/// A touch surface. Forms register touch components on it while they draw; the components of
 	/// the frame last drawn take the touches that come before the next one. Only the components of
 	/// the top form take touches. The finger goes down on the component it hits (inside the area
-	/// beats inside the margins, the nearer area beats the farther, the one registered later beats
+	/// beats inside the margins, the nearer area beats the farther, the smaller the larger (a
+	/// whole-screen touch drawn last does not hide a window's arrows), and the one registered later
 	/// the earlier), and from then on the touch reports to that component (found again by id and
 	/// value among those registered each frame) while the finger is on it:
 	///   down                  TOUCH (and GRID with a value grid)
@@ -203,7 +204,7 @@ namespace bririlin.unity.surface
 				if (!Active(c) || (same != null && !same.Same(c))) continue;
 				int d = c.Hit(x, y);
 				if (d < 0) continue;
-				if (d <= bestDistance)
+				if (d < bestDistance || d == bestDistance && c.width * c.height <= best.width * best.height)
 				{
 					best = c;
 					bestDistance = d;
