@@ -40,13 +40,15 @@ namespace main
 				height_ = height;
 			}
 
-			// 左上を (x, y) にして描く
+			// 左上を (x, y) にして描く (行列はそこを中心に効く)
 			public void Draw(Graphics g, int x, int y)
 			{
+				g.PushOrigin(x, y, true);
 				g.SetColor(255, 255, 255);
-				g.FillRect(x, y, width_, height_);
+				g.FillRect(0, 0, width_, height_);
 				g.SetColor(0, 0, 0);
-				g.DrawString(label_, x + width_ / 2, y + height_ / 2, 34);
+				g.DrawString(label_, width_ / 2, height_ / 2, 34);
+				g.PopOrigin();
 			}
 		}
 	}

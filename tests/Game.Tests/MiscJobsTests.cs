@@ -78,9 +78,10 @@ namespace Game.Tests
 			byte[] save = File.ReadAllBytes(Path.Combine(dir_, "store0", "record1.bin"));
 
 			// A second game, clean: the terms, then ゲームデータを受け取る with the code; the app restarts.
-			string second = GameRun.Play(dir2_, "wait 200; tap 120 146; wait 100; screen; tap 78 43; wait 10; tap 113 186; wait 5; text " + code + "; wait 40; screen");
+			string second = GameRun.Play(dir2_, "wait 200; tap 120 146; wait 100; screen; tap 65 30; wait 10; tap 113 186; wait 5; text " + code + "; wait 40; screen");
 			string[] screens = second.Split("[screen] ");
 			Assert.DoesNotContain(id, screens[1]);
+			Assert.Contains("引き継ぎ  @65,30", screens[1]);
 			Assert.Contains("[dialog] 完了: データの移行が完了しました。", second);
 			Assert.Contains(id, screens[2]);
 			Assert.Equal(save, File.ReadAllBytes(Path.Combine(dir2_, "store0", "record1.bin")));

@@ -3,7 +3,8 @@
 // stacks) and records every string drawn, in drawing order, with its markup removed, unless it
 // lies wholly outside the clip in force. The record is shared by every Graphics of the thread that
 // draws (the host's frame thread): ClearDrawnStrings empties it at the start of a frame,
-// GetDrawnStrings reads it.
+// GetDrawnStrings reads it. A string's place is scaled by the matrices in force, in the
+// coordinates drawn in (the origin moves it after them).
 // String widths follow Font: half-width characters are size/2 wide, others size wide.
 using System.Collections.Generic;
 using bririlin.unity.graphics;
@@ -532,12 +533,15 @@ namespace bririlin.unity.ui
 			int lines = plain.Split('\n').Length;
 			float w = Font.Width(plain, size);
 			float h = lines * size;
-			float left = x + originX_;
-			float top = y + originY_;
+			float left = x;
+			float top = y;
 			if ((anchor & HCENTER) != 0) left -= w / 2;
 			else if ((anchor & RIGHT) != 0) left -= w;
 			if ((anchor & VCENTER) != 0) top -= h / 2;
 			else if ((anchor & BOTTOM) != 0) top -= h;
+			foreach (Matrix m in matrices_) m.Map(ref left, ref top, ref w, ref h);
+			left += originX_;
+			top += originY_;
 			if (clip_ != null && (left >= clip_[0] + clip_[2] || left + w <= clip_[0] || top >= clip_[1] + clip_[3] || top + h <= clip_[1])) return;
 			GetDrawnStrings().Add(plain);
 			GetDrawnPlaces().Add(new int[] { (int)(left + w / 2), (int)(top + h / 2) });

@@ -1,5 +1,5 @@
 // Stand-in for the engine's 2D transform. It keeps the scale and its pivot; the renderer
-// stand-in draws nothing, so nothing is transformed.
+// stand-in draws nothing and applies it only to the places of the strings it records.
 namespace bririlin.unity.ui
 {
 	public class Matrix
@@ -19,6 +19,17 @@ namespace bririlin.unity.ui
 			scaleY_ = sy;
 			pivotX_ = px;
 			pivotY_ = py;
+		}
+
+		/// <summary>
+		/// A box (left, top, width, height, in the coordinates drawn in) scaled about the pivot.
+		/// </summary>
+		internal void Map(ref float left, ref float top, ref float w, ref float h)
+		{
+			left = pivotX_ + (left - pivotX_) * scaleX_;
+			top = pivotY_ + (top - pivotY_) * scaleY_;
+			w *= scaleX_;
+			h *= scaleY_;
 		}
 
 		public static Matrix Scale(float sx, float sy)
