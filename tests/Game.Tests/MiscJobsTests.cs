@@ -78,9 +78,10 @@ namespace Game.Tests
 			byte[] save = File.ReadAllBytes(Path.Combine(dir_, "store0", "record1.bin"));
 
 			// A second game, clean: the terms, then ゲームデータを受け取る with the code; the app restarts.
-			string second = GameRun.Play(dir2_, "wait 200; tap 120 146; wait 100; screen; tap 78 43; wait 10; tap 113 186; wait 5; text " + code + "; wait 40; screen");
+			string second = GameRun.Play(dir2_, "wait 200; tap 120 146; wait 100; screen; tap 65 30; wait 10; tap 113 186; wait 5; text " + code + "; wait 40; screen");
 			string[] screens = second.Split("[screen] ");
 			Assert.DoesNotContain(id, screens[1]);
+			Assert.Contains("引き継ぎ  @65,30", screens[1]);
 			Assert.Contains("[dialog] 完了: データの移行が完了しました。", second);
 			Assert.Contains(id, screens[2]);
 			Assert.Equal(save, File.ReadAllBytes(Path.Combine(dir2_, "store0", "record1.bin")));
@@ -128,6 +129,20 @@ namespace Game.Tests
 			Assert.Equal(3, screens.Length);
 			Assert.StartsWith("DebugForm", screens[1]);
 			Assert.Contains("実績ランク 0 → 1", screens[2]);
+		}
+
+		[Fact]
+		public void TheManualAndTheTicketHistoryTurnTheirPagesByTheirArrows()
+		{
+			// The lobby's menu: 情報, 遊び方, its right arrow to the last text and the about page;
+			// back, チケットショップ, 情報 (the history) and its right arrow.
+			GameRun.PastTutorial(dir_);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; tap 224 224; wait 20; tap 120 112; wait 20; tap 79 189; wait 20; tap 222 12; wait 5; tap 222 12; wait 5; screen"
+				+ "; tap 222 12; wait 5; screen; tap 220 203; wait 20; tap 224 224; wait 20; tap 44 180; wait 20; tap 22 216; wait 20; tap 222 12; wait 5; screen");
+			string[] screens = output.Split("[screen] ");
+			Assert.Contains("遊び方 3/4  @120,13\n  なかま", screens[1]);
+			Assert.Contains("遊び方 4/4  @120,13\n   このゲームについて ", screens[2]);
+			Assert.Contains("チケットの増減状況   直近50件 2/2", screens[3]);
 		}
 
 		[Fact]
