@@ -286,14 +286,10 @@ namespace form
 				select2_ = value;
 				break;
 			case 0xE0000:
-				// ページ(タブ)
+				// ページ(タブ): 一覧はそのページの行数で先頭から
 				page_ = value;
-				if (type_ == TYPE.ZISSEKI_LIST)
-				{
-					// 実績の一覧はタブの行数で先頭から
-					numElements_ = ((java.util.Vector)ary1_.ElementAt(value)).Size();
-					touchScroll_ = 0;
-				}
+				numElements_ = ((java.util.Vector)ary1_.ElementAt(value)).Size();
+				touchScroll_ = 0;
 				break;
 			case 0xF0000:
 				value2_ = value;

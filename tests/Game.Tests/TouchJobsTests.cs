@@ -35,16 +35,20 @@ namespace Game.Tests
 		public void AGuildRequestIsAcceptedAfterATabSwitch()
 		{
 			// The lobby scrolled down to the 酒場 (five drags bring its name to 84,40): its guild list.
-			// The 装備 tab lists the sword request, the ｱｲﾃﾑ tab the herb one; 依頼を受ける takes it.
+			// The 装備 tab lists the sword request, 服装 none, すべて both, the ｱｲﾃﾑ tab the herb one;
+			// 依頼を受ける takes it.
 			string drags = string.Concat(Enumerable.Repeat("; drag 120 120 120 70; wait 10", 5));
-			string[] screens = Play(drags + "; tap 84 66; wait 30; tap 100 37; wait 5; screen"
-				+ "; tap 44 37; wait 5; screen; tap 63 58; wait 20; tap 120 189; wait 20; screen", 3);
+			string[] screens = Play(drags + "; tap 84 66; wait 30; tap 100 37; wait 5; screen; tap 156 37; wait 5; screen; tap 204 37; wait 5; screen"
+				+ "; tap 44 37; wait 5; screen; tap 63 58; wait 20; tap 120 189; wait 20; screen", 5);
 			Assert.Contains("ギルド依頼一覧", screens[1]);
 			Assert.Contains("スライム退治", screens[1]);
 			Assert.DoesNotContain("やくそう集め", screens[1]);
-			Assert.Contains("やくそう集め  @63,58", screens[2]);
-			Assert.Contains("受注済", screens[3]);
-			Assert.Contains("受託 1/2件", screens[3]);
+			Assert.Contains("現在ありません", screens[2]);
+			Assert.Contains("やくそう集め  @63,58", screens[3]);
+			Assert.Contains("スライム退治  @63,78", screens[3]);
+			Assert.Contains("やくそう集め  @63,58", screens[4]);
+			Assert.Contains("受注済", screens[5]);
+			Assert.Contains("受託 1/2件", screens[5]);
 		}
 
 		[Fact]
