@@ -42,12 +42,11 @@ namespace form
 		}
 
 		/// <summary>
-		/// Shows page page of the event: its picture pack (storage 3, "event&lt;id&gt;.dat") is read
-		/// the first time, and the text starts over.
+		/// Readies page page of the event (the caller sets page_): its picture pack (storage 3,
+		/// "event&lt;id&gt;.dat") is read the first time, and the text starts over.
 		/// </summary>
 		public void SetEvent(int page)
 		{
-			page_ = page;
 			frame_ = 0;
 			int eventId = eventIds_[page];
 			if (resEvents_[eventId] == null)
