@@ -118,7 +118,7 @@ namespace form
 		private void DrawScrollCells(Graphics g, string[] names, int x, int top, int w)
 		{
 			ScrollList(listBoxHeight_, space_, false, false);
-			// 右のバーでドラッグすると一覧が動く(セルの上はセルのタッチ)
+			// ドラッグで一覧が動く(セルから始まっても)、セルのタップはセルのタッチ
 			int step = listBoxHeight_ + space_;
 			w -= 10;
 			apdat_.DrawVerticalScroll00(g, x + w + 2, top, 8, listViewH_, -touchScroll_, GetLinesNum() * step - space_, listViewH_);

@@ -16,7 +16,9 @@ namespace bririlin.unity.surface
 	///   every frame held      HOLD
 	///   move                  GRID_DRAG (drag option, per grid step), GRID (value grid, new cell)
 	///                         or TOUCH_DRAG (otherwise), by the option of the component first
-	///                         touched
+	///                         touched; a move past CLICK_SLOP from a list's row (flag 1, no drag)
+	///                         passes the touch to the list's drag area under it (flag 1): the
+	///                         row is LOST, the area gets TOUCH and the drag from where it went down
 	///   leaving it            LOST; coming back on it reports again, without a new TOUCH
 	///   lifted on it          CLICK (unless a drag option was dragged past CLICK_SLOP), RELEASE,
 	///                         LOST
@@ -258,6 +260,24 @@ namespace bririlin.unity.surface
 			moveY_ = lastTouchY = y;
 			if (System.Math.Abs(x - downX_) + System.Math.Abs(y - downY_) > CLICK_SLOP) dragged_ = true;
 			if (first_ == null || cancelled_) return;
+			if (dragged_ && option_.IsList() && !option_.IsDrag() && !option_.IsGrid())
+			{
+				// 行から始まったドラッグは下の一覧が受ける
+				TouchComponent list = null;
+				foreach (TouchComponent l in components_)
+				{
+					if (Active(l) && l.option.IsList() && l.option.IsDrag() && l.Hit(downX_, downY_) >= 0) list = l;
+				}
+				if (list != null)
+				{
+					if (!lost_) Send(first_, TouchEvent.LOST, x, y, 0, 0);
+					first_ = list;
+					option_ = list.option;
+					Send(list, TouchEvent.TOUCH, downX_, downY_, 0, 0);
+					dx = x - downX_;
+					dy = y - downY_;
+				}
+			}
 			TouchComponent c = Find(x, y, first_);
 			if (c == null)
 			{

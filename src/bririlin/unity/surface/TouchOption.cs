@@ -5,7 +5,7 @@ namespace bririlin.unity.surface
 	/// hits it), a drag option (moves are reported as GRID_DRAG in grid steps, and a drag is not
 	/// a click), or a value grid (the area is cut into cells and the cell under the finger is
 	/// reported as GRID), further values delivered with its own, and flags (kept with the option;
-	/// none of them changes how a touch is taken here).
+	/// of them only flag 1 changes how a touch is taken here: IsList).
 	/// </summary>
 	public class TouchOption
 	{
@@ -81,6 +81,14 @@ namespace bririlin.unity.surface
 		internal int[] GetMargin()
 		{
 			return margin_;
+		}
+
+		/// <summary>
+		/// Flag 1: a part of a list that scrolls (its rows and its drag area).
+		/// </summary>
+		internal bool IsList()
+		{
+			return (flag_ & 1) != 0;
 		}
 
 		internal bool IsDrag()
