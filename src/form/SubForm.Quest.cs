@@ -167,7 +167,7 @@ namespace form
 			else if (type_ == TYPE.QUEST_LIST)
 			{
 				// 見つけていないクエストは名前を伏せる
-				title = apdat_.questGroupData_[value1_].name_;
+				title = apdat_.questGroupData_[value1_].GetName();
 				for (int i = 0; i < ary1_.Size(); i++)
 				{
 					data.QuestData quest = (data.QuestData)ary1_.ElementAt(i);

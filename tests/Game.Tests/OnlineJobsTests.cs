@@ -63,20 +63,22 @@ namespace Game.Tests
 			string up = string.Concat(Enumerable.Repeat("; drag 120 120 120 60; wait 20", 5));
 			string right = string.Concat(Enumerable.Repeat("; drag 120 120 180 120; wait 20", 3));
 			string script = GameRun.CONTINUE + "; tap 224 160; wait 60; tap 224 160; wait 30; tap 120 75; wait 100; tap 60 38; wait 100"
-				+ "; tap 224 192; wait 30; tap 53 81; wait 20; tap 60 41; wait 20; tap 120 191; wait 300"
+				+ "; tap 224 192; wait 30; tap 53 81; wait 20; tap 60 41; wait 20; screen; tap 120 191; wait 300"
 				+ "; tap 120 120; wait 60; tap 120 120; wait 60; tap 120 120; wait 100" + up + "; wait 400" + right + "; wait 400; screen"
 				+ "; tap 120 36; wait 60; screen" + string.Concat(Enumerable.Repeat("; tap 120 120; wait 40", 7))
 				+ "; screen; tap 120 191; wait 40; tap 120 120; wait 160; screen";
 			foreach (string output in await Task.WhenAll(dirs.Select(d => Task.Run(() => GameRun.Play(d, script, "1")))))
 			{
 				string[] screens = output.Split("[screen] ");
-				Assert.Equal(5, screens.Length);
+				Assert.Equal(6, screens.Length);
+				// The quest list's title is its group's name with the hours.
+				Assert.Matches("広場クエスト -?[0-9]+時～[0-9]+時  @120,13", screens[1]);
 				// The balloon stands over the player, a few pixels off the middle after a knock-back.
-				Assert.Matches(@"帰還する  @1[0-3][0-9],3[0-9]", screens[1]);
-				Assert.Contains("クエストクリア!!", screens[2]);
-				Assert.Contains("一緒に戦った仲間", screens[3]);
-				Assert.Contains("フレンド申請しない", screens[3]);
-				Assert.StartsWith("LobbyForm", screens[4]);
+				Assert.Matches(@"帰還する  @1[0-3][0-9],3[0-9]", screens[2]);
+				Assert.Contains("クエストクリア!!", screens[3]);
+				Assert.Contains("一緒に戦った仲間", screens[4]);
+				Assert.Contains("フレンド申請しない", screens[4]);
+				Assert.StartsWith("LobbyForm", screens[5]);
 			}
 		}
 	}
