@@ -747,6 +747,8 @@ namespace form
 					else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.MODORU))
 					{
 						ChangeState(STATE_MAIN);
+						// 同じ押下を戻ったメニューのキーとして読ませない
+						canvas_.ClearKeyBuffer();
 						apdat_.SaveGame(false, true);
 					}
 				}
@@ -849,6 +851,7 @@ namespace form
 					else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.MODORU))
 					{
 						ChangeState(STATE_MAIN);
+						canvas_.ClearKeyBuffer();
 						apdat_.SaveGame(false, true);
 					}
 				}
@@ -939,6 +942,7 @@ namespace form
 					else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.MODORU))
 					{
 						ChangeState(STATE_MAIN);
+						canvas_.ClearKeyBuffer();
 						apdat_.SaveGame(false, true);
 					}
 				}
@@ -1011,6 +1015,7 @@ namespace form
 				{
 					ResetOffscreen();
 					ChangeState(STATE_MAIN);
+					canvas_.ClearKeyBuffer();
 					apdat_.SaveGame(false, true);
 				}
 				else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.CANCEL))

@@ -25,13 +25,13 @@ namespace Game.Tests
 		public void ADemolishedBuildingLeavesItsCellFree()
 		{
 			// 建築, 環境, 撤去 (the second entry); the pad moves the cursor up two cells from
-			// the player onto the 八百屋; SELECT demolishes it; then the town's building list (戻る twice
-			// leaves it for the town).
+			// the player onto the 八百屋; SELECT demolishes it; the top right leaves the mode; then the
+			// town's building list from the menu (戻る twice leaves it for the town).
 			GameRun.PastTutorial(dir_);
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + BUILDING_LIST + "; tap 220 203; wait 20; tap 220 203; wait 30"
 				+ "; tap 224 128; wait 20; tap 46 39; wait 10; tap 160 90; wait 10"
 				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 120 90; wait 3", 4)) + "; screen; key SELECT; wait 20; screen"
-				+ "; tap 224 30; wait 20; tap 196 112; wait 20; tap 60 137; wait 20; tap 99 47; wait 5; screen");
+				+ "; tap 224 30; wait 20" + BUILDING_LIST);
 			string[] screens = output.Split("[screen] ");
 			Assert.Equal(5, screens.Length);
 			Assert.Contains("八百屋 ×1", screens[1]);
@@ -46,11 +46,11 @@ namespace Game.Tests
 		public void AHouseBuiltCompletesAnAchievementAndRanksUp()
 		{
 			// 建築, 施設, the 家, 建築する; the pad moves the cursor two cells left onto free land;
-			// SELECT builds and the top right ends the building. The town's third building and the
-			// first clear are two achievements, the first rank's need.
+			// SELECT builds and the top right ends the building, with no menu opened. The town's
+			// third building and the first clear are two achievements, the first rank's need.
 			GameRun.PastTutorial(dir_);
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; tap 224 128; wait 20; tap 126 39; wait 20; tap 60 90; wait 20; tap 120 189; wait 30"
-				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 90 120; wait 3", 4)) + "; key SELECT; wait 30; screen; tap 224 30; wait 30; tap 220 203; wait 500; screen"
+				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 90 120; wait 3", 4)) + "; key SELECT; wait 30; screen; tap 224 30; wait 500; screen"
 				+ "; tap 120 120; wait 30; tap 120 120; wait 30; screen");
 			string[] screens = output.Split("[screen] ");
 			Assert.Equal(4, screens.Length);
