@@ -26,20 +26,23 @@ namespace Game.Tests
 		{
 			// 建築, 環境, 撤去 (the second entry); the pad moves the cursor up two cells from
 			// the player onto the 八百屋; SELECT demolishes it; the top right leaves the mode; then the
-			// town's building list from the menu (戻る twice leaves it for the town).
+			// town's building list from the menu (戻る twice leaves it for the town) and 切替.
 			GameRun.PastTutorial(dir_);
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + BUILDING_LIST + "; tap 220 203; wait 20; tap 220 203; wait 30"
 				+ "; tap 224 128; wait 20; tap 46 39; wait 10; tap 160 90; wait 10"
 				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 120 90; wait 3", 4)) + "; screen; key SELECT; wait 20; screen"
-				+ "; tap 224 30; wait 20" + BUILDING_LIST);
+				+ "; tap 224 30; wait 20" + BUILDING_LIST + "; tap 22 216; wait 5; screen");
 			string[] screens = output.Split("[screen] ");
-			Assert.Equal(5, screens.Length);
+			Assert.Equal(6, screens.Length);
 			Assert.Contains("八百屋 ×1", screens[1]);
 			Assert.Contains("『八百屋』を撤去", screens[2]);
 			// The cell has no chip left: nothing to demolish is named there.
 			Assert.DoesNotContain("撤去", screens[3]);
 			Assert.Contains("家 ×1", screens[4]);
 			Assert.DoesNotContain("八百屋", screens[4]);
+			// 切替 turns the list to the next category.
+			Assert.Contains("建物一覧 ﾓﾝｽﾀｰ", screens[5]);
+			Assert.DoesNotContain("家 ×1", screens[5]);
 		}
 
 		[Fact]
