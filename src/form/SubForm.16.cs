@@ -42,12 +42,11 @@ namespace form
 		}
 
 		/// <summary>
-		/// Shows page page of the event: its picture pack (storage 3, "event&lt;id&gt;.dat") is read
-		/// the first time, and the text starts over.
+		/// Readies page page of the event (the caller sets page_): its picture pack (storage 3,
+		/// "event&lt;id&gt;.dat") is read the first time, and the text starts over.
 		/// </summary>
 		public void SetEvent(int page)
 		{
-			page_ = page;
 			frame_ = 0;
 			int eventId = eventIds_[page];
 			if (resEvents_[eventId] == null)
@@ -286,14 +285,10 @@ namespace form
 				select2_ = value;
 				break;
 			case 0xE0000:
-				// ページ(タブ)
+				// ページ(タブ): 一覧はそのページの行数で先頭から
 				page_ = value;
-				if (type_ == TYPE.ZISSEKI_LIST)
-				{
-					// 実績の一覧はタブの行数で先頭から
-					numElements_ = ((java.util.Vector)ary1_.ElementAt(value)).Size();
-					touchScroll_ = 0;
-				}
+				numElements_ = ((java.util.Vector)ary1_.ElementAt(value)).Size();
+				touchScroll_ = 0;
 				break;
 			case 0xF0000:
 				value2_ = value;

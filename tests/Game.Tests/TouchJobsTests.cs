@@ -35,16 +35,44 @@ namespace Game.Tests
 		public void AGuildRequestIsAcceptedAfterATabSwitch()
 		{
 			// The lobby scrolled down to the 酒場 (five drags bring its name to 84,40): its guild list.
-			// The 装備 tab lists the sword request, the ｱｲﾃﾑ tab the herb one; 依頼を受ける takes it.
+			// The 装備 tab lists the sword request, 服装 none, すべて both, the ｱｲﾃﾑ tab the herb one;
+			// 依頼を受ける takes it.
 			string drags = string.Concat(Enumerable.Repeat("; drag 120 120 120 70; wait 10", 5));
-			string[] screens = Play(drags + "; tap 84 66; wait 30; tap 100 37; wait 5; screen"
-				+ "; tap 44 37; wait 5; screen; tap 63 58; wait 20; tap 120 189; wait 20; screen", 3);
+			string[] screens = Play(drags + "; tap 84 66; wait 30; tap 100 37; wait 5; screen; tap 156 37; wait 5; screen; tap 204 37; wait 5; screen"
+				+ "; tap 44 37; wait 5; screen; tap 63 58; wait 20; tap 120 189; wait 20; screen", 5);
 			Assert.Contains("ギルド依頼一覧", screens[1]);
 			Assert.Contains("スライム退治", screens[1]);
 			Assert.DoesNotContain("やくそう集め", screens[1]);
-			Assert.Contains("やくそう集め  @63,58", screens[2]);
-			Assert.Contains("受注済", screens[3]);
-			Assert.Contains("受託 1/2件", screens[3]);
+			Assert.Contains("現在ありません", screens[2]);
+			Assert.Contains("やくそう集め  @63,58", screens[3]);
+			Assert.Contains("スライム退治  @63,78", screens[3]);
+			Assert.Contains("やくそう集め  @63,58", screens[4]);
+			Assert.Contains("受注済", screens[5]);
+			Assert.Contains("受託 1/2件", screens[5]);
+		}
+
+		[Fact]
+		public void AMonsterRowOpensItsOwnInfoAndADragOnTheBagsRowsScrollsIt()
+		{
+			// The debug menu's デバッグ装備 (row 15) three times and 装備ALL once: eleven weapons or
+			// more. The menu's 情報, 図鑑, モンスター図鑑: the second row opens its monster, ＞ the
+			// next. ホーム; 情報, the bag's 武器 (two lines of five cells shown): a drag up from a
+			// cell scrolls a line (the third, shown in part below the two, comes up), a tap then
+			// opens the cell under it.
+			GameRun.PastTutorial(dir_);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; key _0; wait 5" + string.Concat(Enumerable.Repeat("; tap 115 180; wait 1", 15))
+				+ "; tap 150 220; wait 5; tap 150 220; wait 5; tap 150 220; wait 5; tap 115 180; wait 1; tap 150 220; wait 5; tap 220 203; wait 30"
+				+ "; tap 224 224; wait 20; tap 120 112; wait 30; tap 79 136; wait 30; tap 120 105; wait 30; tap 71 60; wait 30; screen; tap 227 10; wait 5; screen"
+				+ "; tap 22 203; wait 30; tap 224 224; wait 20; tap 120 112; wait 30; tap 79 30; wait 30; tap 119 36; wait 5; screen"
+				+ "; drag 115 109 115 60; wait 10; screen; tap 31 109; wait 20; screen", "1");
+			string[] screens = output.Split("[screen] ");
+			Assert.Equal(6, screens.Length);
+			Assert.Contains("2. おおスライム", screens[1]);
+			Assert.Contains("3. ？？？", screens[2]);
+			Assert.Contains(",149\n", screens[3]);
+			Assert.DoesNotContain(",149\n", screens[4]);
+			Assert.Contains(",109\n", screens[4]);
+			Assert.Contains("性能:", screens[5]);
 		}
 
 		[Fact]
