@@ -177,6 +177,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APlayerLogsInOverTcp()
+		{
+			// The debug console's 接続方法 TCP: the host lookup's TCP port (the stand-in serves TCP
+			// on its UDP port), the non-blocking connect waited for, then the login and a lobby.
+			NewAccount();
+			string[] host = MyFriend.GetInstance().CgiGetHostTCP(false);
+			Player player = new Player();
+			try
+			{
+				player.StartTCP(host[0], int.Parse(host[1]), string.Empty);
+				Assert.True(player.IsConnectionActive());
+			}
+			finally
+			{
+				player.Stop();
+			}
+		}
+
+		[Fact]
 		public void NetControllerLogsInGetsTheLobbiesAndSeesAnotherPlayersChat()
 		{
 			// The player, on a map.

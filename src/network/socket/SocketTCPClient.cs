@@ -48,7 +48,18 @@ namespace network.socket
 			socket_.Blocking = false;
 			socket_.ReceiveTimeout = TIMEOUT_MILLSECOND;
 			socket_.SendTimeout = TIMEOUT_MILLSECOND;
-			socket_.Connect(ipOrHost, port);
+			try
+			{
+				socket_.Connect(ipOrHost, port);
+			}
+			catch (SocketException e) when (e.SocketErrorCode == SocketError.WouldBlock)
+			{
+				// 接続中: つながるまで待つ (拒否されたときは Connected にならない)
+				if (!socket_.Poll(TIMEOUT_MILLSECOND * 1000, SelectMode.SelectWrite) || !socket_.Connected)
+				{
+					throw;
+				}
+			}
 			ChangeState(1);
 		}
 
