@@ -298,6 +298,9 @@ namespace server
 						long target = long.Parse(Get(query, "target"));
 						Relations(me).Remove(target);
 						Relations(target).Remove(me);
+						// Parting drops the calls into battle, or a friendship made again pays them again
+						Of(battles_, me).Remove(target);
+						Of(battles_, target).Remove(me);
 						return new byte[0];
 					}
 				case "billing/regist":
