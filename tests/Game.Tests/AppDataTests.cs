@@ -99,6 +99,72 @@ namespace Game.Tests
 			Assert.Equal(100L, apdat_.GetMoney());
 		}
 
+		// The rows of the shipped tables and maps, as a new game reads them.
+		[Fact]
+		public void TheTownsRoadsLieOnTheGroundAndAHouseTakesNone()
+		{
+			// town0.txt: the road runs down column 6 beside the 家 at 7,9 and free grass at 8,10.
+			NewGame();
+			Map town = apdat_.scene_.GetCurrentTownMap();
+			Assert.Equal(2, town.mapchips_[10][6].GetUnderStackTopModel().id_);
+			Assert.False(apdat_.IsBuildPossible(town, 2, 7, 9, -1, null));
+			Assert.True(apdat_.IsBuildPossible(town, 2, 8, 10, -1, null));
+		}
+
+		[Fact]
+		public void AHouseBuiltTakesOneOfTheStockThatTheBuildingShopSells()
+		{
+			NewGame();
+			int stock = apdat_.haveChipModels_[6];
+			apdat_.scene_.GetCurrentTownMap().Build(6, 8, 10, false);
+			Assert.Equal(stock - 1, apdat_.haveChipModels_[6]);
+		}
+
+		[Fact]
+		public void TheGreengrocerFillsTheWarehouseWithVegetablesWhileAway()
+		{
+			// Two hours away from a town past event 34 (as after the tutorial): its 八百屋 produced.
+			NewGame();
+			apdat_.eventNum_[34] = 1;
+			apdat_.AddSecond(7200, true);
+			Assert.True(apdat_.itemSouko_.Size() > 0);
+			Assert.Equal("やさい", apdat_.itemSouko_.ElementAt(0).name_);
+		}
+
+		[Fact]
+		public void TheGachasOutfitsComeOnceADraw()
+		{
+			NewGame();
+			for (int i = 0; i < 5; i++)
+			{
+				data.GatyaData.Randomize(11);
+				Assert.Equal(11, data.GatyaData.result_.Size());
+				int hair = 0, boushi = 0;
+				for (int j = 0; j < 11; j++)
+				{
+					if (data.GatyaData.result_.ElementAt(j).hair_ != -1) hair++;
+					if (data.GatyaData.result_.ElementAt(j).boushi_ != -1) boushi++;
+				}
+				Assert.True(hair <= 1 && boushi <= 1, hair + " " + boushi);
+			}
+		}
+
+		[Fact]
+		public void TheClothesShopsOutfitIsNotOwnedFromTheStart()
+		{
+			NewGame();
+			data.GatyaData set = System.Array.Find(apdat_.gatyaData_, g => g != null && g.Check(data.GatyaData.FLAG_SHOP) && g.body_ != -1);
+			Assert.Equal(data.BodyData.STATE_UNFINDED, apdat_.bodyData_[set.body_].state_);
+		}
+
+		[Fact]
+		public void AchievementsStandUnderTheTabOfTheirKind()
+		{
+			NewGame();
+			Assert.Equal("町", data.ZissekiData.NAME_TEXT[apdat_.zissekiData_[0].type_]);
+			Assert.Equal("戦い", data.ZissekiData.NAME_TEXT[apdat_.zissekiData_[2].type_]);
+		}
+
 		[Fact]
 		public void MoneyStopsAtItsMaximumAndSpendingGoesBelowZero()
 		{
