@@ -120,11 +120,28 @@ namespace form
 			int[] p = DrawWindow(g, WINDOW_WIDTH, WINDOW_HEIGHT, title);
 			int x = p[WNDRET_LEFT] + 10;
 			int y = p[WNDRET_BOX_TOP] + 6;
+			int bottom = p[WNDRET_BOX_BOTTOM];
+			int barX = p[WNDRET_LEFT] + p[WNDRET_WIDTH] - 18;
 			g.SetColor(AppData.COLOR_WHITE);
+			if (type_ == TYPE.QUEST_CLEAR3)
+			{
+				// Init の一覧(16 の行)を窓の高さに並べ、右のバーのドラッグで動かす
+				numMaxViewH_ = (bottom - y) / listBoxHeight_;
+				listViewH_ = numMaxViewH_ * listBoxHeight_;
+				ScrollList(listBoxHeight_, space_, false, false);
+				apdat_.DrawVerticalScroll00(g, barX, y, 8, listViewH_, -touchScroll_, GetLinesNum() * listBoxHeight_, listViewH_);
+				g.ClipRect(x, y, barX - x, listViewH_, true);
+				y += touchScroll_;
+				bottom = int.MaxValue;
+			}
 			// 窓に入るだけの行
-			for (int i = 0; i < rows.Size() && y + i * 16 + 16 <= p[WNDRET_BOX_BOTTOM]; i++)
+			for (int i = 0; i < rows.Size() && y + i * 16 + 16 <= bottom; i++)
 			{
 				g.DrawString(rows.ElementAt(i), x, y + i * 16);
+			}
+			if (type_ == TYPE.QUEST_CLEAR3)
+			{
+				g.PopClip();
 			}
 			if (touch > 0)
 			{
@@ -133,6 +150,10 @@ namespace form
 			else if (touch == 0)
 			{
 				surface.GameView.AddTouch(MyFormEditor.Key.STATE.DLGCMD);
+			}
+			if (type_ == TYPE.QUEST_CLEAR3)
+			{
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.CAMERA, barX - 6, p[WNDRET_BOX_TOP] + 6, 20, listViewH_, 0, TouchOption.Drag(1, 1).Flag(1));
 			}
 			return true;
 		}
