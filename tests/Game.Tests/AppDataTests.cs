@@ -112,6 +112,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ABattlesHerbHealsAndItsContinueRevives()
+		{
+			// ゴブリンの森 started as the quest menu starts it; the items through their skill rows.
+			NewGame();
+			apdat_.battle_ = new Battle(apdat_.questData_[1]);
+			apdat_.battle_.Init(new java.util.Vector());
+			Human my = apdat_.GetMyHuman();
+			my.SubHp(my.GetHpMax() - 1);
+			apdat_.battle_.UseItem(my, apdat_.itemData_[0]);
+			my.UpdateBattleParameter();
+			Assert.Equal(1 + 50, my.GetHp());
+			my.SubHp(my.GetHpMax());
+			apdat_.battle_.UseItem(my, data.ItemData.GetContinueItemData());
+			Assert.Equal(my.GetHpMax(), my.GetHp());
+		}
+
+		[Fact]
 		public void AHouseBuiltTakesOneOfTheStockThatTheBuildingShopSells()
 		{
 			NewGame();
