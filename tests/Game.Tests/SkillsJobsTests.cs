@@ -50,20 +50,21 @@ namespace Game.Tests
 		{
 			// The shortcut screen's slot 1-1 takes やくそう (all tab); ゴブリンの森 alone, and once
 			// the banner is gone its cell uses the herb. The battle menu's リタイヤ and はい lead to
-			// the town, where the item shop's 売る lists the stock (the game past the tutorial has 11).
+			// the town. The item shop's 売る lists the stock before and after (the tutorial's drops vary).
 			GameRun.PastTutorial(dir_);
 			string shortcut = "; tap 224 224; wait 30; tap 44 112; wait 30; tap 60 188; wait 30; tap 35 91; wait 30; tap 85 99; wait 30"
 				+ "; tap 220 203; wait 20; tap 220 203; wait 30; tap 220 203; wait 30";
 			string quest = "; tap 224 190; wait 30; tap 50 41; wait 30; tap 50 41; wait 30; tap 50 55; wait 10; tap 120 191; wait 30; tap 120 191; wait 30; tap 72 167; wait 200"
 				+ "; tap 120 120; wait 50; tap 120 120; wait 40; tap 49 219; wait 40; screen; tap 224 224; wait 30; tap 59 98; wait 30; tap 72 156; wait 60";
 			string sale = "; tap 224 224; wait 30; tap 196 188; wait 30; tap 121 158; wait 30; tap 59 25; wait 40; tap 22 216; wait 30; screen";
-			string output = GameRun.Play(dir_, GameRun.CONTINUE + shortcut + quest + sale, null, true);
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + sale + "; tap 220 203; wait 30; tap 220 203; wait 30; tap 220 203; wait 30" + shortcut + quest + sale, null, true);
 			string[] screens = output.Split("[screen] ");
-			Assert.Equal(3, screens.Length);
+			Assert.Equal(4, screens.Length);
 			// The battle goes on after the herb (its skill row heals the party).
-			Assert.StartsWith("BattleForm", screens[1]);
+			Assert.StartsWith("BattleForm", screens[2]);
 			Assert.DoesNotContain("Exception", output);
-			Assert.Contains("やくそう ×10 ", screens[2]);
+			int stock = int.Parse(System.Text.RegularExpressions.Regex.Match(screens[1], "やくそう ×([0-9]+) ").Groups[1].Value);
+			Assert.Contains("やくそう ×" + (stock - 1) + " ", screens[3]);
 		}
 	}
 }
