@@ -73,7 +73,7 @@ namespace Game.Tests
 
 			// B (saved in the town): C's party screen called B into battle, so B's town shows the
 			// friend bonus (then its list's 決定); C is in B's list too.
-			string list = GameRun.Play(b, GameRun.CONTINUE + "; screen; tap 120 120; wait 30; tap 120 193; wait 30" + FRIEND_LIST);
+			string list = GameRun.Play(b, GameRun.START + "; screen; tap 120 120; wait 30; tap 120 193; wait 30" + FRIEND_LIST);
 			Assert.Contains("フレンドボーナス ﾌﾚﾝﾄﾞPt +5", list);
 			Assert.Contains("フレンド 1/10", list);
 			Assert.Contains("シー ﾌﾚﾝﾄﾞID " + idC, GameRun.LastScreen(list));

@@ -50,8 +50,13 @@ namespace Game.Tests
 		// and its clear screens up to the login bonus; the game is saved on the way to the lobby.
 		public const string TUTORIAL = "wait 200; tap 120 146; wait 60; tap 120 120; wait 20; tap 120 120; wait 60; tap 57 87; wait 5; text ユウ; wait 5; tap 120 122; wait 160; tap 234 4; wait 1300; tap 120 36; wait 60";
 
-		// A start on a save past the tutorial: the title tapped twice, then the lobby.
-		public const string CONTINUE = "wait 200; tap 120 120; wait 20; tap 120 120; wait 100";
+		// A start on a save past the tutorial: the title tapped twice, then where it was saved.
+		public const string START = "wait 200; tap 120 120; wait 20; tap 120 120; wait 100";
+
+		// A start on a save past the tutorial left in the lobby. A save some minutes old opens it
+		// with the notice that the warehouse has filled; the tap at the top left closes it (and
+		// does nothing in the lobby).
+		public const string CONTINUE = START + "; tap 31 10; wait 40";
 
 		static readonly object lock_ = new object();
 		static string pastTutorial_;
