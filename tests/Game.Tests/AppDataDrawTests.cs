@@ -1,6 +1,7 @@
 using Xunit;
 using main;
 
+[Collection("InProcess")]
 public class AppDataDrawTests
 {
 	[Fact]

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("InProcess")]
 	public class DarrayTests
 	{
 		private static string Text(Darray<string> d)

@@ -2,10 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using bririlin.unity.util;
-using main;
-using system.billing;
-using system.coin;
 using Xunit;
 
 namespace Game.Tests
@@ -162,37 +158,6 @@ namespace Game.Tests
 			// The next start (the game was left in the town) keeps both days.
 			string again = GameRun.Play(dir_, GameRun.CONTINUE + "; tap 224 224; wait 30; screen");
 			Assert.Contains("ログイン日数  @41,33\n  2日  @106,33", GameRun.LastScreen(again));
-		}
-
-		// Needs the whole program (MyBilling starts from the application and AppData).
-		[Fact]
-		public void PaidTicketsPastTheCapWaitAtTheStoreUntilThereIsRoom()
-		{
-			AppData apdat = AppData.GetInstance();
-			apdat.save_ = new SecureProperty(AppData.defSaveP_, AppData.defSaveI_, AppData.defSaveL_, AppData.defSaveS_, AppData.defSaveB_);
-			MyCoin.GetInstance().Init();
-			MyBilling billing = MyBilling.GetInstance();
-			billing.Init();
-			billing.Load(null);
-			apdat.AddMedal(99000, 0);
-
-			bririlin.unity.billing.AppStore.SetPaidAnswer(true);
-			try
-			{
-				Assert.True(billing.Purchase(billing.GetItem(22)));
-			}
-			finally
-			{
-				bririlin.unity.billing.AppStore.SetPaidAnswer(false);
-			}
-			// 99,000 + 1,500 would pass 99,999: the order stays unapplied at the store.
-			Assert.Equal(99000, apdat.GetMedal());
-			Assert.True(billing.CheckNextConsume());
-
-			apdat.SubMedal(99000);
-			billing.UpdateApplyTask(true);
-			Assert.Equal(1500, apdat.GetMedal());
-			Assert.False(billing.CheckNextConsume());
 		}
 	}
 }

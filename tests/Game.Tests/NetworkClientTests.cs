@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("InProcess")]
 	public class NetworkClientTests
 	{
 		/// <summary>

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("InProcess")]
 	public class ResourceTests
 	{
 		const string PACK =

@@ -14,22 +14,41 @@ using system.friend;
 using system.friend.ui;
 using Xunit;
 
-// The game's managers are singletons that several test classes set up (BririlinService.Init
-// starts MyCoin, MyBilling and MyFriend again, which SystemTests use), so tests run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Game.Tests
 {
+	// The game's managers are singletons that several test classes set up (BririlinService.Init
+	// starts MyCoin, MyBilling and MyFriend again, which SystemTests use), so the classes that run
+	// the game in this process are in these collections, run one at a time after the others; the
+	// classes that play the game in its own process run side by side.
+	[CollectionDefinition("GAME_SAVE_DIR", DisableParallelization = true)]
+	public class SaveDirCollection { }
+
+	[CollectionDefinition("Forms", DisableParallelization = true)]
+	public class FormsCollection { }
+
+	[CollectionDefinition("InProcess", DisableParallelization = true)]
+	public class InProcessCollection { }
+
 	/// <summary>
 	/// The stand-in backend (stubs/server), built and started by the test on free ports of
 	/// 127.0.0.1, ending with the test process; GAME_SERVER_HOST sends the game's web calls to it
-	/// (Http reads it once, so no test may call Http before).
+	/// (Http reads it once, so no test may call Http before). One serves every class, so that the
+	/// games that run side by side keep the same one.
 	/// </summary>
-	public sealed class StandInServer : IDisposable
+	public sealed class StandInServer
 	{
-		private readonly Process process_;
+		private static readonly object lock_ = new object();
+		private static Process process_;
 
 		public StandInServer()
+		{
+			lock (lock_)
+			{
+				if (process_ == null) Start();
+			}
+		}
+
+		private static void Start()
 		{
 			string root = AppContext.BaseDirectory;
 			while (!File.Exists(Path.Combine(root, "stubs", "server", "Server.csproj")))
@@ -50,18 +69,12 @@ namespace Game.Tests
 			string ready = process_.StandardOutput.ReadLine();
 			if (ready == null || !ready.StartsWith("[server] http "))
 			{
-				Dispose();
+				process_.Kill();
+				process_ = null;
 				throw new Exception("the stand-in did not start: " + ready);
 			}
 			new Thread(delegate() { process_.StandardOutput.ReadToEnd(); }) { IsBackground = true }.Start();
 			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + ready.Split(' ')[2]);
-		}
-
-		public void Dispose()
-		{
-			process_.Kill();
-			process_.WaitForExit();
-			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", null);
 		}
 	}
 

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("InProcess")]
 	public class SocketTests
 	{
 		/// <summary>

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("InProcess")]
 	public class SystemTests
 	{
 		private static readonly string[] TICKET_800 = { "21", "1100", "ticket_800_case0", "ﾁｹｯﾄ|枚|枚ｾｯﾄ", "buy", "0", "" };
@@ -104,6 +105,37 @@ namespace Game.Tests
 			Assert.Equal("ﾊﾅｺ", myFriend.GetFriendName());
 			Assert.True(FriendData.GetInstance().changed_);
 			Assert.False(FriendData.IsEffectiveRegistName("a|b"));
+		}
+
+		// Needs the whole program (MyBilling starts from the application and AppData).
+		[Fact]
+		public void PaidTicketsPastTheCapWaitAtTheStoreUntilThereIsRoom()
+		{
+			AppData apdat = AppData.GetInstance();
+			apdat.save_ = new SecureProperty(AppData.defSaveP_, AppData.defSaveI_, AppData.defSaveL_, AppData.defSaveS_, AppData.defSaveB_);
+			MyCoin.GetInstance().Init();
+			MyBilling billing = MyBilling.GetInstance();
+			billing.Init();
+			billing.Load(null);
+			apdat.AddMedal(99000, 0);
+
+			bririlin.unity.billing.AppStore.SetPaidAnswer(true);
+			try
+			{
+				Assert.True(billing.Purchase(billing.GetItem(22)));
+			}
+			finally
+			{
+				bririlin.unity.billing.AppStore.SetPaidAnswer(false);
+			}
+			// 99,000 + 1,500 would pass 99,999: the order stays unapplied at the store.
+			Assert.Equal(99000, apdat.GetMedal());
+			Assert.True(billing.CheckNextConsume());
+
+			apdat.SubMedal(99000);
+			billing.UpdateApplyTask(true);
+			Assert.Equal(1500, apdat.GetMedal());
+			Assert.False(billing.CheckNextConsume());
 		}
 	}
 }

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
+	[Collection("InProcess")]
 	public class UtilTests
 	{
 		[Fact]
