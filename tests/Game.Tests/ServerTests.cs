@@ -44,11 +44,11 @@ namespace Game.Tests
 		{
 			lock (lock_)
 			{
-				if (process_ == null) Start();
+				if (process_ == null) process_ = Start();
 			}
 		}
 
-		private static void Start()
+		internal static Process Start()
 		{
 			string root = AppContext.BaseDirectory;
 			while (!File.Exists(Path.Combine(root, "stubs", "server", "Server.csproj")))
@@ -64,29 +64,42 @@ namespace Game.Tests
 			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(project, "bin", "Debug", "net10.0", "Server.dll") + "\" --http 0 --udp 0 --stop-on-eof");
 			start.RedirectStandardInput = true;
 			start.RedirectStandardOutput = true;
-			process_ = Process.Start(start);
+			Process process = Process.Start(start);
 			// "[server] http <port> udp <port> ..." once it listens; what follows is its log.
-			string ready = process_.StandardOutput.ReadLine();
+			string ready = process.StandardOutput.ReadLine();
 			if (ready == null || !ready.StartsWith("[server] http "))
 			{
-				process_.Kill();
-				process_ = null;
+				process.Kill();
 				throw new Exception("the stand-in did not start: " + ready);
 			}
-			new Thread(delegate() { process_.StandardOutput.ReadToEnd(); }) { IsBackground = true }.Start();
+			new Thread(delegate() { process.StandardOutput.ReadToEnd(); }) { IsBackground = true }.Start();
 			Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + ready.Split(' ')[2]);
+			return process;
 		}
 	}
 
 	[Collection("GAME_SAVE_DIR")]
-	public class ServerTests : IClassFixture<StandInServer>, IDisposable
+	public class ServerTests : IClassFixture<ServerTests.OwnServer>, IDisposable
 	{
+		// The lobby counts asserted here need a backend of their own: the shared one still holds
+		// the sessions of the games that quit, until they time out. It runs after the games.
+		public sealed class OwnServer : IDisposable
+		{
+			readonly Process process_ = StandInServer.Start();
+
+			public void Dispose()
+			{
+				process_.Kill();
+				process_.WaitForExit();
+			}
+		}
+
 		readonly string dir_ = Path.Combine(Path.GetTempPath(), "server-store-" + Guid.NewGuid().ToString("N"));
 		readonly string old_ = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
 		readonly AppData apdat_ = AppData.GetInstance();
 		readonly object[] tables_;
 
-		public ServerTests(StandInServer server)
+		public ServerTests(OwnServer server)
 		{
 			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir_);
 			apdat_.frmBoot_.UpdateRecordStore();
