@@ -84,7 +84,7 @@ namespace Game.Tests
 			Assert.Contains("ミスク", Encoding.UTF8.GetString(File.ReadAllBytes(Path.Combine(dir2_, "store0", "record0.bin"))));
 
 			// Its next start continues that game (no new-game panel) with the first game's settings.
-			string next = GameRun.Play(dir2_, "wait 200; tap 120 120; wait 20; tap 120 120; wait 100; " + BATTLE_CONFIG + "; screen");
+			string next = GameRun.Play(dir2_, GameRun.START + "; " + BATTLE_CONFIG + "; screen");
 			Assert.DoesNotContain("はじめから", next);
 			Assert.Contains("設定  @120,13", GameRun.LastScreen(next));
 			Assert.Contains("2  @76,102", GameRun.LastScreen(next));

@@ -55,10 +55,10 @@ namespace Game.Tests
 		public void AMonsterRowOpensItsOwnInfoAndADragOnTheBagsRowsScrollsIt()
 		{
 			// The debug menu's デバッグ装備 (row 15) four times and 装備ALL once: eleven weapons or
-			// more (the tutorial's drops vary by one). The menu's 情報, 図鑑, モンスター図鑑: the second row opens its monster, ＞ the
-			// next. ホーム; 情報, the bag's 武器 (two lines of five cells shown): a drag up from a
-			// cell scrolls a line (the third, shown in part below the two, comes up), a tap then
-			// opens the cell under it.
+			// more (the tutorial's drops vary by one). The menu's 情報, 図鑑, モンスター図鑑: the
+			// second row opens its monster, ＞ the next. ホーム; 情報, the bag's 武器 (two lines of
+			// five cells shown): a drag up from a cell scrolls a line (the third, shown in part below
+			// the two, comes up), a tap then opens the cell under it.
 			GameRun.PastTutorial(dir_);
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; key _0; wait 5" + string.Concat(Enumerable.Repeat("; tap 115 180; wait 1", 15))
 				+ "; tap 150 220; wait 5; tap 150 220; wait 5; tap 150 220; wait 5; tap 150 220; wait 5; tap 115 180; wait 1; tap 150 220; wait 5; tap 220 203; wait 30"
