@@ -131,8 +131,9 @@ namespace form
 					}
 					if (selectMenu_ == 5) {
 						// Reset before pushing, so the dialog is not pushed again on each later
-						// frame.
+						// frame, and the menu is drawn whole again under and after it.
 						selectMenu_ = -1;
+						frame2_ = 0;
 						dialog_ = MakeDialog(LT("ゲームを終了します"), BUTTONSTR_HAI_IIE, 1);
 						return Push(dialog_);
 					}

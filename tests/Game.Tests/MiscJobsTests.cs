@@ -130,10 +130,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheManualAndTheTicketHistoryTurnTheirPagesByTheirArrows()
 		{
-			// The lobby's menu: 情報, 遊び方, its right arrow to the last text and the about page;
-			// back, チケットショップ, 情報 (the history) and its right arrow.
+			// The lobby's menu: 情報, ゲーム終了 answered いいえ (the menu stays whole), 遊び方, its
+			// right arrow to the last text and the about page; back, チケットショップ, 情報 (the
+			// history) and its right arrow.
 			GameRun.PastTutorial(dir_);
-			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; tap 224 224; wait 20; tap 120 112; wait 20; tap 79 189; wait 20; tap 222 12; wait 5; tap 222 12; wait 5; screen"
+			string output = GameRun.Play(dir_, GameRun.CONTINUE + "; tap 224 224; wait 20; tap 120 112; wait 20; tap 179 189; wait 20; tap 168 167; wait 20; tap 79 189; wait 20; tap 222 12; wait 5; tap 222 12; wait 5; screen"
 				+ "; tap 222 12; wait 5; screen; tap 220 203; wait 20; tap 224 224; wait 20; tap 44 180; wait 20; tap 22 216; wait 20; tap 222 12; wait 5; screen");
 			string[] screens = output.Split("[screen] ");
 			Assert.Contains("遊び方 3/4  @120,13\n  なかま", screens[1]);
