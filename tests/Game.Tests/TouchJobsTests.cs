@@ -58,21 +58,24 @@ namespace Game.Tests
 			// more (the tutorial's drops vary by one). The menu's 情報, 図鑑, モンスター図鑑: the
 			// second row opens its monster, ＞ the next. ホーム; 情報, the bag's 武器 (two lines of
 			// five cells shown): a drag up from a cell scrolls a line (the third, shown in part below
-			// the two, comes up), a tap then opens the cell under it.
+			// the two, comes up), a tap then opens the cell under it; back, a drag lifted below the
+			// list ends there, and one tap opens a cell again.
 			GameRun.PastTutorial(dir_);
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; key _0; wait 5" + string.Concat(Enumerable.Repeat("; tap 115 180; wait 1", 15))
 				+ "; tap 150 220; wait 5; tap 150 220; wait 5; tap 150 220; wait 5; tap 150 220; wait 5; tap 115 180; wait 1; tap 150 220; wait 5; tap 220 203; wait 30"
 				+ "; tap 224 224; wait 20; tap 120 112; wait 30; tap 79 136; wait 30; tap 120 105; wait 30; tap 71 60; wait 30; screen; tap 227 10; wait 5; screen"
 				+ "; tap 22 203; wait 30; tap 224 224; wait 20; tap 120 112; wait 30; tap 79 30; wait 30; tap 119 36; wait 5; screen"
-				+ "; drag 115 109 115 60; wait 10; screen; tap 31 109; wait 20; screen", "1");
+				+ "; drag 115 109 115 60; wait 10; screen; tap 31 109; wait 20; screen"
+				+ "; tap 220 203; wait 20; drag 115 69 115 235; wait 10; tap 31 109; wait 20; screen", "1");
 			string[] screens = output.Split("[screen] ");
-			Assert.Equal(6, screens.Length);
+			Assert.Equal(7, screens.Length);
 			Assert.Contains("2. おおスライム", screens[1]);
 			Assert.Contains("3. ？？？", screens[2]);
 			Assert.Contains(",149\n", screens[3]);
 			Assert.DoesNotContain(",149\n", screens[4]);
 			Assert.Contains(",109\n", screens[4]);
 			Assert.Contains("性能:", screens[5]);
+			Assert.Contains("性能:", screens[6]);
 		}
 
 		[Fact]

@@ -331,7 +331,13 @@ namespace bririlin.unity.surface
 			touching_ = false;
 			TouchComponent c = first_;
 			first_ = null;
-			if (c == null || cancelled_ || lost_) return;
+			if (c == null || cancelled_) return;
+			if (lost_)
+			{
+				// a drag ends when the finger lifts, off its area too
+				if (option_.IsDrag() && dragged_) Send(c, TouchEvent.RELEASE, x, y, stepX_, stepY_);
+				return;
+			}
 			if (!(option_.IsDrag() && dragged_)) Send(c, TouchEvent.CLICK, x, y, 0, 0);
 			Send(c, TouchEvent.RELEASE, x, y, stepX_, stepY_);
 			Send(c, TouchEvent.LOST, x, y, 0, 0);
