@@ -125,7 +125,7 @@ namespace form
 			g.SetColor(AppData.COLOR_WHITE);
 			if (type_ == TYPE.QUEST_CLEAR3)
 			{
-				// Init の一覧(16 の行)を窓の高さに並べ、右のバーのドラッグで動かす
+				// Init の一覧(16 の行)を窓の高さに並べ、行や右のバーのドラッグで動かす
 				numMaxViewH_ = (bottom - y) / listBoxHeight_;
 				listViewH_ = numMaxViewH_ * listBoxHeight_;
 				ScrollList(listBoxHeight_, space_, false, false);
@@ -153,7 +153,9 @@ namespace form
 			}
 			if (type_ == TYPE.QUEST_CLEAR3)
 			{
-				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.CAMERA, barX - 6, p[WNDRET_BOX_TOP] + 6, 20, listViewH_, 0, TouchOption.Drag(1, 1).Flag(1));
+				// 行のタップは次へ、行やバーからのドラッグは一覧を動かす
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.GRADATION_BOX, x, p[WNDRET_BOX_TOP] + 6, barX - 6 - x, listViewH_, touch, TouchOption.Create(1));
+				surface.GameView.AddTouch(g, MyFormEditor.Key.STATE.CAMERA, x, p[WNDRET_BOX_TOP] + 6, barX + 14 - x, listViewH_, 0, TouchOption.Drag(1, 1).Flag(1));
 			}
 			return true;
 		}

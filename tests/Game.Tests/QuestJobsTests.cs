@@ -36,5 +36,19 @@ namespace Game.Tests
 			Assert.Contains("ゲームオーバー", screens[3]);
 			Assert.Contains("ログインボーナス", screens[4]);
 		}
+
+		[Fact]
+		public void TheClearsPrizesScrollByADragOnTheirRowsAndATapGoesOn()
+		{
+			// The tutorial's clear screens: a drag goes on as a tap does, but on 手に入れたもの
+			// (more prizes than fit) a drag on the rows scrolls them and stays.
+			string output = GameRun.Play(dir_, GameRun.TUTORIAL + string.Concat(System.Linq.Enumerable.Repeat("; drag 60 160 60 60; wait 40", 10))
+				+ "; screen; tap 120 120; wait 40; screen");
+			string[] screens = output.Split("[screen] ");
+			Assert.Equal(3, screens.Length);
+			Assert.Contains("手に入れたもの", screens[1]);
+			Assert.DoesNotContain("ゴールド  @43,36", screens[1]);
+			Assert.DoesNotContain("手に入れたもの", screens[2]);
+		}
 	}
 }
