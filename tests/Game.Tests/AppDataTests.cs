@@ -111,14 +111,20 @@ namespace Game.Tests
 			Assert.True(apdat_.IsBuildPossible(town, 2, 8, 10, -1, null));
 		}
 
-		[Fact]
-		public void ABattlesHerbHealsAndItsContinueRevives()
+		// ゴブリンの森 of a new game, started as the quest menu starts it: the player in it.
+		Human NewBattle()
 		{
-			// ゴブリンの森 started as the quest menu starts it; the items through their skill rows.
 			NewGame();
 			apdat_.battle_ = new Battle(apdat_.questData_[1]);
 			apdat_.battle_.Init(new java.util.Vector());
-			Human my = apdat_.GetMyHuman();
+			return apdat_.GetMyHuman();
+		}
+
+		[Fact]
+		public void ABattlesHerbHealsAndItsContinueRevives()
+		{
+			// The items through their skill rows.
+			Human my = NewBattle();
 			my.SubHp(my.GetHpMax() - 1);
 			apdat_.battle_.UseItem(my, apdat_.itemData_[0]);
 			my.UpdateBattleParameter();
@@ -126,6 +132,20 @@ namespace Game.Tests
 			my.SubHp(my.GetHpMax());
 			apdat_.battle_.UseItem(my, data.ItemData.GetContinueItemData());
 			Assert.Equal(my.GetHpMax(), my.GetHp());
+		}
+
+		[Fact]
+		public void TheDebugMenusStatusRowsPutTheirStatusOnAFighter()
+		{
+			// 全員 おびえる to 全員 やけど: skills 153 to 161 for the time of skill 156.
+			Human my = NewBattle();
+			for (int i = 0; i < 9; i++)
+			{
+				my.AddSkillKouka(apdat_.skillData_[153 + i], null, apdat_.skillData_[156].koukaFrame_);
+				Assert.True(my.CheckBattleParamBonus(data.SkillData.KOUKATYPE_OBIERU + i));
+			}
+			my.ClearJyoutaiIjyou();
+			Assert.Equal(0, my.battleParamBonus_.Size());
 		}
 
 		[Fact]
@@ -167,11 +187,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheClothesShopsOutfitIsNotOwnedFromTheStart()
+		public void TheOutfitsOfTheClothesShopAndTheGachaAreNotOwnedFromTheStart()
 		{
 			NewGame();
 			data.GatyaData set = System.Array.Find(apdat_.gatyaData_, g => g != null && g.Check(data.GatyaData.FLAG_SHOP) && g.body_ != -1);
 			Assert.Equal(data.BodyData.STATE_UNFINDED, apdat_.bodyData_[set.body_].state_);
+			// the gacha's はね and リボン
+			Assert.Equal(data.HairData.STATE_UNFINDED, apdat_.hairData_[apdat_.gatyaData_[1].hair_].state_);
+			Assert.Equal(data.BoushiData.STATE_UNFINDED, apdat_.boushiData_[apdat_.gatyaData_[2].boushi_].state_);
 		}
 
 		[Fact]

@@ -41,9 +41,9 @@ namespace Game.Tests
 			string output = GameRun.Play(dir_, NEW_GAME + "; key _0; wait 5; tap 115 180; wait 1; tap 155 180; wait 2; screen"
 				+ Repeat("tap 115 180", 18) + "; tap 150 220; wait 1; screen"
 				+ Repeat("tap 75 180", 19) + "; tap 155 180; wait 1; tap 115 180; wait 1; tap 155 180; wait 1; screen"
-				+ Repeat("tap 75 180", 1) + Repeat("tap 155 180", 7) + "; tap 115 180; wait 1; tap 150 220; wait 20; screen", "1");
+				+ Repeat("tap 75 180", 1) + Repeat("tap 35 180", 3) + "; wait 5; screen" + Repeat("tap 155 180", 10) + "; tap 115 180; wait 1; tap 150 220; wait 20; screen", "1");
 			string[] screens = output.Split("[screen] ");
-			Assert.Equal(5, screens.Length);
+			Assert.Equal(6, screens.Length);
 			// Money: row 資金, → adds 100,000.
 			Assert.StartsWith("DebugForm", screens[1]);
 			Assert.Contains("100,000 円", screens[1]);
@@ -52,10 +52,13 @@ namespace Game.Tests
 			// Page 2 lists the map chips by name: → on its row steps to the next one.
 			Assert.Contains(" page2/15", screens[3]);
 			Assert.Matches(@"ﾏｯﾌﾟﾁｯﾌﾟ  @.*\n  .+\(1/[0-9]+\)", screens[3]);
+			// Page 14 draws the effect of its skill (179 to 184).
+			Assert.Contains(" page14/15", screens[4]);
+			Assert.Contains("179  @", screens[4]);
 			// Page 9 opens the shops: the item shop with its items.
-			Assert.StartsWith("SubForm", screens[4]);
-			Assert.Contains("アイテムショップ  @120,38", screens[4]);
-			Assert.Contains("やくそう", screens[4]);
+			Assert.StartsWith("SubForm", screens[5]);
+			Assert.Contains("アイテムショップ  @120,38", screens[5]);
+			Assert.Contains("やくそう", screens[5]);
 		}
 
 		[Fact]
