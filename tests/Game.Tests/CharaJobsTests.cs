@@ -50,5 +50,25 @@ namespace Game.Tests
 			Assert.Contains("武器 : 鉄の剣", after);
 			Assert.True(Power(after) > Power(before), before + after);
 		}
+
+		[Fact]
+		public void TheGachasOutfitsAreOwnedOnlyOnceWon()
+		{
+			// 装備's 服装: the 髪 and 帽子 lists. The debug menu's tickets (row 2, →); the lobby
+			// scrolled to the くじ屋: 11回引く, はい, the eleven prizes shown one a tap; いいえ, 戻る.
+			GameRun.PastTutorial(dir_);
+			string lists = "; " + INFO + "; tap 22 203; wait 30; tap 181 132; wait 30; screen; tap 220 203; wait 30; tap 64 185; wait 30; screen; tap 22 203; wait 30";
+			string draw = "; key _0; wait 5; tap 115 180; wait 1; tap 115 180; wait 1; tap 155 180; wait 2; tap 220 203; wait 20"
+				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 120 70; wait 10", 3)) + "; tap 84 66; wait 40; tap 120 63; wait 30; tap 37 129; wait 100"
+				+ string.Concat(System.Linq.Enumerable.Repeat("; tap 120 120; wait 40; screen", 11)) + "; tap 183 129; wait 30; tap 210 129; wait 40";
+			string[] screens = GameRun.Play(dir_, GameRun.CONTINUE + lists + draw + lists, "1").Split("[screen] ");
+			Assert.Equal(16, screens.Length);
+			Assert.DoesNotContain("はね", screens[1]);
+			Assert.DoesNotContain("リボン", screens[2]);
+			string prizes = string.Concat(screens[3..14]);
+			Assert.Contains(" GET!!", prizes);
+			Assert.Equal(prizes.Contains("はね GET!!"), screens[14].Contains("はね"));
+			Assert.Equal(prizes.Contains("リボン GET!!"), screens[15].Contains("リボン"));
+		}
 	}
 }
