@@ -50,16 +50,23 @@ namespace Game.Tests
 		{
 			// 建築, 施設, the 家, 建築する; the pad moves the cursor two cells left onto free land;
 			// SELECT builds and the top right ends the building, with no menu opened. The town's
-			// third building and the first clear are two achievements, the first rank's need.
+			// third building and the first clear are two achievements, the first rank's need. The
+			// rank unlocks the 花だん (its screen, the message), built from 環境's fourth cell (the
+			// first touch on the town brings back its buttons, gone while no touch came).
 			GameRun.PastTutorial(dir_);
+			string build = string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 90 120; wait 3", 4)) + "; key SELECT; wait 30; screen";
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; tap 224 128; wait 20; tap 126 39; wait 20; tap 60 90; wait 20; tap 120 189; wait 30"
-				+ string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 90 120; wait 3", 4)) + "; key SELECT; wait 30; screen; tap 224 30; wait 500; screen"
-				+ "; tap 120 120; wait 30; tap 120 120; wait 30; screen");
+				+ build + "; tap 224 30; wait 500; screen; tap 120 120; wait 30; tap 120 120; wait 30; screen"
+				+ "; tap 120 120; wait 40; tap 120 120; wait 40; screen; tap 120 120; wait 40; screen; tap 120 120; wait 40"
+				+ "; tap 224 128; wait 20; tap 224 128; wait 20; tap 46 39; wait 20; tap 163 160; wait 20; tap 120 189; wait 30" + build);
 			string[] screens = output.Split("[screen] ");
-			Assert.Equal(4, screens.Length);
+			Assert.Equal(7, screens.Length);
 			Assert.Contains("家を建築中です", screens[1]);
 			Assert.Contains("実績ランク 0 → 1", screens[2]);
 			Assert.Contains("チケットを手に入れた!!", screens[3]);
+			Assert.Contains("『花だん』が", screens[4]);
+			Assert.Contains("新しい施設が建てられるようになりま", screens[5]);
+			Assert.Contains("花だんを建築中です", screens[6]);
 		}
 	}
 }
