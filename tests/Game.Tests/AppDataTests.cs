@@ -101,14 +101,17 @@ namespace Game.Tests
 
 		// The rows of the shipped tables and maps, as a new game reads them.
 		[Fact]
-		public void TheTownsRoadsLieOnTheGroundAndAHouseTakesNone()
+		public void TheTownsRoadsLieOnTheGroundAndAHousesCellTakesNoRoadNorFlowerBed()
 		{
 			// town0.txt: the road runs down column 6 beside the 家 at 7,9 and free grass at 8,10.
+			// The 花だん (8), like the 家, is a building: the two never share a cell.
 			NewGame();
 			Map town = apdat_.scene_.GetCurrentTownMap();
 			Assert.Equal(2, town.mapchips_[10][6].GetUnderStackTopModel().id_);
 			Assert.False(apdat_.IsBuildPossible(town, 2, 7, 9, -1, null));
 			Assert.True(apdat_.IsBuildPossible(town, 2, 8, 10, -1, null));
+			Assert.False(apdat_.IsBuildPossible(town, 8, 7, 9, -1, null));
+			Assert.True(apdat_.IsBuildPossible(town, 8, 8, 10, -1, null));
 		}
 
 		// ゴブリンの森 of a new game, started as the quest menu starts it: the player in it.

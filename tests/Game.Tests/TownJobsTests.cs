@@ -52,21 +52,24 @@ namespace Game.Tests
 			// SELECT builds and the top right ends the building, with no menu opened. The town's
 			// third building and the first clear are two achievements, the first rank's need. The
 			// rank unlocks the 花だん (its screen, the message), built from 環境's fourth cell (the
-			// first touch on the town brings back its buttons, gone while no touch came).
+			// first touch on the town brings back its buttons, gone while no touch came): refused on
+			// the new 家's cell, where its cursor starts, then built two cells left.
 			GameRun.PastTutorial(dir_);
 			string build = string.Concat(System.Linq.Enumerable.Repeat("; drag 120 120 90 120; wait 3", 4)) + "; key SELECT; wait 30; screen";
 			string output = GameRun.Play(dir_, GameRun.CONTINUE + TOWN + "; tap 224 128; wait 20; tap 126 39; wait 20; tap 60 90; wait 20; tap 120 189; wait 30"
 				+ build + "; tap 224 30; wait 500; screen; tap 120 120; wait 30; tap 120 120; wait 30; screen"
 				+ "; tap 120 120; wait 40; tap 120 120; wait 40; screen; tap 120 120; wait 40; screen; tap 120 120; wait 40"
-				+ "; tap 224 128; wait 20; tap 224 128; wait 20; tap 46 39; wait 20; tap 163 160; wait 20; tap 120 189; wait 30" + build);
+				+ "; tap 224 128; wait 20; tap 224 128; wait 20; tap 46 39; wait 20; tap 163 160; wait 20; tap 120 189; wait 30"
+				+ "; key SELECT; wait 30; screen; tap 120 167; wait 20" + build);
 			string[] screens = output.Split("[screen] ");
-			Assert.Equal(7, screens.Length);
+			Assert.Equal(8, screens.Length);
 			Assert.Contains("家を建築中です", screens[1]);
 			Assert.Contains("実績ランク 0 → 1", screens[2]);
 			Assert.Contains("チケットを手に入れた!!", screens[3]);
 			Assert.Contains("『花だん』が", screens[4]);
 			Assert.Contains("新しい施設が建てられるようになりま", screens[5]);
-			Assert.Contains("花だんを建築中です", screens[6]);
+			Assert.Contains("そこには設置できません  @120,119", screens[6]);
+			Assert.Contains("花だんを建築中です", screens[7]);
 		}
 	}
 }
