@@ -28,9 +28,9 @@ namespace MyFormEditor
 
 		public int GetMaxPage()
 		{
-			// Integer division plus one: a height of 250 with a rendering height of 100 gives 3
-			// pages.
-			return GetHeight() / GetRenderingHeight() + 1;
+			// Rounded up: a height of 250 with a rendering height of 100 gives 3 pages, one of 200
+			// gives 2.
+			return (GetHeight() - 1) / GetRenderingHeight() + 1;
 		}
 
         public void Draw(Graphics g, float dx, float dy,int boldColor = -1,int scrollV = -1)
