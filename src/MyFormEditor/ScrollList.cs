@@ -409,6 +409,7 @@ namespace MyFormEditor{
 			// the bar, not the list.
 			if(touchRectBar_.IsHit(e.x, e.y)){
 				state_.Set(STATE.DRAG_BAR);
+				dragSpeed_ = 0;
 				
 			}else if(touchRect_ == null || touchRect_.IsHit(e.x, e.y)){
 				touchCameraPoint_.RemoveAllElements();
