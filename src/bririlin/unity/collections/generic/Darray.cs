@@ -104,7 +104,7 @@ namespace bririlin.unity.collections.generic {
 		}
 
 		public void CopyTo(T[] array, int arrayIndex) {
-			Array.Copy(array_, arrayIndex, array, arrayIndex, size_ - arrayIndex);
+			Array.Copy(array_, 0, array, arrayIndex, size_);
 		}
 
 		public bool Remove(T item) {
