@@ -683,7 +683,7 @@ namespace data
 			ResourceManager resMan = GetResourceManager();
 			// A non-empty usage-position column is shared by every frame of the seb. Each frame
 			// gets its own parsed copy, so editing one frame does not change the others.
-			if (usepos.Length > 0)
+			if (usepos.Length > 0 && resMan != null)
 			{
 				Seb seb = resMan.seb[seb_];
 				int maxFrame = seb.GetMaxFrame();
