@@ -163,9 +163,11 @@ namespace data {
 				list.AddElement(apdat_.gatyaData_[i]);
 			}
 			// Draws with replacement except for one-time entries, which are removed after being
-			// hit. If list is empty, or runs out through removals, the Random(0) result is used as
-			// an index into an empty vector.
+			// hit. If list is empty, or runs out through removals, drawing stops early.
 			for (int i = 0; i < num; i++) {
+				if (list.Size() == 0) {
+					break;
+				}
 				GatyaData gatya = list.ElementAt(AppData.Random(list.Size()));
 				result_.AddElement(gatya);
 				if (gatya.Check(FLAG_IKKAIKIRI)) {
