@@ -722,7 +722,7 @@ namespace form
 							if (human.CheckBattleParamBonus(29)) {
 								if (human.GetHp() > 1) {
 									int transfer = 5;
-									if (human.GetHp() < 5) {
+									if (human.GetHp() <= 5) {
 										transfer = human.GetHp() - 1;
 									}
 									if (human.GetSp() < human.GetSpMax()) {
