@@ -511,11 +511,11 @@ namespace form
 				{
 					if (canvas_.CheckKeyRepeat(65536))
 					{
-						apdat_.sysSave_.ints[24] = ((int)apdat_.save_.ints[24] + 2 - 1) % 2;
+						apdat_.sysSave_.ints[24] = (apdat_.sysSave_.ints[24] + 2 - 1) % 2;
 					}
 					if (canvas_.CheckKeyRepeat(262144))
 					{
-						apdat_.sysSave_.ints[24] = ((int)apdat_.save_.ints[24] + 2 + 1) % 2;
+						apdat_.sysSave_.ints[24] = (apdat_.sysSave_.ints[24] + 2 + 1) % 2;
 					}
 				}
 				if (select_ == num2++)
@@ -1686,8 +1686,8 @@ namespace form
 				{
 					ChipModel chipModel3 = chips_.ElementAt(chip2_);
 					// Position 0 of the current direction is always read. x2_ and y2_ stay
-					// int.MaxValue when the model has only one position. Nothing here blocks the
-					// x2 and y2 rows from writing to usePos_[dir_][1] in that case.
+					// int.MaxValue when the model has only one position. The x2 and y2 rows
+					// write to usePos_[dir_][1] only when that position exists.
 					x1_ = chipModel3.usePos_[dir_][0][0];
 					y1_ = chipModel3.usePos_[dir_][0][1];
 					x2_ = int.MaxValue;
@@ -1732,12 +1732,12 @@ namespace form
 				if (select_ == num2++)
 				{
 					ChipModel chipModel6 = chips_.ElementAt(chip2_);
-					if (canvas_.CheckKeyRepeat(65536))
+					if (canvas_.CheckKeyRepeat(65536) && chipModel6.usePos_[dir_].Length > 1)
 					{
 						x2_--;
 						chipModel6.usePos_[dir_][1][0]--;
 					}
-					if (canvas_.CheckKeyRepeat(262144))
+					if (canvas_.CheckKeyRepeat(262144) && chipModel6.usePos_[dir_].Length > 1)
 					{
 						x2_++;
 						chipModel6.usePos_[dir_][1][0]++;
@@ -1746,12 +1746,12 @@ namespace form
 				if (select_ == num2++)
 				{
 					ChipModel chipModel7 = chips_.ElementAt(chip2_);
-					if (canvas_.CheckKeyRepeat(65536))
+					if (canvas_.CheckKeyRepeat(65536) && chipModel7.usePos_[dir_].Length > 1)
 					{
 						y2_--;
 						chipModel7.usePos_[dir_][1][1]--;
 					}
-					if (canvas_.CheckKeyRepeat(262144))
+					if (canvas_.CheckKeyRepeat(262144) && chipModel7.usePos_[dir_].Length > 1)
 					{
 						y2_++;
 						chipModel7.usePos_[dir_][1][1]++;
