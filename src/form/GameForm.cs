@@ -842,7 +842,10 @@ namespace form
 										ResetOffscreen();
 										// The building's kikonashiNokori_ is read after Destruct
 										// and returned to the model's pool.
-										modelOfTop.kikonashiNokori_ += building4.kikonashiNokori_;
+										if (building4 != null)
+										{
+											modelOfTop.kikonashiNokori_ += building4.kikonashiNokori_;
+										}
 									}
 								}
 							}
