@@ -3429,6 +3429,7 @@ namespace form
 			this.catchStartScale_ = 0;
 			this.catchEndCursorX_ = int.MaxValue;
 			this.catchEndCursorY_ = int.MaxValue;
+			this.catchEndState_ = -1;
 			this.ChangeState(1);
 			this.trackingFocus_ = false;
 			this.catch_end_hide_cursor_ = hide_cursor;
