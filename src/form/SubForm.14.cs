@@ -293,12 +293,12 @@ namespace form
 
             // The CONFIG_* numbers are indices into the parallel CONFIG_ arrays below. All five
             // arrays (VALUE_NAMES, VALUES, VALUE_REVERSE, VALUE_MAX) are written in this order:
-            // quality 0, BGM 1, SE 2, speed 3, orientation 4.
+            // quality 0, BGM 1, SE 2, orientation 3, speed 4.
             CONFIG_QUALITY = 0;
             CONFIG_BGM = 1;
             CONFIG_SE = 2;
-            CONFIG_SPEED = 3;
-            CONFIG_ORIENTATION = 4;
+            CONFIG_SPEED = 4;
+            CONFIG_ORIENTATION = 3;
 
             // CONFIG_NAMES lists labels only for indices 0 to 2 (screen, BGM and sound effects).
             CONFIG_NAMES = new string[] { LT("画面"), LT("BG"), LT("効果音") };
