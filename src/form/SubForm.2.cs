@@ -37,7 +37,7 @@ namespace form
 			subform.select_ = 0;
 			subform.humanCharaIndex_ = characterIndex;
 			subform.nextIndex_ = -1;
-			// Pages are split on tabs, but the layout below is given the whole unsplit text.
+			// Pages are split on tabs, and the layout below is given the first page.
 			subform.textAry_ = StringUtil.Split(text, "\t");
 			subform.textIdx_ = 0;
 			int[] sprite = AppData.GetInstance().resInterface_.seb[40].GetSprite(0, 1);
@@ -48,7 +48,7 @@ namespace form
 			subform.textLay_.SetSpeed(1000 * 3);
 			subform.textLay_.SetColor(Graphics.GetColorOfRGB(37, 35, MENU_SHOP_BUILD));
 			subform.textLay_.SetLineSpace(4);
-			subform.textLay_.SetText(text);
+			subform.textLay_.SetText(subform.textAry_[subform.textIdx_]);
 			if(bririlin.common.cfg.Config.DEBUG)
 			{
 				subform.textLay_.SetTextCheckSize(-1);
