@@ -816,10 +816,11 @@ namespace form
 						}
 						return Pop();
 					}
-				} else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.SYOUSAI)) {
+				} else if (apdat_.IsPushSoftLabel(MyFormEditor.SoftLabel.SOFT.SYOUSAI) &&
+					select_ < buildList_[buildCategory_].Length) {
 					SubForm build = new SubForm(TYPE.BUILD_INFO);
-					// Details use the model of the current entry, so select_ must be in range
-					// here.
+					// Details use the model of the current entry, so they open only when select_
+					// is in range.
 					build.chipModel_ = apdat_.chipModels_[buildList_[buildCategory_][select_][1]];
 					return Push(build);
 				}
