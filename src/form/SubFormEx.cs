@@ -788,7 +788,7 @@ namespace form
 						{
 							CUSTOM_KEY_ID customKeyId = (CUSTOM_KEY_ID)(this.canvas_.GetKeyState() & 536870911);
 							this.OnHold(customKeyId);
-							if (this.canvas_.CheckKeyRepeat((int)customKeyId))
+							if (this.canvas_.CheckKeyRepeat(keyState))
 							{
 								this.customKeyId_ = customKeyId;
 								this.keyId_ = MyFormEditor.Key.ID.MAX;
