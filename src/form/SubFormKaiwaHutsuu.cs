@@ -181,9 +181,8 @@ namespace form
 				int pu6 = u6_;
 				int pv6 = v6_;
 				
-				// Unlike the other dialog, this backdrop is not centred horizontally; it is placed
-				// only by leftX_.
-				tx6 += leftX_;
+				// Like the text box, this backdrop is centred horizontally on the game view.
+				tx6 += (leftX_ + ((view_.GetGameWidth() - tw6) / 2));
 				ty6 += topY_;
 	
 				g.SetRenderMode(0, ta6);
