@@ -88,7 +88,7 @@ namespace form
 		
 		protected int height11_ = 1000;
 		
-		protected int alpha11_;
+		protected int alpha11_ = 255;
 		#endregion
 		#endregion
         public SubFormKuesutogo ()
