@@ -754,6 +754,9 @@ namespace form {
 							if (bririlin.common.cfg.Config.PRINT) {
 								bririlin.unity.util.Log.Info(e2);
 							}
+							if (i == 0) {
+								continue;
+							}
 							formMan_.Push(SubForm.MakeDialog(LT("ロードに失敗しました")));
 							return false;
 						}
@@ -1166,7 +1169,9 @@ namespace form {
 		/// Run() only does the network call and hands the result back.
 		/// </summary>
 		public void Run() {
+			JThread self = thread_;
 			try {
+				Object result = null;
 				system.BririlinService service = system.BririlinService.GetInstance();
 				if (thMode_ == THMODE_GAME) {
 					bool ret = apdat_.RefreshServerInfo();
@@ -1175,11 +1180,12 @@ namespace form {
 						dialog_ = SubForm.MakeDialog(bririlin.unity.util.Language.TranslateText("通信を許可し電波状態を確認して下さい。", true));
 						dialog_.dialogId_ = DLGID_EXIT;
 						formMan_.Push(dialog_);
-						// A failed server refresh ends as THSTATE_FAILURE without throwing. The
-						// success assignment below still runs afterwards, so the state Update()
-						// finally sees is THSTATE_SUCCEED, and the exit dialog pushed here is what
-						// the player gets.
-						thState_ = THSTATE_FAILURE;
+						// A failed server refresh ends as THSTATE_FAILURE without throwing. It
+						// returns here, so the success assignment below does not run.
+						if (thread_ == self) {
+							thState_ = THSTATE_FAILURE;
+						}
+						return;
 					}
 				} else if (thMode_ == THMODE_MIG_START) {
 					ByteArrayOutputStream baos = new ByteArrayOutputStream();
@@ -1190,7 +1196,7 @@ namespace form {
 					// On success the result is the data code string. Update() stores it in
 					// sysSave_.strs[13] and sets ints[19] to 0, which marks this device as the
 					// sending side.
-					thResult_ = service.ConnectMigrationStart(all);
+					result = service.ConnectMigrationStart(all);
 				} else if (thMode_ == THMODE_MIG_READ) {
 					String migcode = (String)thArguments_;
 					byte[] record = service.ConnectMigrationRead(migcode);
@@ -1208,25 +1214,31 @@ namespace form {
 					// Completion is reported before the records are handed back. If this call
 					// throws, the catch path runs and nothing gets written locally.
 					service.ConnectMigrationComplete(migcode);
-					thResult_ = all.ToArray();
+					result = all.ToArray();
 				} else if (thMode_ == THMODE_MIG_CANCEL) {
-					thResult_ = service.ConnectMigrationCancel((String)thArguments_);
+					result = service.ConnectMigrationCancel((String)thArguments_);
 				} else if (thMode_ == THMODE_MIG_STATE) {
-					thResult_ = service.ConnectMigrationState((String)thArguments_);
+					result = service.ConnectMigrationState((String)thArguments_);
 				}
 
 				// thread_ is cleared before the state flips to SUCCEED. Draw and SetSoftlabel test
 				// thread_ to decide whether to show the connecting display.
-				thread_ = null;
-				thState_ = THSTATE_SUCCEED;
+				if (thread_ == self) {
+					thResult_ = result;
+					thread_ = null;
+					thState_ = THSTATE_SUCCEED;
+				}
 			} catch (Exception e) {
 				if (bririlin.common.cfg.Config.PRINT) {
 					bririlin.unity.util.Log.Info(e);
 				}
-				Push(MakeErrorDialog(bririlin.unity.io.Http.PopErrorText(), null));
-				thState_ = THSTATE_FAILURE;
+				if (thread_ == self) {
+					thState_ = THSTATE_FAILURE;
+				}
 			} finally {
-				thread_ = null;
+				if (thread_ == self) {
+					thread_ = null;
+				}
 			}
 		}
 	}
