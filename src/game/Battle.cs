@@ -1522,10 +1522,10 @@ namespace game {
                                 continue;
                             }
                             if ((player.type_ != 2)) {
-                                target.AddSkillKouka(skill, human, kouka_frame);
+                                player.AddSkillKouka(skill, human, kouka_frame);
                             }
                             else {
-                                target.AddSkillKouka(skill, human, kouka_frame);
+                                player.AddSkillKouka(skill, human, kouka_frame);
                                 apdat_.AddEffectBattleAnimation(currentMap_.effect_, skill.sebEffect_, ((int)(player.x_)), ((int)(player.y_)), 100, 0, skill.alphaOp_, skill.alphaSrc_, skill.alphaDst_);
                             }
                         }
