@@ -288,7 +288,7 @@ namespace game {
 					                }
 					            }
 
-					            if (enemyWorstSP == null || p.GetSp() < enemyWorstSP.GetSpPercent()) {
+					            if (enemyWorstSP == null || p.GetSpPercent() < enemyWorstSP.GetSpPercent()) {
 						            enemyWorstSP = p;
 					            }
 							}
@@ -335,7 +335,7 @@ namespace game {
 											UseSkill(useSkl);
 											return true;
 										} else {
-											if (IsUgokenai()) {
+											if (!IsUgokenai()) {
 												int sklLen = GetMahouDistance(useSkl);
 												sklLen += SCR_SCRIPT_BIND;
 												int[] next = GetKougekiPosition(useSklTarget, sklLen);
