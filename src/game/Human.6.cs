@@ -344,12 +344,12 @@ namespace game {
 					if (GetCharacter().type_ == 1) {
 						self_kougekiZokusei = GetKougekiZokusei();
 					}
-					if (tate_ != null) {
-						target_tate_kougekiZokusei = tate_.zokusei_;
+					if (h.tate_ != null) {
+						target_tate_kougekiZokusei = h.tate_.zokusei_;
 					}
-					if (target_.GetCharacter().type_ == 1) {
-						target_jakutenZokusei = target_.GetJakutenZokusei();
-						target_tate_kougekiZokusei = target_.GetKougekiZokusei();
+					if (h.GetCharacter().type_ == 1) {
+						target_jakutenZokusei = h.GetJakutenZokusei();
+						target_tate_kougekiZokusei = h.GetKougekiZokusei();
 					}
 					if (apdat_.battle_.GetZokuseiAisyou(self_kougekiZokusei, target_jakutenZokusei, target_tate_kougekiZokusei) != 0) {
 						continue;
@@ -424,15 +424,6 @@ namespace game {
 			// drops.
 			if (state_ == STATE_SYOUKAN || state_ == STATE_SYOUKAN_MODORU) {
 				return GetHp();
-			}
-			// Enemies flagged 512 or 1024 drop treasure or coins on every hit, before any HP is
-			// lost.
-			if (type_ == 3) {
-				if (GetCharacter().Check(512)) {
-					MakeTakarabako(true, -1, 1);
-				} else if (GetCharacter().Check(1024)) {
-					MakeTakarabako(true, 1, -1);
-				}
 			}
 			bool server_request = true;
 
@@ -782,11 +773,14 @@ namespace game {
 				Vector<Human> enemies = apdat_.battle_.GetEnemyList(true);
 				for (int i = 0; i < enemies.Size(); i++) {
 					Human e = enemies.ElementAt(i);
+					if (e == this) {
+						continue;
+					}
 					e.SubHp(e.GetHp());
 					int e_oldState = e.state_;
 					e.ChangeState(24, false);
-					// The boss is also in the enemy list, but its HP is already at or below 0, so
-					// calling KillHuman on it again only clears its targets once more.
+					// The boss is also in the enemy list, so it is skipped above; it is already
+					// being handled by this call.
 					e.KillHuman(e_oldState, e.state_, false);
 				}
 			}
