@@ -762,14 +762,14 @@ int[] checkBounds = apdat_.GetBRectSebScale(
 			if(model != null && !model.Check(8)){
 				newInfo[3] = -1;
 			}
-			if(model.id_ == SCR_ACTION){
+			if(model != null && model.id_ == SCR_ACTION){
 				int rnd = seed_ % model.visitAnime_.Length;
 				data.VisitAnimeData vad = apdat_.visitAnimeData_[model.visitAnime_[rnd]];
 				newInfo[3] = vad.sebHuman_ + dir;
 				newInfo[4] = frm;
 				newInfo[5] = bd.GetMapChip().drawX_ - (model.GetWidthNum() - 1) * 24 + model.GetWidthNum() * 24 / 2 + offsetX;
 				newInfo[6] = bd.GetMapChip().drawY_ - (model.GetHeightNum() - 1) * 24 + model.GetHeightNum() * 24 / 2 + offsetY;
-			}else if(model.visitAnime_.Length > 0 && frm > 20){
+			}else if(model != null && model.visitAnime_.Length > 0 && frm > 20){
 				int rnd = seed_ % model.visitAnime_.Length;
 				data.VisitAnimeData vad = apdat_.visitAnimeData_[model.visitAnime_[rnd]];
 				newInfo[3] = vad.sebHuman_ + dir;
@@ -871,7 +871,7 @@ int[] checkBounds = apdat_.GetBRectSebScale(
 		// for dir. The last sprite of the frame gives the head position used for effects and
 		// marks.
 		if(newInfo[3] != -1 && newInfo[3] < resBody.seb.Length){
-			newInfo[4] = newInfo[4] % resBody.seb[newInfo[3]].GetMaxFrame();
+			if(resBody.seb[newInfo[3]] != null) newInfo[4] = newInfo[4] % resBody.seb[newInfo[3]].GetMaxFrame();
 			
 			if(resBody.seb[newInfo[3]] == null){
 				newInfo[3] = dir;
