@@ -356,10 +356,10 @@ namespace game
 												int lx = ix - (data.structure_[i2].Length - 1) + i3;
 												int ly = iy - (data.structure_.Length - 1) + i2;
 												MapChip mapchip2 = this.mapchips_[ly][lx];
-												// This reads structure_[i3][i2], with the indices
-												// swapped compared with the loops, so it only
-												// matches the layout for square structures.
-												if (data.structure_[i3][i2] != -1)
+												// This reads structure_[i2][i3], in the same
+												// order as the loops, so it matches the layout
+												// for structures of any shape.
+												if (data.structure_[i2][i3] != -1)
 												{
 													mapchip2.InsertUnderStack(data.id_, frame, -1, -1, 0);
 												}
@@ -770,7 +770,7 @@ namespace game
 					MapChip m = this.mapchips_[ly][lx];
 					ModelObject under = m.GetUnderStackTop();
 					ChipModel under_model = m.GetUnderStackTopModel();
-					if (under.parentXi_ == -1 && !under_model.Check(2) && buildId == under_model.id_)
+					if (under != null && under_model != null && under.parentXi_ == -1 && !under_model.Check(2) && buildId == under_model.id_)
 					{
 						ModelObject under2 = m.GetUnderStackTop();
 						if (under2.parentXi_ != -1)
