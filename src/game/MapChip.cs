@@ -154,6 +154,11 @@ namespace game
                 { // 親がないならnull
                     modelObj_ = null;
                 }
+                else if (modelObj_ != null)
+                {
+                    modelObj_.model_ = null;
+                    modelObj_.frame_ = frame;
+                }
             }
             else
             {
@@ -851,6 +856,12 @@ namespace game
             }
             int structX = drawX_;
             int structY = drawY_;
+            if (building != null)
+            {
+                MapChip chip = building.GetMapChip();
+                structX = chip.drawX_;
+                structY = chip.drawY_;
+            }
 
             if (chipModel == null)
             {
