@@ -675,9 +675,9 @@ namespace main{
 					case 26:		flag=IsTopForm(frmBattle_);	break;
 					case 48:		flag=(!IsTopForm(frmBattle_));	break;
 					case 27:
-						// Only the last job's level, minus 1, is kept in value.
+						// Each job's level, minus 1, is added to value.
 						for(int i=0;i < human0.jobLevel_.Length;i++){
-							value = human0.GetJobLevel(i) - 1;
+							value += human0.GetJobLevel(i) - 1;
 						}
 						break;
 					case 28:
