@@ -880,7 +880,7 @@ public partial class AppData : SaveRecorder {
 			{
 				continue;
 			}
-			if(h.queueXi_==xi && h.queueYi_==yi && h.queueVisitPos_==visitPos)
+			if(h.map_ == map && h.queueXi_==xi && h.queueYi_==yi && h.queueVisitPos_==visitPos)
 			{
 				Building bld2 = map.mapchips_[h.queueYi_][h.queueXi_].GetBuilding();
 				// A visitor counts only when the queued tile holds a building and it is the same
@@ -978,6 +978,9 @@ public partial class AppData : SaveRecorder {
 				}
 			}
 			
+			if(h.map_ != map){
+				continue;
+			}
 			Building bld2 = map.mapchips_[h.queueYi_][h.queueXi_].GetBuilding();
 			// A visitor matches either by sharing the same building or by sharing the same tile
 			// and visit position.
