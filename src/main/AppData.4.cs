@@ -703,17 +703,19 @@ public partial class AppData : bririlin.unity.ui.SaveRecorder
 				int titleFlag = effectArray[10];
 				
 				//枠内調整
-				if(x < rectLeft + 25){
-					x = rectLeft + 25;
-				}
-				if(x > rectLeft+rectWidth-25){
-					x = rectLeft+rectWidth-25;
-				}
-				if(y < rectTop + 15){
-					y = rectTop + 15;
-				}
-				if(y > rectTop+rectHeight - (28) -15){
-					y = rectTop+rectHeight -(28) -15;
+				if(rectLeft != -1){
+					if(x < rectLeft + 25){
+						x = rectLeft + 25;
+					}
+					if(x > rectLeft+rectWidth-25){
+						x = rectLeft+rectWidth-25;
+					}
+					if(y < rectTop + 15){
+						y = rectTop + 15;
+					}
+					if(y > rectTop+rectHeight - (28) -15){
+						y = rectTop+rectHeight -(28) -15;
+					}
 				}
 				
 				
