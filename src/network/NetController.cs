@@ -596,12 +596,11 @@ namespace network
 			Vector<Human> friendList = system.friend.MyFriend.GetInstance().GetFriendList();
 			if( friendList.Size() > 0 ){
 				// 100人単位で送る
-				for( int bidx = 0; bidx < friendList.Size() / block + 1; bidx++ ){
+				for( int bidx = 0; bidx < (friendList.Size() + block - 1) / block; bidx++ ){
 					Command command = Command.MakeCommand(506);
 					
-					// This count is all friends left, not the number in this block. With 250
-					// friends the first block sends 250 and then 100 ids.
-					int loop = friendList.Size() - bidx * block;
+					// This count is the number of ids in this block, at most 100.
+					int loop = System.Math.Min(block, friendList.Size() - bidx * block);
 					command.AddShort((short)loop);
 					for( int i=0; i<block; i++ ){
 						int index = bidx * block + i;
@@ -1719,24 +1718,26 @@ namespace network
 					human = apdat_.GetMyHuman();
 				}
 				
-				// An unknown or not yet visible sender gets a placeholder human and a friend-info
-				// request. The bubble waits until PostUpdate sees visibleFriend_, instead of being
-				// shown at once.
+				// An unknown sender gets a placeholder human, and an unknown or not yet visible
+				// sender gets a friend-info request. The bubble waits until PostUpdate sees
+				// visibleFriend_, instead of being shown at once.
 				if( friendId != system.friend.MyFriend.GetInstance().GetMyFriendID() 
 					&& (human == null || human.visibleFriend_ == false)){
-					human = new Human(0, 100);
-					human.onlineFriendId_ = friendId;
-					human.x_ = x;
-					human.y_ = y;
-					human.map_ = apdat_.GetMyHuman().map_;
-					apdat_.humans_.AddElement(human);
+					if( human == null ){
+						human = new Human(0, 100);
+						human.onlineFriendId_ = friendId;
+						human.x_ = x;
+						human.y_ = y;
+						human.map_ = apdat_.GetMyHuman().map_;
+						apdat_.humans_.AddElement(human);
 					
-					system.friend.ui.Friend friend_ = system.friend.MyFriend.GetInstance().GetFriend(friendId);
-					if (friend_ == null) {
-						friend_ = new system.friend.ui.Friend();
-						friend_.friendId_ = ""+friendId;
+						system.friend.ui.Friend friend_ = system.friend.MyFriend.GetInstance().GetFriend(friendId);
+						if (friend_ == null) {
+							friend_ = new system.friend.ui.Friend();
+							friend_.friendId_ = ""+friendId;
+						}
+						human.friend_ = friend_;
 					}
-					human.friend_ = friend_;
 					
 					if (_request_friend_info_list.Contains(human) == false) {
 						_request_friend_info_list.AddElement(human);
