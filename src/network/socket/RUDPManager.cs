@@ -127,7 +127,7 @@ namespace network.socket
                     offset = packet.Ack - command.Sequence;
                     if (offset >= 0 && offset < Packet.BIT_FIELD_LENGTH)
                     {
-                        ack_bitfield_ |= (1 << offset);
+                        client_ack_bitfield_ |= (1 << offset);
                     }
 
                 }
@@ -162,13 +162,13 @@ namespace network.socket
         public bool UpdateAckBiffield(Packet packet)
         {
             // A newer sequence shifts the window by the gap and sets bit 0 for it: ack 10, new
-            // packet 13 shifts by 3. A gap of 32 or more can't be held in the field; C# masks int
-            // shifts to 5 bits.
+            // packet 13 shifts by 3. A gap of 32 or more can't be held in the field, so it is
+            // cleared instead, since C# masks int shifts to 5 bits.
             if (ack_ < packet.Sequence)
             {
                 #region シーケンスの更新
                 int offset = packet.Sequence - ack_;
-                ack_bitfield_ = ack_bitfield_ << offset;
+                ack_bitfield_ = offset < Packet.BIT_FIELD_LENGTH ? ack_bitfield_ << offset : 0;
                 ack_bitfield_ |= 1;
                 ack_ = packet.Sequence;
                 #endregion
