@@ -555,6 +555,9 @@ namespace surface {
                 Texture tex = TEXTURES[COMPONENTS[id][GamePad.C_TEX_ON]];
 					//画像の解像度とGamePad.IMAGE_WIDTHの比率を考慮し編集する
                 Image img = images_[tex.image_];
+                if (img == null) {
+                    return;
+                }
 					// Atlas coordinates are in reference-width units, so r rescales them to the
 					// loaded image's real pixels. For example, a 768-wide image against a
 					// reference of 384 gives r = 2.
