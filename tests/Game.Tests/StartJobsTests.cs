@@ -47,6 +47,18 @@ namespace Game.Tests
 			Assert.DoesNotContain("はじめから", second);
 			Assert.StartsWith("[screen] BattleForm", GameRun.LastScreen(second));
 			Assert.Equal(money, Money());
+
+			// Third start: the game record and its newer backup (5) are cut short; the older
+			// backup (3) is loaded and written back as the game record.
+			string store = Path.Combine(dir_, "store0");
+			byte[] saved = File.ReadAllBytes(Path.Combine(store, "record1.bin"));
+			File.WriteAllBytes(Path.Combine(store, "record3.bin"), saved);
+			File.WriteAllBytes(Path.Combine(store, "record1.bin"), saved[..(saved.Length / 2)]);
+			File.WriteAllBytes(Path.Combine(store, "record5.bin"), saved[..(saved.Length / 2)]);
+			string third = GameRun.Play(dir_, "wait 200; tap 120 120; wait 20; tap 120 120; wait 100; screen");
+			Assert.DoesNotContain("ロードに失敗しました", third);
+			Assert.StartsWith("[screen] BattleForm", GameRun.LastScreen(third));
+			Assert.Equal(money, Money());
 		}
 	}
 }
