@@ -81,6 +81,32 @@ namespace Game.Tests
 			Assert.Equal(0, client.reliable_buffer_.Size());
 			// The same packet again is a duplicate.
 			Assert.False(client.Update(ack));
+
+			// A second command whose first packet is lost: the resend that arrives acknowledges it.
+			Command again = Command.MakeCommand(505);
+			again.AddString("hi again");
+			again.Commit();
+			client.AddCommandReliable(again);
+			client.MakeRUDPPacket(again);
+			server.Update(OverWire(client.MakeRUDPPacket(again)));
+			Assert.True(client.Update(OverWire(server.MakeRUDPPacket(Command.MakeCommand(400)))));
+			Assert.Equal(0, client.reliable_buffer_.Size());
+		}
+
+		[Fact]
+		public void PacketThirtyTwoOrMoreAheadStartsTheWindowAfresh()
+		{
+			// Packets 2 to 33 are late: 34 comes first, then 33 is taken, not dropped as a duplicate.
+			RUDPManager client = new RUDPManager();
+			RUDPManager server = new RUDPManager();
+			Packet[] sent = new Packet[34];
+			for (int i = 0; i < sent.Length; i++)
+			{
+				sent[i] = OverWire(server.MakeRUDPPacket(Command.MakeCommand(400)));
+			}
+			Assert.True(client.Update(sent[0]));
+			Assert.True(client.Update(sent[33]));
+			Assert.True(client.Update(sent[32]));
 		}
 
 		[Fact]
