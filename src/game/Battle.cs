@@ -845,11 +845,11 @@ namespace game {
             }
             int rate_skill_voice = (100 
                         + from.GetTokutyouKoukaValue(2));
-            // The ability 4 bonus scales from 0 at full HP up to its full value at 0 HP. The
-            // ability 5 bonus scales the other way.
-            int rate_from_hp_low = (100 
+            // The ability 4 bonus (damage up at high HP) scales from 0 at 0 HP up to its full
+            // value at full HP. The ability 5 bonus (damage up at low HP) scales the other way.
+            int rate_from_hp_high = (100 
                         + bririlin.unity.graph.Graph.Easing(0, from.GetTokutyouKoukaValue(4), from.GetHpMax(), from.GetHp(), 0));
-            int rate_from_hp_up = (100 
+            int rate_from_hp_low = (100 
                         + bririlin.unity.graph.Graph.Easing(from.GetTokutyouKoukaValue(5), 0, from.GetHpMax(), from.GetHp(), 0));
             int rate_level_low = (100 
                         + ((level_atk < level_df) ? from.GetTokutyouKoukaValue(6) : 0));
@@ -888,8 +888,8 @@ namespace game {
                         * (rate_item_kouka / (float)100) 
                         * (rate_skill_voice / (float)100) 
                         * (rate_skill_voice / (float)100) 
+                        * (rate_from_hp_high / (float)100) 
                         * (rate_from_hp_low / (float)100) 
-                        * (rate_from_hp_up / (float)100) 
                         * (rate_level_low / (float)100) 
                         * (rate_level_up / (float)100) 
                         * (negate_aisyou / (float)100));
