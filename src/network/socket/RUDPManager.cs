@@ -104,8 +104,10 @@ namespace network.socket
                 #region データの実行
                 Command command = reliable_buffer_.ElementAt(i);
                 if (!command.IsReliable()) { continue; }
-                // Bit position of this command within the peer's ack bitfield; an offset of 32 or
-                // more is past the 32-bit window and throws after recording the packet.
+                // packet.Ack - sequence_, the same for every command: 0, the ack's own bit, once
+                // our newest packet has arrived. Each packet carries every reliable command not yet
+                // acknowledged, so each command up to that ack has arrived too, even when its own
+                // first packet was lost.
                 int offset = packet.Ack - command.Sequence - (sequence_ - command.Sequence);
                 if (offset >= Packet.BIT_FIELD_LENGTH)
                 {
