@@ -9,8 +9,9 @@ using form;
 namespace form
 {
 	/// <summary>
-	/// Quest-start transition: a banner moves along a keyframe timeline, and a black panel attached
-	/// to it fades out. The whole run lasts 60 frames.
+	/// Quest-start transition: a banner sweeps up the screen along a keyframe timeline, trailing a
+	/// black panel that leaves the screen black. The frame event at 49 stops the timeline there, so
+	/// the exit keyframes (from frame 89) do not play.
 	/// </summary>
 	public class SubFormKuesutogo : SubFormEx
 	{
