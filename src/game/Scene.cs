@@ -1413,8 +1413,7 @@ namespace game
 				{
 					apdat_.resChip_[resId].Dispose();
 				}
-				bririlin.unity.ui.ResourceManager nanasino = new bririlin.unity.ui.ResourceManager(null, null, null, null, null, null, null);
-				apdat_.resChip_[resId] = nanasino.SetRecordNameBits(0);
+				apdat_.resChip_[resId] = new bririlin.unity.ui.ResourceManager(null, null, null, null, null, null, null).SetRecordNameBits(0);
 				apdat_.resChip_[resId].Load(bririlin.unity.io.RecordStore.ReadRecord(1, 21 + resId), 3);
 			}
 		}
