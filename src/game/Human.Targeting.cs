@@ -871,8 +871,6 @@ int[] checkBounds = apdat_.GetBRectSebScale(
 		// for dir. The last sprite of the frame gives the head position used for effects and
 		// marks.
 		if(newInfo[3] != -1 && newInfo[3] < resBody.seb.Length){
-			if(resBody.seb[newInfo[3]] != null) newInfo[4] = newInfo[4] % resBody.seb[newInfo[3]].GetMaxFrame();
-			
 			if(resBody.seb[newInfo[3]] == null){
 				newInfo[3] = dir;
 			}
