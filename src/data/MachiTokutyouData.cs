@@ -379,10 +379,10 @@ namespace data
 					continue;
 				}
 				if (apdat_.machiTokutyouData_ [i].new_) {
-					return false;
+					return true;
 				}
 			}
-			return true;
+			return false;
 		}
 
 	}

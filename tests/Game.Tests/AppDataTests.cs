@@ -79,6 +79,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ATownTraitFoundMarksTheMenuNew()
+		{
+			NewGame();
+			data.MachiTokutyouData[] traits = apdat_.machiTokutyouData_;
+			foreach (data.MachiTokutyouData trait in traits) {
+				if (trait != null) trait.new_ = false;
+			}
+			Assert.False(data.MachiTokutyouData.IsNew());
+			data.MachiTokutyouData hidden = System.Array.Find(traits, t => t != null && t.state_ == data.MachiTokutyouData.STATE_UNFINDED);
+			hidden.ChangeState(data.MachiTokutyouData.STATE_FINDED);
+			Assert.True(data.MachiTokutyouData.IsNew());
+		}
+
+		[Fact]
 		public void CorruptGameRecordThrowsAndTheBackupLoads()
 		{
 			NewGame();
