@@ -138,6 +138,8 @@ namespace game{
 			StreamUtil.WriteShort( os, (short)hair_ );
 			StreamUtil.WriteShort( os, (short)boushi_ );
 			StreamUtil.WriteShort( os, (short)shippo_ );
+			StreamUtil.WriteShort( os, (short)buki_ );
+			StreamUtil.WriteShort( os, (short)tate_ );
 			StreamUtil.WriteByte( os, (sbyte)job_ );
 			StreamUtil.WriteShort( os, (short)jobLevel_ );
 			StreamUtil.WriteByte( os, (sbyte)jobSub_ );
@@ -157,6 +159,8 @@ namespace game{
 			hair_ = StreamUtil.ReadShort( stream );
 			boushi_ = StreamUtil.ReadShort( stream );
 			shippo_ = StreamUtil.ReadShort( stream );
+			buki_ = StreamUtil.ReadShort( stream );
+			tate_ = StreamUtil.ReadShort( stream );
 			job_ = StreamUtil.ReadByte( stream );
 			jobLevel_ = StreamUtil.ReadShort( stream );
 			jobSub_ = StreamUtil.ReadByte( stream );

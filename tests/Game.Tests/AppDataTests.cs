@@ -59,6 +59,11 @@ namespace Game.Tests
 		{
 			NewGame();
 			apdat_.AddMoney(1234, -1);
+			// A friend met with a weapon and a shield: the friend list draws them.
+			FriendHistory met = new FriendHistory();
+			met.buki_ = 3;
+			met.tate_ = 5;
+			apdat_.friendHistory_.AddElement(met);
 			apdat_.SaveGame(false, true);
 			Human my = apdat_.GetMyHuman();
 			byte[] human = Bytes(os => my.Serialize(os));
@@ -76,6 +81,8 @@ namespace Game.Tests
 			Assert.Equal(maps, apdat_.scene_.maps_.Size());
 			Assert.Equal(map, Bytes(os => apdat_.scene_.GetCurrentTownMap().Serialize(os)));
 			Assert.Same(apdat_.scene_.GetCurrentTownMap(), apdat_.GetMyHuman().mapHome_);
+			Assert.Equal(3, apdat_.friendHistory_.ElementAt(0).buki_);
+			Assert.Equal(5, apdat_.friendHistory_.ElementAt(0).tate_);
 		}
 
 		[Fact]
