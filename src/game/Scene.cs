@@ -934,7 +934,7 @@ namespace game
 			}
 
 			i = StreamUtil.ReadInt(stream);
-			currentTownMap_ = maps_.ElementAt(i);
+			currentTownMap_ = i < 0 ? null : maps_.ElementAt(i);
 			
 			int num = StreamUtil.ReadShort(stream);
 			for (int k = 0; k < num; k++)
