@@ -1123,7 +1123,7 @@ namespace main
             date = new JDate();
             calendar.SetTime(date);
             calendar.Set(1, GetYear());
-            calendar.Set(2, 1);
+            calendar.Set(2, 0);
             calendar.Set(5, 1);
             int week = calendar.Get(7);
             week = (week + 1) % 7;
@@ -1238,8 +1238,7 @@ namespace main
                 }
                 return zone;
             }
-            JTimeZone defaultZone = JTimeZone.GetDefault();
-            return defaultZone;
+            return JTimeZone.GetTimeZone(app.sysSave_.strs[12]);
         }
 
 		/// <summary>

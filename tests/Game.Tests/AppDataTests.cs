@@ -86,6 +86,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheCalendarKeepsTheSavedTimeZoneAndCountsWeeksFromTheFirstOfJanuary()
+		{
+			// The zone saved on the first start stays when the machine's is another.
+			NewGame();
+			bool tokyo = TimeZoneInfo.Local.BaseUtcOffset == TimeSpan.FromHours(9);
+			apdat_.sysSave_.strs[12] = tokyo ? "UTC" : "Asia/Tokyo";
+			// The clock put on to Sunday 4 January 2026, noon there: the second week of a year
+			// that began on a Thursday.
+			long noon = new DateTimeOffset(2026, 1, 4, 12, 0, 0, TimeSpan.FromHours(tokyo ? 0 : 9)).ToUnixTimeMilliseconds();
+			apdat_.save_.lngs[1] = noon - ClockTime.GetTime();
+			Assert.Equal(12, AppData.GetHour());
+			Assert.Equal(2, AppData.GetWeekOfYear());
+		}
+
+		[Fact]
 		public void ATownTraitFoundMarksTheMenuNew()
 		{
 			NewGame();
