@@ -73,7 +73,7 @@ namespace form
 			{
 				text = StringUtil.Replace(text, "<name>", (string)inst.save_.strs[0]);
 				text = StringUtil.Replace(text, "<hisyoname>", inst.characters_[0].name_);
-				text = StringUtil.Replace(text, "<name>", inst.GetHuman(humanIndex).GetName());
+				text = StringUtil.Replace(text, "<charaname>", inst.GetHuman(humanIndex).GetName());
 				text = StringUtil.Replace(text, "<myname>", system.friend.MyFriend.GetInstance().GetFriendName());
 			}
 			var talks = StringUtil.Split(text, "\t");
