@@ -138,5 +138,56 @@ namespace Game.Tests
 				peer.udp_.Close();
 			}
 		}
+
+		[Fact]
+		public void EveryByteGoesOverTcpWhenThePeerReadsLate()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			SocketTCPClient socket = new SocketTCPClient();
+			try
+			{
+				socket.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+				Socket peer = listener.AcceptSocket();
+				RUDPManager rudp = new RUDPManager();
+				for (int i = 0; i < 8000; i++)
+				{
+					Command chat = Command.MakeCommand(NetCommand.H_CHAT_SEND_MESSAGE);
+					chat.AddString(new string('a', 1000));
+					chat.Commit();
+					rudp.AddCommandUnReliable(chat);
+				}
+				socket.RequestSend(rudp);
+				// The peer starts reading once the first packets have filled the buffers, and
+				// reads until nothing more comes.
+				Task<long> read = Task.Run(delegate()
+				{
+					Thread.Sleep(300);
+					long size = 0;
+					byte[] buffer = new byte[65536];
+					peer.ReceiveTimeout = 1000;
+					try
+					{
+						for (int n; (n = peer.Receive(buffer)) > 0; )
+						{
+							size += n;
+						}
+					}
+					catch (SocketException)
+					{
+					}
+					return size;
+				});
+				socket.Handle();
+				Assert.True(read.Wait(10000));
+				// The counter adds 28 header bytes to each packet.
+				Assert.Equal(socket.GetSendDataSizePerTotal() - 28 * socket.GetSendPacketPerTotal(), read.Result);
+			}
+			finally
+			{
+				socket.Close();
+				listener.Stop();
+			}
+		}
 	}
 }

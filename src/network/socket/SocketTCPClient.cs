@@ -60,6 +60,9 @@ namespace network.socket
 					throw;
 				}
 			}
+			// Connected: sends block (up to the timeout) until every byte is handed on, so a
+			// full send buffer splits or drops no packet. Reads take only what is available.
+			socket_.Blocking = true;
 			ChangeState(1);
 		}
 
