@@ -92,9 +92,9 @@ namespace Game.Tests
 			ANetworkClient client = new ANetworkClient();
 			try
 			{
-				// Login: the client waits in SendCommandSequence until the acceptance comes in
-				// the packet that acknowledges its request.
-				Task start = Task.Run(delegate() { client.StartUDP("127.0.0.1", peer.Port(), string.Empty); });
+				// Login, to the server by its host name: the client waits in SendCommandSequence
+				// until the acceptance comes in the packet that acknowledges its request.
+				Task start = Task.Run(delegate() { client.StartUDP("localhost", peer.Port(), string.Empty); });
 				List<List<int>> login = peer.Receive(5000);
 				Assert.Contains((int)NetCommand.SYS_H_REQUEST_LOGIN, login[0]);
 				peer.Send(NetCommand.SYS_S_ACCEPT_LOGIN);

@@ -39,9 +39,8 @@ namespace network.socket
 		public override void Connect(String ipOrHost, int port)
 		{
 			udpClient_ = new UdpClient();
-			// IPAddress.Parse accepts only a literal address, not a host name.
-			IPEndPoint ep = new IPEndPoint(IPAddress.Parse(ipOrHost), port);
-			udpClient_.Connect(ep);
+			udpClient_.Connect(ipOrHost, port);
+			IPEndPoint ep = (IPEndPoint)udpClient_.Client.RemoteEndPoint;
 
 			udpState_ = new UdpState();
 			udpState_.endpoint_ = ep;
