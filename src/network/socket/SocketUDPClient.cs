@@ -109,18 +109,16 @@ namespace network.socket
 				return;
 			}
 
-			// コマンド処理
-			for (int i = 0; i < receive_buffer_.Size(); i++)
+			// コマンド処理 (each datagram is taken off as it is read, so one the callback adds
+			// meanwhile stays for this loop or the next call)
+			while (receive_buffer_.Size() > 0)
 			{
-				Byte[] buffer = receive_buffer_.ElementAt(i);
+				Byte[] buffer = receive_buffer_.ElementAt(0);
+				receive_buffer_.RemoveElementAt(0);
 				Packet packet = new Packet(buffer);
 
 				receive_packet_.AddElement(packet);
 			}
-
-			// Clearing after the loop discards any datagram the callback added between the last
-			// iteration and this call.
-			receive_buffer_.Clear();
 		}
 
 		/// <summary>
